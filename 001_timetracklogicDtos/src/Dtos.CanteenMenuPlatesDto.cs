@@ -1,0 +1,30 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("CanteenMenuPlates")]
+    public class CanteenMenuPlateDto
+    {
+
+        [Key]
+        public Guid Id { get; set; } = Guid.NewGuid();
+        public Guid IdCanteenMenu { get; set; } = Guid.Empty;
+        public Guid IdCanteenPlates { get; set; } = Guid.Empty;
+        public DateTime Date { get; set; } = SharedUtils.GetMinimunDate();
+        public int SubmenuNumber { get; set; }
+        /// <summary>
+        /// Data da Criação do registo
+        /// </summary>
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        /// <summary>
+        /// Data de alteração do registo
+        /// </summary>
+        public DateTime? UpdatedAt { get; set; }
+        /// <summary>
+        /// Data de eliminação do registo
+        /// </summary>
+        public DateTime? DeletedAt { get; set; }
+    }
+}

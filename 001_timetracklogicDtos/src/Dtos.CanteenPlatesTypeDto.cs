@@ -1,0 +1,28 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("CanteenPlatesType")]
+    public class CanteenPlateTypeDto
+    {
+
+        [Key]
+        public Guid Id { get; set; } = Guid.NewGuid();
+        public Guid IdFather { get; set; } = Guid.Empty;
+        public string Name { get; set; } = "";
+        /// <summary>
+        /// Data da Criação do registo
+        /// </summary>
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        /// <summary>
+        /// Data de alteração do registo
+        /// </summary>
+        public DateTime? UpdatedAt { get; set; }
+        /// <summary>
+        /// Data de eliminação do registo
+        /// </summary>
+        public DateTime? DeletedAt { get; set; }
+    }
+}

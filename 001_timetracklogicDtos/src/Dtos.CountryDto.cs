@@ -1,0 +1,27 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("Country")]
+    public class CountryDto
+    {
+
+        [Key]
+        public Guid IdCountry { get; set; } = Guid.NewGuid();
+        public string Name { get; set; } = string.Empty;
+        /// <summary>
+        /// Data da Criação do registo
+        /// </summary>
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        /// <summary>
+        /// Data de alteração do registo
+        /// </summary>
+        public DateTime? UpdatedAt { get; set; }
+        /// <summary>
+        /// Data de eliminação do registo
+        /// </summary>
+        public DateTime? DeletedAt { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("UsersReasons")]
+    public class UserReasonDto
+    {
+        [Key] public Guid IdUsersReasons { get; set; } = Guid.NewGuid();
+        public Guid IdUsers { get; set; } = Guid.Empty;
+        public Guid IdReasons { get; set; } = Guid.Empty;
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        public DateTime? UpdatedAt { get; set; }
+        public DateTime? DeletedAt { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("UsersRoles")]
+    public class UserRoleDto
+    {
+        [Key] public Guid IdUserRole { get; set; } = Guid.NewGuid();
+        public Guid IdUser { get; set; } = Guid.NewGuid();
+        public Guid IdRole { get; set; } = Guid.NewGuid();
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        public DateTime? UpdatedAt { get; set; }
+        public DateTime? DeletedAt { get; set; }
+    }
+}

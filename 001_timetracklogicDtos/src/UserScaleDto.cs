@@ -1,0 +1,19 @@
+using System;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
+using time.track.Attributes;
+
+namespace time.track.logic.Dtos
+{
+    [TableName("UsersScales")]
+    public class UserScaleDto
+    {
+        [Key]
+        public Guid Id { get; set; } = Guid.NewGuid();
+        public Guid IdUsers { get; set; } = Guid.Empty;
+        public Guid IdScalesServices { get; set; } = Guid.Empty;
+        public DateTime? CreatedAt { get; set; } = DateTime.Now;
+        public DateTime? UpdatedAt { get; set; }
+        public DateTime? DeletedAt { get; set; }
+    }
+}

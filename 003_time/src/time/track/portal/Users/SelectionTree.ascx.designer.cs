@@ -1,0 +1,7 @@
+namespace time.track.portal.Users
+{
+    public partial class SelectionTree
+    {
+        protected global::DevExpress.Web.ASPxDropDownEdit ddNodes;
+    }
+}

@@ -1,0 +1,4 @@
+namespace time.track.logic
+{
+    internal enum Sentido { OriginalFinal, FinalOriginal };
+}

@@ -1,0 +1,4 @@
+namespace time.track
+{
+    public enum SortDirection { Asc, Desc };
+}
