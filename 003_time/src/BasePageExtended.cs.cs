@@ -17,6 +17,7 @@ using time.track.utils;
 using static time.track.logic.Utils;
 using logic = time.track.logic;
 using Shared = time.track.logic.Shared;
+using Enums = time.track.utils.Enums;
 
 public class BasePageExtended : BasePage
     {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using time.track.logic.Dtos;
-using time.track.logic.Helper;
 
 namespace DataLayer
 {

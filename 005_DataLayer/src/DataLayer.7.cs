@@ -5,23 +5,13 @@ using System.Data.SqlClient;
 using System.Data;
 using time.track.logic.Dtos;
 using DataLayer.Repositories;
-using time.track.logic.Enums;
 using time.track.utils;
 using Data;
 
 namespace DataLayer
 {
-    public class DataLayer
+    public partial class DataLayer
     {
-        readonly Employees dbEmployees;
-        readonly AuxTables dbAuxTables;
-        readonly Schedules dbSchedules;
-        readonly Moviments dbMoviments;
-        readonly Warnings dbWarnings;
-        readonly TaskManagement dbTaskManagement;
-        readonly Alerts dbAlerts;
-        readonly GenericRepository GenericRepository;
-
         public int MakeCanteenMenuReservations(
             string idEmployees,
             string idCanteenMenuPlates,

@@ -11,7 +11,6 @@ namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
 
         /// <summary>
         /// Faz a verificação de ins e outs automático

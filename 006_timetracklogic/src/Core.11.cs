@@ -14,7 +14,6 @@ namespace time.track.logic
     {
         #region Vars
 
-        private readonly Logic _logic;
 
         #endregion
 

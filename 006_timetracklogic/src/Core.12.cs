@@ -12,7 +12,6 @@ namespace time.track.logic
     public partial class Core
     {
 
-        private readonly Logic _logic;
 
         /// <summary>
         /// Verifica se é necessario enviar alerta (email ou sms)

@@ -12,7 +12,6 @@ namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
 
         public void ProccessTimeAndMovsFromBreaks(Guid idEmployees, ScheduleDto schedule, ref DataTable dtMoviments,
             ref TimeSpan tsTotalAbsences, ref List<AbsenceWithReasonDto> listAbsencesOfDay)

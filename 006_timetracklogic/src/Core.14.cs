@@ -10,20 +10,14 @@ using System.Reflection;
 using System.Security.Policy;
 using System.Text;
 using time.track.logic.Dtos;
-using time.track.logic.main;
-using time.track.reports.ReportsAnalysis;
 using DataSet = System.Data.DataSet;
-using time.track.reports;
-using time.track.reports.ReportsJustifications;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using Microsoft.ApplicationBlocks.Data;
-using time.track.logic.main.logic;
 
 namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
 
         #region CORE_ANALYSE_MOVEMENTS
 

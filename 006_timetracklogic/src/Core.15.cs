@@ -3,13 +3,12 @@ using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
 
         /// <summary>
         /// When a task is classified, WorkCode is the number(on task) of the employee, 
@@ -251,7 +250,7 @@ namespace time.track.logic
             return false;
         }
 
-        public bool IsDuplicatedMoviment(DateTime date, string idEmployee, bool checkAll)
+        public bool IsDuplicatedMoviment(DateTime date, string idEmployee, bool checkAll = false)
         {
 
 

@@ -4,12 +4,11 @@ using System.Linq;
 using System.Data.SqlClient;
 using Microsoft.ApplicationBlocks.Data;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.logic.Dtos;
 using System.Net.Http.Headers;
 using System.Net.Http;
 using Newtonsoft.Json;
-using time.track.logic.Utils;
 using time.track.utils;
 using System.Data.Common;
 
@@ -17,8 +16,7 @@ namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
-        public string AddMovement(DateTime date, string idEmployee, string employeeName, string idSchedule, string moveType, string idDevice, string photo, string infoString, string workCode, int tnaEvent, DataTable dtReason, string justification = "")
+        public string AddMovement(DateTime date, string idEmployee, string employeeName, string idSchedule, string moveType, string idDevice, string photo, string infoString, string workCode, int tnaEvent, DataTable dtReason = null, string justification = "")
         {
             try
             {
@@ -68,7 +66,7 @@ namespace time.track.logic
                                         string contigentsReturn = CheckReasonsContingent(idEmployee, "", dtReason.Rows[0]["idReasons"].ToString(), entryHour, date, false, true, false);
                                         if(contigentsReturn == "")
                                         {
-                                            string vNewIdAbsences = ProcessAbsencesToDB(idEmployee, entryHour, date, dtReason.Rows[0]["idReasons"].ToString(), "", true, true, "-1", false, "", true, true, out _, "", "");
+                                            ProcessAbsencesToDB(idEmployee, entryHour, date, dtReason.Rows[0]["idReasons"].ToString(), "", true, true, "-1", false, "", true, true, out string vNewIdAbsences, "", "");
                                         }
                                     }
                                 }
@@ -91,7 +89,7 @@ namespace time.track.logic
                                         string contigentsReturn = CheckReasonsContingent(idEmployee, "", dtReason.Rows[0]["idReasons"].ToString(), date, exitHour, false, true, false);
                                         if(contigentsReturn == "")
                                         {
-                                            string vNewIdAbsences = ProcessAbsencesToDB(idEmployee, date, exitHour, dtReason.Rows[0]["idReasons"].ToString(), "", true, true, "-1", false, "", true, true, out _, "", "");
+                                            ProcessAbsencesToDB(idEmployee, date, exitHour, dtReason.Rows[0]["idReasons"].ToString(), "", true, true, "-1", false, "", true, true, out string vNewIdAbsences, "", "");
                                         }
                                     }
                                 }
@@ -378,7 +376,7 @@ namespace time.track.logic
             return "-1";
         }
 
-        public string UpdateMovement(DateTime movementDate, string idEmployees, string movementType, ScheduleDto schedule, DataTable dtReason)
+        public string UpdateMovement(DateTime movementDate, string idEmployees, string movementType, ScheduleDto schedule, DataTable dtReason = null)
         {
             var dt = _logic.DbMethods.GetMoviment(idEmployees, movementDate);
 
@@ -473,7 +471,7 @@ namespace time.track.logic
                             {
                                 if (CheckReasonsContingent(idEmployees, "", dtReason.Rows[0]["idReasons"].ToString(), schedule.EntryHourDate, movementDate, false, true, false) == "")
                                 {
-                                    string vNewIdAbsences = ProcessAbsencesToDB(idEmployees, schedule.EntryHourDate, movementDate, dtReason.Rows[0]["idReasons"].ToString(), "", true, true, "-1", false, "", true, true, out _, "", "");
+                                    ProcessAbsencesToDB(idEmployees, schedule.EntryHourDate, movementDate, dtReason.Rows[0]["idReasons"].ToString(), "", true, true, "-1", false, "", true, true, out string vNewIdAbsences, "", "");
                                 }
                             }
                         }
@@ -492,7 +490,7 @@ namespace time.track.logic
                             {
                                 if (CheckReasonsContingent(idEmployees, "", dtReason.Rows[0]["idReasons"].ToString(), movementDate, schedule.ExitHourDate, false, true, false) == "")
                                 {
-                                    string vNewIdAbsences = ProcessAbsencesToDB(idEmployees, movementDate, schedule.ExitHourDate, dtReason.Rows[0]["idReasons"].ToString(), "", true, true, "-1", false, "", true, true, out _, "", "");
+                                    ProcessAbsencesToDB(idEmployees, movementDate, schedule.ExitHourDate, dtReason.Rows[0]["idReasons"].ToString(), "", true, true, "-1", false, "", true, true, out string vNewIdAbsences, "", "");
                                 }
                             }
                         }

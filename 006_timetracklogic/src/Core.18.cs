@@ -13,7 +13,6 @@ namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
 
         /// <summary>
         ///     Obtem o estado atual dos empregados

@@ -4,11 +4,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track.logic {
     public partial class Core {
-        readonly Logic _logic;
         public List<EmployeesWorkResumeInformation> BuildEmployeesDataToWorkResume(string listIdEmployees, DateTime startDate, DateTime endDate, bool recalcMovements) {
 
             List<EmployeesWorkResumeInformation> result = new List<EmployeesWorkResumeInformation>();
@@ -174,7 +173,7 @@ namespace time.track.logic {
             employeeParameters.GetEmployeeParameters(employee);
             return employeeParameters.EmployeeParametersDto;
         }
-        public void RecalcData(DataTable dtEmployees, string idEmployees, DateTime startDate, DateTime endDate, bool closeDays, bool recalcMovements, ArrayList selectedIdEmployees) {
+        public void RecalcData(DataTable dtEmployees, string idEmployees, DateTime startDate, DateTime endDate, bool closeDays, bool recalcMovements, ArrayList selectedIdEmployees = null) {
             try {
                 if (dtEmployees == null && string.IsNullOrEmpty(idEmployees) && (selectedIdEmployees == null || selectedIdEmployees.Count == 0)) { return; }
 

@@ -6,18 +6,12 @@ using time.track.utils;
 using System.Linq;
 using System.Data;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
-using static time.track.logic.POCO;
-using SharedUtils = time.track.utils.Utils;
-using time.track.logic.Schedule_Logic;
-using time.track.logic.Resumes.Work_Resume_Logic;
-using time.track.logic.Workingwith;
+using static time.track.utils.Shared;
 
 namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
 
         public bool ResumeWorkHours(EmployeesWorkResumeInformation employeesWorkResumeInformation, DateTime date, bool closeDays, bool recalcMovements)
         {

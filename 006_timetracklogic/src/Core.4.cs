@@ -5,13 +5,12 @@ using System.Data;
 using System.Linq;
 using time.track.logic.Dtos;
 using time.track.utils;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
 
         public TimeSpan GetTotalAbsencesForDay(List<AbsenceWithReasonDto> listAbsencesOfDay)
         {

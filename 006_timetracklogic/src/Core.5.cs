@@ -1,4 +1,3 @@
-using DevExpress.XtraEditors;
 using Microsoft.ApplicationBlocks.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -9,15 +8,12 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Web;
 using time.track.logic.Dtos;
-using time.track.reports;
-using lib_utils.Files;
 using time.track.utils;
 
 namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
 
         public void SaveWorkResumeExtraHoursDetails(bool haveInfo, string idWorkResume, TimeSpan tsExtraHours, DataRow[] drWorkResumes, ScheduleDto schedule, bool isHoliday, DataTable todayMoviments, bool removeBreakHour)
         {

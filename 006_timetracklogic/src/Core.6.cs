@@ -5,17 +5,13 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using time.track.logic.Caches;
-using time.track.logic.Code;
 using time.track.logic.Dtos;
-using time.track.logic.Handlers.MovimentsUtils;
 using time.track.utils;
 
 namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
 
         private void HandleFixedSchedules(DataTable todayMoviments, DateTime date, bool isHoliday, bool onVacancies, ScheduleDto schedule, Guid idEmployees, ref List<AbsenceWithReasonDto> listAbsencesOfDay, ref TimeSpan tsTotalAbsences)
         {

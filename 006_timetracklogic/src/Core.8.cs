@@ -1,4 +1,3 @@
-using DevExpress.XtraReports.UI;
 using Microsoft.Win32;
 using System;
 using System.Data;
@@ -7,13 +6,11 @@ using System.Net.Http;
 using System.Net.Mail;
 using System.Windows.Forms;
 using time.track.logic.Dtos;
-using time.track.logic.Requests;
 
 namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
 
         public Boolean HasEmployeeAbsences(string idEmployee, DateTime start, DateTime stop, DateTime date, Boolean isento)
         {

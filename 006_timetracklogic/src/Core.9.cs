@@ -1,25 +1,17 @@
 using DataLayer;
-using DataLayer.DataLayerResources;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using ICSharpCode.SharpZipLib.Zip;
 using log4net.Repository.Hierarchy;
 using time.track.logic.Dtos;
-using time.track.logic.Globalization;
-using time.track.logic.Reports;
-using time.track.logic.Repositories;
-using time.track.logic.Repositories.Interfaces;
 using time.track.utils;
-using time.track.utils.Logging;
 
 namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
 
         /// <summary>
         /// Processa as horas extras no dia em que foram tiradas

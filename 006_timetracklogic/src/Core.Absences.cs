@@ -9,7 +9,6 @@ namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
 
         /// <summary>
         /// Sums how much of each break falls inside the absence. Only hours and minutes are

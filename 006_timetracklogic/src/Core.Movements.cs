@@ -7,7 +7,6 @@ using System.Data.SqlClient;
 using Newtonsoft.Json;
 
 using time.track.utils;
-using time.track.data;
 using time.track.logic;
 using time.track.logic.Dtos;
 using time.track.logic.Enums;
@@ -15,7 +14,6 @@ using time.track.logic.Enums;
 using log4net;
 using log4net.Config;
 using log4net.Appender;
-using time.track.labtotimetrack;
 using time.track.utils.Enums;
 using time.track.logic.Properties;
 using System.Net.Mail;

@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.logic.Dtos;
 
 namespace time.track.logic

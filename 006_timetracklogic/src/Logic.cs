@@ -1,13 +1,12 @@
 using System;
 using System.Linq;
 using System.Data;
-using DevExpress.XtraEditors;
 using System.Windows.Forms;
 using System.Diagnostics;
 using time.track.logic.Dtos;
 using log4net;
 using System.Security.Cryptography.X509Certificates;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 namespace time.track.logic
 {
     public class Logic

@@ -9,7 +9,7 @@ using System.Net.Security;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track.logic
 {

@@ -4,13 +4,12 @@ using System.Data;
 
 using time.track.logic;
 using time.track.logic.Dtos;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 
 namespace time.track.logic
 {
     public partial class Core
     {
-        private readonly Logic _logic;
         private int idCoreSchedulesCount;
 
         /// <summary>

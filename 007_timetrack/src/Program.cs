@@ -1,4 +1,4 @@
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using System;
 using System.Collections.Generic;
 using System.ServiceProcess;

@@ -8,6 +8,7 @@ namespace time.track
     using time.track.logic;
     using time.track.logic.Dtos;
     using time.track.utils;
+    using Shared = time.track.utils.Shared;
     using Newtonsoft.Json;
     using System.Collections.Generic;
     using System.Data;

@@ -3,6 +3,7 @@ using System.ServiceProcess;
 using System.Timers;
 using time.track.logic;
 using time.track.utils;
+using Shared = time.track.utils.Shared;
 using System.Data;
 using DevExpress.XtraReports.UI;
 using System.Data.SqlClient;

@@ -5,6 +5,7 @@ using time.track.framework.ClassifyShift;
 using time.track.framework.QueriesBuilder;
 using time.track.logic;
 using time.track.utils;
+using Shared = time.track.utils.Shared;
 using time.track.utils.Framework;
 
 namespace time.track

@@ -8,6 +8,7 @@ using DeviceConnections;
 using System.IO;
 using time.track.logic;
 using time.track.utils;
+using Shared = time.track.utils.Shared;
 
 namespace time.track
 {

@@ -4,6 +4,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class AddMessageCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal AddMessageCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public int Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => 0;
@@ -15,6 +18,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class GetCurrentVersionCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal GetCurrentVersionCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public string Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -26,6 +32,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class UpdateCurrentVersionCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal UpdateCurrentVersionCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public int Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => 0;
@@ -37,6 +46,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class GetNumberOfAvailableLicencesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal GetNumberOfAvailableLicencesCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public int Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => 0;
@@ -48,6 +60,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class VerifyUpdatesAvailabilityCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal VerifyUpdatesAvailabilityCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public bool Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => true;
@@ -59,6 +74,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class GetCurrentLicenceVersionWithCompareKeysCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal GetCurrentLicenceVersionWithCompareKeysCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -70,6 +88,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class GetCurrentLicenceVersionCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal GetCurrentLicenceVersionCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -81,6 +102,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class GetCurrentLicenceVersionForWebSiteCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal GetCurrentLicenceVersionForWebSiteCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -92,6 +116,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class GetCurrentLicenceVersionLinuxCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal GetCurrentLicenceVersionLinuxCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -103,6 +130,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class AllCountriesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal AllCountriesCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public System.Data.DataTable Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -114,6 +144,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateTimeTrackWithSoftwareKeyCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateTimeTrackWithSoftwareKeyCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -125,6 +158,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateTimeTrackWithSoftwareKeyWithCountryCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateTimeTrackWithSoftwareKeyWithCountryCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -136,6 +172,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateTimeTrackCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateTimeTrackCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -147,6 +186,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateTimeTrackWithCountryCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateTimeTrackWithCountryCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -158,6 +200,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateAccessWithSoftwareKeyCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateAccessWithSoftwareKeyCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -169,6 +214,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateAccessWithSoftwareKeyWithCountryCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateAccessWithSoftwareKeyWithCountryCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -180,6 +228,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateAccessCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateAccessCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -191,6 +242,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateAccessWithCountryCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateAccessWithCountryCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -202,6 +256,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateVehicleCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateVehicleCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -213,6 +270,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateVehicleWithCountryCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateVehicleWithCountryCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -224,6 +284,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateQTrackCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateQTrackCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -235,6 +298,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateQTrackWithCountryCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateQTrackWithCountryCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -246,6 +312,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateLibraryCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateLibraryCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -257,6 +326,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateLibraryWithCountryCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateLibraryWithCountryCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -268,6 +340,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivatelogicPOSCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivatelogicPOSCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -279,6 +354,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivatelogicPOSWithCountryCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivatelogicPOSWithCountryCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -290,6 +368,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivatelogicPOSWithSoftwareKeyCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivatelogicPOSWithSoftwareKeyCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -301,6 +382,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivatelogicPOSWithSoftwareKeyWithCountryCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivatelogicPOSWithSoftwareKeyWithCountryCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -312,6 +396,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateSalesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateSalesCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -323,6 +410,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class ActivateSalesWithCountryCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal ActivateSalesWithCountryCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public byte[] Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => null;
@@ -334,6 +424,9 @@ namespace time.track.IntellilockWS {
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "4.8.9032.0")]
     public class InsertCloudReportCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         private object[] results;
+        internal InsertCloudReportCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
         public int Result {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get => 0;

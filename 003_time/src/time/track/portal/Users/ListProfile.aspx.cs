@@ -2,7 +2,7 @@ using DevExpress.Web;
 using System;
 using System.Data;
 using time.track.logic;
-using time.track.utils.Shared;
+using static time.track.utils.Shared;
 using time.track.logic.Resources.Localization;
 
 namespace time.track.portal.Users

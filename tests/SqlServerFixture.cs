@@ -1,0 +1,65 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace tests
+{
+    /// <summary>
+    /// Starts the SQL Server stand-in (stubs/SqlServer) on a free port of 127.0.0.1 with its own data folder.
+    /// </summary>
+    public sealed class SqlServerFixture : IDisposable
+    {
+        readonly Process process;
+        public int Port { get; }
+        public static string RepositoryRoot { get; } = FindRoot();
+
+        public SqlServerFixture()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            string folder = Path.Combine(Path.GetTempPath(), "tt-sql-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string dll = Path.Combine(RepositoryRoot, "stubs", "SqlServer", "bin", "Debug", "net10.0", "SqlServer.dll");
+            process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" {Port} \"{folder}\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            process.OutputDataReceived += (s, e) => { };
+            process.BeginOutputReadLine();
+            for (int i = 0; i < 100; i++)
+            {
+                try
+                {
+                    using (var client = new TcpClient("127.0.0.1", Port))
+                        return;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+            throw new InvalidOperationException("The SQL Server stand-in did not start: " + dll);
+        }
+
+        public string ConnectionString(string database)
+        {
+            return $"Server=127.0.0.1,{Port};Database={database};User Id=sa;Password=sa;";
+        }
+
+        public void Dispose()
+        {
+            if (!process.HasExited)
+                process.Kill();
+        }
+
+        static string FindRoot()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "timetrack.slnx")))
+                dir = dir.Parent;
+            return dir?.FullName ?? throw new DirectoryNotFoundException("timetrack.slnx");
+        }
+    }
+}
