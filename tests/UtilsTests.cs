@@ -65,6 +65,7 @@ namespace tests
         public void UnencryptedPersonalFieldsReadAsTheyAre()
         {
             Assert.Equal("123456789", CryptorEngine.Decrypt("123456789"));
+            Assert.Equal("1234", CryptorEngine.Decrypt("1234"));
         }
     }
 }

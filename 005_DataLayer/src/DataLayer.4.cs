@@ -437,8 +437,8 @@ namespace DataLayer
         }
 
         public string addMoviment(DateTime date, string idEmp, string movimentType, string device, string photo, string idUser,
-          string just, string workCode, string latitude, string longitude, bool approved, bool isTimeMoviment, bool isAccessMoviment, bool approvedBySuperior, 
-          int insertType, bool manualyClassified, string idZones = "")
+          string just, string workCode, string latitude, string longitude, bool approved, bool isTimeMoviment, bool isAccessMoviment = false, bool approvedBySuperior = true, 
+          int insertType = 0, bool manualyClassified = true, string idZones = "")
         {
             // manualyClassified and idZones are passed through. The final argument is always
             // false, and callers of this wrapper cannot change it.

@@ -147,14 +147,14 @@ namespace time.track.logic
                                                         if (!breakDto.ProccessTimeAndMovs)
                                                         {
                                                             //If the break time is random, then we use the random time
-                                                            DateTime entryHour = breakDto.EntryHour;
-                                                            DateTime exitHour = breakDto.ExitHour;
+                                                            DateTime entryHour = breakDto.EntryHourDate;
+                                                            DateTime exitHour = breakDto.ExitHourDate;
 
                                                             if (breakDto.TsDuration < breakDto.TsInterval)
                                                             {
-                                                                double randomMinutes = Utils.RandomInt(0, (int)(breakDto.ExitHour - breakDto.EntryHour - breakDto.TsDuration).TotalMinutes);
+                                                                double randomMinutes = Utils.RandomInt(0, (int)(breakDto.ExitHourDate - breakDto.EntryHourDate - breakDto.TsDuration).TotalMinutes);
 
-                                                                entryHour = breakDto.EntryHour.AddMinutes(randomMinutes);
+                                                                entryHour = breakDto.EntryHourDate.AddMinutes(randomMinutes);
                                                                 exitHour = entryHour.Add(breakDto.TsDuration);
                                                             }
 
@@ -297,7 +297,7 @@ namespace time.track.logic
 
                     double discountDays = 0;
 
-                    DataTable dtVacationsDiscount = _logic.DbMethods.GetEmployeeAbsencesDiscountVacationsNextYear(idEmployee, year - 1);
+                    DataTable dtVacationsDiscount = _logic.DbMethods.GetEmployeeAbsencesDiscountVacationsNextYear(idEmployee, year - 1, -1);
                     if (dtVacationsDiscount != null)
                     {
                         foreach (DataRow row in dtVacationsDiscount.Rows)

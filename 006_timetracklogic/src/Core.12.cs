@@ -285,15 +285,15 @@ namespace time.track.logic
                     return System.Drawing.Color.FromArgb(231, 78, 52);
                 }
             }
-            if (text.StartsWith("H- "))
+            if (text.StartsWith("h-"))
             {
                 return System.Drawing.Color.FromArgb(234, 132, 62);
             }
-            if (text.StartsWith("F- "))
+            if (text.StartsWith("f-"))
             {
                 return System.Drawing.Color.FromArgb(234, 216, 79);
             }
-            if (text.StartsWith("A- "))
+            if (text.StartsWith("a-"))
             {
                 return System.Drawing.Color.FromArgb(124, 146, 202);
             }
@@ -578,23 +578,23 @@ namespace time.track.logic
 
                                     foreach (BreakDto breakDto in schedule.SchedulesDto.BreaksList)
                                     {
-                                        if (movementDate < breakDto.StartEntryHour)
+                                        if (movementDate < breakDto.StartEntryHourDate)
                                         {
-                                            DataTable dtMovementsFromHour = _logic.DbMethods.GetAllEmployeeMovimentsWithoutWorkCodeFrominterval(idEmployees, breakDto.StartEntryHour, breakDto.StopEntryHour, false);
+                                            DataTable dtMovementsFromHour = _logic.DbMethods.GetAllEmployeeMovimentsWithoutWorkCodeFrominterval(idEmployees, breakDto.StartEntryHourDate, breakDto.StopEntryHourDate, false);
                                             if (dtMovementsFromHour != null && dtMovementsFromHour.Rows.Count == 0)
                                             {
                                                 //Entrada almoço corrigir a entrada almoço para o horario correto.
-                                                _logic.DbMethods.addMoviment(breakDto.EntryHour, idEmployees, "0570cc01-35b1-4060-a64b-dc047fcb5276", "1b427d1e-48e0-43b4-b960-30020af78eaa", "",
+                                                _logic.DbMethods.addMoviment(breakDto.EntryHourDate, idEmployees, "0570cc01-35b1-4060-a64b-dc047fcb5276", "1b427d1e-48e0-43b4-b960-30020af78eaa", "",
                                                                         _logic.EmployeeDetails.User.IdUsers.ToString(), "Movimento criado com a rejeição de um movimento fora do horário", "0", "", "", true, true, false, true, 0, false, "");
                                             }
                                         }
-                                        else if (movementDate > breakDto.StopExitHour)
+                                        else if (movementDate > breakDto.StopExitHourDate)
                                         {
-                                            DataTable dtMovementsFromHour = _logic.DbMethods.GetAllEmployeeMovimentsWithoutWorkCodeFrominterval(idEmployees, breakDto.StartExitHour, breakDto.StopExitHour, false);
+                                            DataTable dtMovementsFromHour = _logic.DbMethods.GetAllEmployeeMovimentsWithoutWorkCodeFrominterval(idEmployees, breakDto.StartExitHourDate, breakDto.StopExitHourDate, false);
                                             if (dtMovementsFromHour != null && dtMovementsFromHour.Rows.Count == 0)
                                             {
                                                 //Saida almoço corrigir a saida almoço para o horario correto.
-                                                _logic.DbMethods.addMoviment(breakDto.ExitHour, idEmployees, "e1129b5a-e175-4e50-8a4c-01a4f89d5a53", "1b427d1e-48e0-43b4-b960-30020af78eaa", "",
+                                                _logic.DbMethods.addMoviment(breakDto.ExitHourDate, idEmployees, "e1129b5a-e175-4e50-8a4c-01a4f89d5a53", "1b427d1e-48e0-43b4-b960-30020af78eaa", "",
                                                                         _logic.EmployeeDetails.User.IdUsers.ToString(), "Movimento criado com a rejeição de um movimento fora do horário", "0", "", "", true, true, false, true, 0, false, "");
                                             }
                                         }

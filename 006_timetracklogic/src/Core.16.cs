@@ -344,7 +344,7 @@ namespace time.track.logic
 
                                     foreach (BreakDto item in schedule.SchedulesDto.BreaksList)
                                     {
-                                        if (date < item.StartEntryHour || date > item.StopExitHour)
+                                        if (date < item.StartEntryHourDate || date > item.StopExitHourDate)
                                         {
                                             approvmentLevel = false;
                                         }

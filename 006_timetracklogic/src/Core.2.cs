@@ -45,6 +45,7 @@ namespace time.track.logic {
                     Dictionary<DateTime, ScheduleDto> listDaySchedule = new Dictionary<DateTime, ScheduleDto>();
                     ScheduleDto prevSchedule = null;
                     ScheduleDto currentSchedule = null;
+                    if (dr == null) continue; //Sem horários de perfil não há dias a calcular
                     List<KeyValuePair<DateTime, Guid>> dr2 = dr.Schedule.ToList();
                     for (int i = 0; i < dr2.Count; i++) {
                         DateTime currentDateTime = dr2[i].Key;
@@ -59,6 +60,8 @@ namespace time.track.logic {
                         currentSchedule.NotDiscountBreakIfWorkLessThanMinutes = currentSchedule.NotDiscountBreakIfWorkLessThan.Hour * 60 + currentSchedule.NotDiscountBreakIfWorkLessThan.Minute;
                         currentSchedule.ChangedSchedule = drChangedSchedule.Any(x => x.Date == currentDateTime);
                         currentSchedule.SchoolSchedule = false;
+                        currentSchedule.StartOfDay = currentSchedule.Date.Add(currentSchedule.HourToChangeDay.TimeOfDay).AddDays(currentSchedule.StartPreviousDay ? -1 : 0);
+                        currentSchedule.EndOfDay = currentSchedule.StartOfDay.Add(new TimeSpan(23, 59, 59));
                         //Corrige horário de entrada.
                         //O horário de entrada é sempre a partir do fim anterior
                         if (prevSchedule != null && currentSchedule.StartOfDay < prevSchedule.EndOfDay) {
@@ -66,8 +69,6 @@ namespace time.track.logic {
                                 currentSchedule.StartOfDay = prevSchedule.EndOfDay.AddSeconds(1);
                             }
                         }
-                        currentSchedule.StartOfDay = currentSchedule.Date.Add(currentSchedule.HourToChangeDay.TimeOfDay).AddDays(currentSchedule.StartPreviousDay ? -1 : 0);
-                        currentSchedule.EndOfDay = currentSchedule.StartOfDay.Add(new TimeSpan(23, 59, 59));
                         if (currentSchedule.Isento) {
                             currentSchedule.EntryHourDate = currentSchedule.StartOfDay;
                             currentSchedule.StartEntryHourDate = currentSchedule.StartOfDay;
@@ -106,12 +107,12 @@ namespace time.track.logic {
                         currentSchedule.BreaksList = GetScheduleBreaks(currentSchedule);
                         listDaySchedule[currentDateTime] = SharedUtils.DeepClone(currentSchedule);
                         if (recalcMovements) {
-                            DataRow[] result2 = dtAllMovements.Select(string.Format("idEmployee = '{0}' AND date >= '{1}' AND date <= '{2}' ", employee.IdEmployees, SharedUtils.DateTimeToString(currentSchedule.StartOfDay, "yyyy-MM-dd HH:mm:ss"), SharedUtils.DateTimeToString(currentSchedule.EndOfDay, "yyyy-MM-dd HH:mm:ss")));
+                            DataRow[] result2 = dtAllMovements.Select(string.Format("idEmployees = '{0}' AND date >= '{1}' AND date <= '{2}' ", employee.IdEmployees, SharedUtils.DateTimeToString(currentSchedule.StartOfDay, "yyyy-MM-dd HH:mm:ss"), SharedUtils.DateTimeToString(currentSchedule.EndOfDay, "yyyy-MM-dd HH:mm:ss")));
                             if (recalcMovements && result2.Length > 0) {
                                 RecalcMovements(result2, currentSchedule, currentDateTime, employeeParameters);
                             }
                             if (_logic.Parameters.ParametersDto.AutomaticOutOnDayEnd && result2.Length % 2 != 0) {
-                                AutomaticCloseDays(employee.IdEmployees.ToString(), Utils.FilterTable(dtAllMovements, string.Format("idEmployee = '{0}' AND date >= '{1}' AND date <= '{2}' AND (workcode = '0' OR workcode = '1' OR workcode = '2' OR workcode = '3' OR workcode = '4' OR workcode = '5' OR workcode = '6' OR workcode = '7' OR workcode = '8' OR workcode = '9' OR workcode = '10' OR idTaskManagement = '{3}') ", employee.IdEmployees, SharedUtils.DateTimeToString(currentSchedule.StartOfDay, "yyyy-MM-dd HH:mm:ss"), SharedUtils.DateTimeToString(currentSchedule.EndOfDay, "yyyy-MM-dd HH:mm:ss"), "00000000-0000-0000-0000-000000000000")), currentSchedule, false);
+                                AutomaticCloseDays(employee.IdEmployees.ToString(), Utils.FilterTable(dtAllMovements, string.Format("idEmployees = '{0}' AND date >= '{1}' AND date <= '{2}' AND (workcode = '0' OR workcode = '1' OR workcode = '2' OR workcode = '3' OR workcode = '4' OR workcode = '5' OR workcode = '6' OR workcode = '7' OR workcode = '8' OR workcode = '9' OR workcode = '10' OR idTaskManagement = '{3}') ", employee.IdEmployees, SharedUtils.DateTimeToString(currentSchedule.StartOfDay, "yyyy-MM-dd HH:mm:ss"), SharedUtils.DateTimeToString(currentSchedule.EndOfDay, "yyyy-MM-dd HH:mm:ss"), "00000000-0000-0000-0000-000000000000")), currentSchedule, false);
                             }
                         }
                         prevSchedule = currentSchedule;
@@ -145,12 +146,12 @@ namespace time.track.logic {
             }
             return result;
         }
-        private ScheduleDto GetSchedule(Guid scheduleId) {
+        internal ScheduleDto GetSchedule(Guid scheduleId) {
             return SharedUtils.DeepClone(scheduleId == Guid.Empty ?
                 _logic.AuxiliarTables.Schedules.Where(x => x.IdSchedules == Oids.idSchedules).FirstOrDefault() :
                 _logic.AuxiliarTables.Schedules.Where(x => x.IdSchedules == scheduleId).FirstOrDefault());
         }
-        private List<BreakDto> GetScheduleBreaks(ScheduleDto schedule) {
+        internal List<BreakDto> GetScheduleBreaks(ScheduleDto schedule) {
             List<BreakDto> result = new List<BreakDto>();
             if (schedule.EmployeeHasSchedule) {
                 result = _logic.AuxiliarTables.Breaks.Where(x => x.IdSchedules == schedule.IdSchedules).ToList() ?? new List<BreakDto>();

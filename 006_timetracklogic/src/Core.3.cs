@@ -17,7 +17,7 @@ namespace time.track.logic
         {
             try
             {
-                DataRow[] existWorkResume = employeesWorkResumeInformation.DtWorkResumes.Select(string.Format("idEmployees = '{0}' AND date >= '{1}' AND date <= '{2}' ",
+                DataRow[] existWorkResume = employeesWorkResumeInformation.DtWorkResumes.Select(string.Format("idEmployee = '{0}' AND date >= '{1}' AND date <= '{2}' ",
                                                                                                                employeesWorkResumeInformation.Employee.IdEmployees,
                                                                                                                SharedUtils.DateTimeToString(date, "yyyy-MM-dd HH:mm:ss"),
                                                                                                                SharedUtils.DateTimeToString(date.GetEndDay(), "yyyy-MM-dd HH:mm:ss")));
@@ -488,7 +488,7 @@ namespace time.track.logic
 
         public bool IsEmployeeOnAbsenceForDate(String idEmployee, DateTime date, out DataTable employeeAbsences, DateTime start, DateTime stop, bool isento)
         {
-            employeeAbsences = _logic.DbMethods.GetEmployeeAbsencesFromDate(idEmployee, start, stop, date, isento, false, activeAbsences: true);
+            employeeAbsences = _logic.DbMethods.GetEmployeeAbsencesFromDate(idEmployee, start, stop, date, isento, false, approved: true);
             if (employeeAbsences != null && employeeAbsences.Rows.Count > 0)
             {
                 for (int i = 0; i < employeeAbsences.Rows.Count; i++)

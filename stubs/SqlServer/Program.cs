@@ -595,6 +595,7 @@ class Session
     static string Translate(string s)
     {
         s = Regex.Replace(s, @"@@ROWCOUNT", "changes()", I);
+        s = Regex.Replace(s, @"\bDEFAULT\s+(\w+\s*\(\s*\))", "DEFAULT ($1)", I);
         s = Regex.Replace(s, @"\bISNULL\s*\(", "IFNULL(", I);
         s = Regex.Replace(s, @"@@IDENTITY|\bSCOPE_IDENTITY\s*\(\s*\)", "last_insert_rowid()", I);
         s = Regex.Replace(s, @"(\[?master\]?\s*\.\s*(\[?(dbo|sys)\]?)?\s*\.\s*)?\[?\bsysdatabases\]?|(\[?master\]?\s*\.\s*)?\[?\bsys\]?\s*\.\s*\[?databases\b\]?", "sys.databases", I);

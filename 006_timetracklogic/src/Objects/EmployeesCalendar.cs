@@ -69,7 +69,7 @@ namespace time.track.logic.Objects
                             schedule = employee.Schedules[startDate.Date];
 
                         if (schedule == null)
-                            schedule = new Schedules(_logic, idEmployees:idEmployees, date: startDate, getChanges: true, getExceptions: true).SchedulesDto;
+                            schedule = new Schedules(_logic, idEmployees: employee.Employee.IdEmployees.ToString(), date: startDate, getChanges: true, getExceptions: true).SchedulesDto;
 
                         string text = "Black";
                         string back = "White";
@@ -87,7 +87,7 @@ namespace time.track.logic.Objects
                             }
                         }
 
-                        bool isHoliday = _logic.Core.VerifyHolidays(startDate, idEmployees);
+                        bool isHoliday = _logic.Core.VerifyHolidays(startDate, employee.Employee.IdEmployees.ToString());
 
                         if (vacation.Length > 0)
                         {

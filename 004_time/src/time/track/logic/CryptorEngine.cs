@@ -24,11 +24,7 @@ namespace time.track.logic
                     return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(data, 0, data.Length));
                 }
             }
-            catch (FormatException)
-            {
-                return cipherText;
-            }
-            catch (CryptographicException)
+            catch (Exception ex) when (ex is FormatException || ex is CryptographicException || ex is ArgumentException)
             {
                 return cipherText;
             }

@@ -10,5 +10,7 @@ namespace time.track.utils.Enums
         Sector = 5,
         CanteenPlateType = 6,
         CanteenPlate = 7,
+        None = 8,
+        CanteenPlateEmployee = 9,
     }
 }

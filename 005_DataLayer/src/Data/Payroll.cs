@@ -1,0 +1,7 @@
+namespace Data
+{
+    public class Payroll : Repository
+    {
+        public Payroll(string connectionString) : base(connectionString) { }
+    }
+}

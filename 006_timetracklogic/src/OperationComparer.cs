@@ -1,0 +1,24 @@
+using System;
+using System.Collections;
+
+namespace time.track.logic
+{
+    /// <summary>
+    /// Orders CoreOperations by their time.
+    /// </summary>
+    public class OperationComparer : IComparer
+    {
+        private readonly SortDirection _direction;
+
+        public OperationComparer(SortDirection direction)
+        {
+            _direction = direction;
+        }
+
+        public int Compare(object x, object y)
+        {
+            int result = DateTime.Compare(((CoreOperations)x).OperationTime, ((CoreOperations)y).OperationTime);
+            return _direction == SortDirection.Asc ? result : -result;
+        }
+    }
+}

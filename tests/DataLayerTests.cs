@@ -1,0 +1,87 @@
+using System;
+using System.Data.SqlClient;
+using System.Linq;
+using time.track.logic.Dtos;
+using Xunit;
+
+namespace tests
+{
+    public class DataLayerTests : IClassFixture<SqlServerFixture>
+    {
+        readonly SqlServerFixture server;
+
+        public DataLayerTests(SqlServerFixture server)
+        {
+            this.server = server;
+        }
+
+        DataLayer.DataLayer NewDatabase(string name, string appVersion)
+        {
+            var dataLayer = new DataLayer.DataLayer("", "", server.ConnectionString(name), false);
+            dataLayer.CheckDatabaseVersion(AppDomain.CurrentDomain.BaseDirectory, "EN", appVersion);
+            return dataLayer;
+        }
+
+        object Scalar(string database, string sql)
+        {
+            using (var connection = new SqlConnection(server.ConnectionString(database)))
+            using (var command = new SqlCommand(sql, connection))
+            {
+                connection.Open();
+                return command.ExecuteScalar();
+            }
+        }
+
+        [Fact]
+        public void DatabaseIsCreatedStampedAndUpgradedOnlyByANewerVersion()
+        {
+            string name = "db" + Guid.NewGuid().ToString("N");
+            var dataLayer = NewDatabase(name, "2.1.0");
+            Assert.Equal("2.1.0", Scalar(name, "SELECT [version] FROM [DatabaseVersion]"));
+            Assert.Contains(dataLayer.GetAllReasonDto(), r => r.IdReasons == time.track.logic.Oids.idReasonsFault);
+
+            dataLayer.CheckDatabaseVersion(AppDomain.CurrentDomain.BaseDirectory, "EN", "2.0.9");
+            Assert.Equal("2.1.0", Scalar(name, "SELECT [version] FROM [DatabaseVersion]"));
+            dataLayer.CheckDatabaseVersion(AppDomain.CurrentDomain.BaseDirectory, "EN", "2.10.0");
+            Assert.Equal("2.10.0", Scalar(name, "SELECT [version] FROM [DatabaseVersion]"));
+        }
+
+        [Fact]
+        public void GenericRepositoryKeepsADtoThroughItsLife()
+        {
+            var dataLayer = NewDatabase("db" + Guid.NewGuid().ToString("N"), "1.0.0");
+            var holiday = new HolidayDto { Name = "Carnival", Day = 17, Month = 2, Year = 2026, HalfDay = true };
+            Assert.True(dataLayer.AddHolidayDto(holiday));
+            holiday.Name = "Carnaval";
+            Assert.True(dataLayer.UpdateHolidayDto(holiday));
+            HolidayDto stored = dataLayer.GetHolidayDto(holiday.IdHolidays);
+            Assert.Equal("Carnaval", stored.Name);
+            Assert.True(stored.HalfDay);
+            Assert.Single(dataLayer.GetAllHolidayDto(), h => h.IdHolidays == holiday.IdHolidays);
+            Assert.True(dataLayer.DeleteHolidayDto(holiday.IdHolidays));
+            Assert.Null(dataLayer.GetHolidayDto(holiday.IdHolidays));
+        }
+
+        [Fact]
+        public void CloudAccountsResolveTheTenantOrGiveTheDefaults()
+        {
+            string accounts = "acc" + Guid.NewGuid().ToString("N");
+            Scalar("master", $"CREATE DATABASE [{accounts}]");
+            Scalar(accounts, "CREATE TABLE Accounts (Account_id nvarchar(50), state int, ConnectionString nvarchar(max), NumberOfUsers int, ExpirationDate datetime, AccountType_id nvarchar(50), ModuleService bit)");
+            string tenant = server.ConnectionString("tenant");
+            Scalar(accounts, $"INSERT INTO Accounts VALUES ('A1', 1, '{tenant}', 40, '2030-01-31 00:00:00', 'TIMETRACK_CLOUD', 1)");
+            Scalar(accounts, $"INSERT INTO Accounts VALUES ('A2', 0, '{tenant}', 50, '2030-01-31 00:00:00', 'TIMETRACK_CLOUD', 1)");
+
+            var active = new DataLayer.DataLayer("A1", "", server.ConnectionString(accounts), true);
+            Assert.Equal(tenant, active.ConnectionString);
+            Assert.Equal(40, active.GetNumberOfUsersFromAccountID("A1"));
+            Assert.Equal(new DateTime(2030, 1, 31), active.GetExpirationDateFromAccountID("A1"));
+
+            var inactive = new DataLayer.DataLayer("A2", "", server.ConnectionString(accounts), true);
+            Assert.Equal("", inactive.ConnectionString);
+            Assert.Equal(15, inactive.GetNumberOfUsersFromAccountID("A2"));
+            Assert.Equal("", new DataLayer.DataLayer("none", "", server.ConnectionString(accounts), true).ConnectionString);
+            Assert.True(inactive.GetExpirationDateFromAccountID("none") > DateTime.Now.AddDays(14));
+        }
+    }
+}
