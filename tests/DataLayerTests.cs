@@ -83,5 +83,53 @@ namespace tests
             Assert.Equal("", new DataLayer.DataLayer("none", "", server.ConnectionString(accounts), true).ConnectionString);
             Assert.True(inactive.GetExpirationDateFromAccountID("none") > DateTime.Now.AddDays(14));
         }
+    
+        static EmployeeDto Employee(DataLayer.DataLayer dataLayer, int number)
+        {
+            var employee = new EmployeeDto { IdEmployees = Guid.NewGuid(), Number = number, Name = "Employee " + number, Enable = true };
+            Assert.True(dataLayer.AddEmployeeDto(employee));
+            return employee;
+        }
+
+        [Fact]
+        public void EmployeesAreListedUntilDeleted()
+        {
+            var dataLayer = NewDatabase("db" + Guid.NewGuid().ToString("N"), "1.0.0");
+            string id = Employee(dataLayer, 41).IdEmployees.ToString();
+            Assert.Equal("Employee 41", dataLayer.getEmployee(id, false).Rows[0]["name"]);
+            Assert.Contains(dataLayer.getAllEmployeesDetails(Guid.Empty.ToString()).Rows.Cast<System.Data.DataRow>(), r => r["number"].ToString() == "41");
+            dataLayer.delEmployee(id, true);
+            Assert.DoesNotContain(dataLayer.getAllEmployeesDetails(Guid.Empty.ToString()).Rows.Cast<System.Data.DataRow>(), r => r["number"].ToString() == "41");
+        }
+
+        [Fact]
+        public void MovementsAreReadBackInTheirIntervalUnlessIgnored()
+        {
+            var dataLayer = NewDatabase("db" + Guid.NewGuid().ToString("N"), "1.0.0");
+            string id = Employee(dataLayer, 5).IdEmployees.ToString();
+            var day = new DateTime(2026, 3, 2);
+            string entry = dataLayer.addMoviment(day.AddHours(9), id, "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
+            dataLayer.addMoviment(day.AddHours(18), id, "15fdeb65-f005-4af2-bce3-b65007b2044a", Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
+            dataLayer.addMoviment(day.AddDays(1).AddHours(9), id, "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
+            var movements = dataLayer.GetLastEmployeeMovimentsFrominterval(id, day, day.GetEndDay());
+            Assert.Equal(new[] { day.AddHours(9), day.AddHours(18) }, movements.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToDateTime(r["date"])));
+            Assert.Equal(3, dataLayer.getMovimentsCount());
+            dataLayer.setMovimentIgnored(entry, true);
+            Assert.Single(dataLayer.GetLastEmployeeMovimentsFrominterval(id, day, day.GetEndDay()).Rows);
+        }
+
+        [Fact]
+        public void AbsencesAndVacationsAreFoundByTheirPeriod()
+        {
+            var dataLayer = NewDatabase("db" + Guid.NewGuid().ToString("N"), "1.0.0");
+            string id = Employee(dataLayer, 6).IdEmployees.ToString();
+            dataLayer.addEmployeeAbsences(id, new DateTime(2026, 3, 2, 9, 0, 0), new DateTime(2026, 3, 2, 11, 0, 0), 0, time.track.logic.Oids.idReasonsFaultJustify.ToString(), "doctor", true, 2, 0, "", out string idAbsence, true);
+            var absences = dataLayer.GetEmployeeDatePeriodAbsences(id, new DateTime(2026, 3, 1), new DateTime(2026, 3, 31));
+            Assert.Equal(idAbsence, absences.Rows.Cast<System.Data.DataRow>().Single()["idAbsences"].ToString(), true);
+            Assert.Empty(dataLayer.GetEmployeeDatePeriodAbsences(id, new DateTime(2026, 4, 1), new DateTime(2026, 4, 30)).Rows);
+            Assert.True(dataLayer.AddVacationDto(new VacationDto { IdEmployees = Guid.Parse(id), StartDate = new DateTime(2026, 8, 3), EndDate = new DateTime(2026, 8, 7), Approved = true, ApprovedBySuperior = true }));
+            Assert.Single(dataLayer.GetEmployeeVacationFromDate(id, new DateTime(2026, 8, 5)).Rows);
+            Assert.Empty(dataLayer.GetEmployeeVacationFromDate(id, new DateTime(2026, 8, 10)).Rows);
+        }
     }
 }
