@@ -510,6 +510,18 @@ class Session
 
     List<object[]> Run(string masked, List<string> lits, Dictionary<string, object> ps, List<(string, string)> cols)
     {
+        if (lits.Any(IsBoolText))
+        {
+            // SQL Server converts 'True'/'False' compared with or set into a bit column; SQLite does not.
+            var bits = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            using (var cmd = conn.CreateCommand())
+            {
+                cmd.CommandText = "SELECT DISTINCT p.name FROM sqlite_master m, pragma_table_info(m.name) p WHERE m.type = 'table' AND lower(p.type) = 'bit'";
+                using (var rd = cmd.ExecuteReader()) while (rd.Read()) bits.Add(rd.GetString(0));
+            }
+            masked = Regex.Replace(masked, @"(\w+)(\]?\s*(=|<>|!=)\s*)\x01(\d+)\x01", k => bits.Contains(k.Groups[1].Value) && IsBoolText(lits[int.Parse(k.Groups[4].Value)])
+                ? k.Groups[1].Value + k.Groups[2].Value + (lits[int.Parse(k.Groups[4].Value)].IndexOf("true", StringComparison.OrdinalIgnoreCase) >= 0 ? "1" : "0") : k.Value);
+        }
         string sql = Regex.Replace(Translate(masked), "\x01(\\d+)\x01", k => lits[int.Parse(k.Groups[1].Value)]);
         if (sql.Contains("sys.databases", StringComparison.OrdinalIgnoreCase))
             Exec("DELETE FROM sys.databases;" + string.Concat(DbNames().Select((f, i) =>
@@ -591,6 +603,8 @@ class Session
         }
         return sb.ToString();
     }
+
+    static bool IsBoolText(string literal) => Regex.IsMatch(literal, "^N?'(true|false)'$", I);
 
     static string Translate(string s)
     {
