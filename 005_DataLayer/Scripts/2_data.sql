@@ -44,3 +44,9 @@ INSERT INTO [Functions] ([idFunctions], [name], [description]) VALUES ('d60b6b12
 INSERT INTO [Employees] ([idEmployees], [number], [name], [idDepartment], [enable]) VALUES ('60b2c737-44ad-44d2-adeb-797a69213ab0', 0, 'Administrador', '623e6c22-5f51-469d-851e-818b95d5bf33', 1);
 INSERT INTO [Users] ([idUsers], [name], [username], [password], [active], [idEmployees], [automaticApproval], [changePasswordNextLogin], [adminApproval], [need2FA], [allReasonsAvailable], [allScalesAvailable], [allSectorsAvailable]) VALUES ('0b9e7a52-3c1d-4f6e-9a8b-5d2c1e0f4a37', 'Administrador', 'admin', '21232f297a57a5a743894a0e4a801fc3', 1, '60b2c737-44ad-44d2-adeb-797a69213ab0', 1, 0, -1, 0, 1, 1, 1);
 INSERT INTO [UsersRoles] ([idUserRole], [idUser], [idRole], [idUsers], [idRoles]) VALUES ('5f1c2b8e-7d4a-4e93-b6a1-2c9d8e7f6a10', '0b9e7a52-3c1d-4f6e-9a8b-5d2c1e0f4a37', 'a654b5a3-ff08-4eec-bb27-f4f748607f2a', '0b9e7a52-3c1d-4f6e-9a8b-5d2c1e0f4a37', 'a654b5a3-ff08-4eec-bb27-f4f748607f2a');
+-- Audit types: the resources column names the text pattern (Shared.Rm_GetString) of each audit line.
+INSERT INTO [SystemAuditType] ([idSystemAuditType], [name], [resources]) VALUES ('4a6e396f-1d89-4f5d-b315-097aa408b855', N'Add', 'AuditTypeAdd');
+INSERT INTO [SystemAuditType] ([idSystemAuditType], [name], [resources]) VALUES ('4a6e396f-1d89-4f5d-b315-097aa408b856', N'Open record', 'AuditTypeOpen');
+INSERT INTO [SystemAuditType] ([idSystemAuditType], [name], [resources]) VALUES ('4a6e396f-1d89-4f5d-b315-097aa408b857', N'Change', 'AuditTypeChange');
+INSERT INTO [SystemAuditType] ([idSystemAuditType], [name], [resources]) VALUES ('4a6e396f-1d89-4f5d-b315-097aa408b858', N'Delete', 'AuditTypeDelete');
+INSERT INTO [SystemAuditType] ([idSystemAuditType], [name], [resources]) VALUES ('4a6e396f-1d89-4f5d-b315-097aa408b859', N'View', 'AuditTypeView');
