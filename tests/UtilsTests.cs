@@ -39,7 +39,7 @@ namespace tests
         public void NextRunFollowsDaysMonthAndOneTimeRules()
         {
             DateTime now = DateTime.Now;
-            DateTime weekly = SharedUtils.GetNextRunDate(true, now.Date.AddDays(-10), ((int)now.AddDays(2).DayOfWeek).ToString(), "03:15", false, "", "", false, 1);
+            DateTime weekly = SharedUtils.GetNextRunDate(true, now.Date.AddDays(-10), ((int)now.AddDays(2).DayOfWeek + 1).ToString(), "03:15", false, "", "", false, 1);
             Assert.Equal(now.Date.AddDays(2).AddHours(3).AddMinutes(15), weekly);
             DateTime monthly = SharedUtils.GetNextRunDate(true, now.Date, "", "00:00", false, "", "", true, 31);
             Assert.Equal(DateTime.DaysInMonth(monthly.Year, monthly.Month), monthly.Day);

@@ -1,22 +1,16 @@
 using DevExpress.Web;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraReports.UI;
 using System.Data;
 using System.Web.UI.WebControls;
 using System.Web;
 
 using System.Web.Security;
 
-using time.track.portal.logic.WebAPIModels;
 using Newtonsoft.Json;
 using time.track.utils;
 
-using RestSharp;
-using time.track.portal.logic.WebAPIModels.UkgPro;
 using System.Xml.Serialization;
 using System.Security.Policy;
 using time.track.logic;
-using DevExpress.Web.Rendering;
 
 public partial class AddNewEmployee : BasePageExtended
 {

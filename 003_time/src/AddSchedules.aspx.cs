@@ -3,12 +3,10 @@ using System;
 using System.Data;
 using static time.track_portal.Schedules;
 using System.Collections.Generic;
-using TimeTrackLogic.Logic;
 using DataLayer;
 using System.Web;
 using time.track.logic;
 using System.Linq;
-using System.DirectoryServices.AccountManagement;
 
 public partial class Schedules_AddSchedules : BasePageExtended
 {
@@ -75,20 +73,6 @@ public partial class Schedules_AddSchedules : BasePageExtended
           string entryTime = convertDateTimeToHHMM(entryTimeDt);
 
           
-          // Change the changed attributes
-          sessionDataTableBreaks.Rows[i][("breakType")] = breakTypeId;
-          sessionDataTableBreaks.Rows[i][("breakTypeString")] = breakTypeName;
-          sessionDataTableBreaks.Rows[i][("duration")] = durationDt;
-          sessionDataTableBreaks.Rows[i][("exitHour")] = exitTimeDt;
-          sessionDataTableBreaks.Rows[i][("entryHour")] = entryTimeDt;
-          sessionDataTableBreaks.Rows[i][("tolerance")] = ASPxTimeEditBreakTolerance.DateTime;
-          sessionDataTableBreaks.Rows[i][("countToRemoveLunchHour")] = ASPxCheckBoxCountToRemoveLunchHour.Checked;
-          sessionDataTableBreaks.Rows[i][("proccessTimeAndMovs")] = ASPxCheckBoxProccessTimeAndMovs.Checked;
-
-          
-          ASPxGridView1.DataSource = sessionDataTableBreaks.Copy();
-          ASPxGridView1.DataBind();
-
           string aux = "";
           string langPT = "PT";
           if ((sessionDataTableBreaks.Rows[i][1]).ToString() != ASPxComboBoxBreakType.SelectedItem.Text.ToString())
@@ -187,6 +171,20 @@ public partial class Schedules_AddSchedules : BasePageExtended
             durationMin);
           }
           string pauseChangedES = string.Format(Shared.Rm_GetString("PauseChanged", langES) + " " + aux);
+
+          // Change the changed attributes
+          sessionDataTableBreaks.Rows[i][("breakType")] = breakTypeId;
+          sessionDataTableBreaks.Rows[i][("breakTypeString")] = breakTypeName;
+          sessionDataTableBreaks.Rows[i][("duration")] = durationMin;
+          sessionDataTableBreaks.Rows[i][("exitHour")] = exitTime;
+          sessionDataTableBreaks.Rows[i][("entryHour")] = entryTime;
+          sessionDataTableBreaks.Rows[i][("tolerance")] = convertDateTimeToHHMM(ASPxTimeEditBreakTolerance.DateTime);
+          sessionDataTableBreaks.Rows[i][("countToRemoveLunchHour")] = ASPxCheckBoxCountToRemoveLunchHour.Checked;
+          sessionDataTableBreaks.Rows[i][("proccessTimeAndMovs")] = ASPxCheckBoxProccessTimeAndMovs.Checked;
+
+          
+          ASPxGridView1.DataSource = sessionDataTableBreaks.Copy();
+          ASPxGridView1.DataBind();
 
           Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", pauseChangedPT, pauseChangedEN,
            pauseChangedFR, pauseChangedES, EmployeeDetails.User.IdUsers.ToString(), "Portal");

@@ -1,5 +1,4 @@
 using DevExpress.Web;
-using DevExpress.Web.ASPxHtmlEditor;
 using DevExpress.Web.ASPxTreeList;
 using System;
 using System.Collections.Generic;

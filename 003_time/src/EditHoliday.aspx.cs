@@ -1,4 +1,3 @@
-using DevExpress.Data.ExpressionEditor;
 using DevExpress.Web;
 using System;
 using System.Collections.Generic;

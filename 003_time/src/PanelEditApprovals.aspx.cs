@@ -352,9 +352,9 @@ public partial class PanelEditApprovals : BasePageExtended
 
 
         DataTable data = TimeTrackLogic.Logic.DbMethods.GetHoursPackageToApprove(idEmployeeEdit, startDay.Date, startDay.Date.AddDays(1).AddSeconds(-1));
-        data.Columns.Add("totalHours", typeof(String));
         if (data != null)
         {
+            data.Columns.Add("totalHours", typeof(String));
             foreach (DataRow row in data.Rows)
             {
                 TimeSpan timeSpan = TimeSpan.FromMinutes(Convert.ToInt32(row["total"]));
@@ -950,7 +950,8 @@ public partial class PanelEditApprovals : BasePageExtended
                 string compensation = sessionDataTableExtraHours.Rows[i]["compensation"].ToString();
                 string fundament = sessionDataTableExtraHours.Rows[i]["fundament"].ToString();
 
-                DataRow[] drow = sessionDataTableExtraHours.Select(string.Format("idWorkResume = '{0}'", idWorkResume));
+                DateTime day = Convert.ToDateTime(sessionDataTableExtraHours.Rows[i]["date"]).Date;
+                DataRow[] drow = TimeTrackLogic.Logic.DbMethods.GetWorkResume(day, day.AddDays(1).AddSeconds(-1), sessionDataTableExtraHours.Rows[i]["idEmployee"].ToString()).Select(string.Format("idWorkResume = '{0}'", idWorkResume));
                 if (drow.Length != 0)
                 {
                     string value1 = "";

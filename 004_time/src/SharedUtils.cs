@@ -205,9 +205,9 @@ public static class SharedUtils
     }
 
     /// <summary>
-    /// Next run of a scheduled service: from its start date and time, on the days to repeat (day-of-week numbers,
-    /// 0 Sunday, or names), or once a month on dayOfMonth; with repeatTime, again every timeToRepeat until
-    /// repeatDuration has passed that day. A service that does not repeat runs once.
+    /// Next run of a scheduled service: from its start date and time, on the days to repeat (the digits of the
+    /// days, 1 Sunday to 7 Saturday, as the alarms use them), or once a month on dayOfMonth; with repeatTime, again
+    /// every timeToRepeat until repeatDuration has passed that day. A service that does not repeat runs once.
     /// </summary>
     public static DateTime GetNextRunDate(bool repeat, DateTime date, string daysToRepeat, string time, bool repeatTime, string timeToRepeat, string repeatDuration, bool oneTimePerMonth, int dayOfMonth)
     {
@@ -220,11 +220,10 @@ public static class SharedUtils
             DateTime once = date.Date.Add(start);
             return once > now ? once : DateTime.MaxValue.Date;
         }
-        string[] days = (daysToRepeat ?? "").Split(new[] { ',', ';', ' ' }, StringSplitOptions.RemoveEmptyEntries);
         for (DateTime day = (date.Date > now.Date ? date.Date : now.Date); day < now.Date.AddYears(1).AddMonths(1); day = day.AddDays(1))
         {
             bool runsToday = oneTimePerMonth ? day.Day == Math.Min(dayOfMonth, DateTime.DaysInMonth(day.Year, day.Month))
-                : days.Length == 0 || days.Any(d => d == ((int)day.DayOfWeek).ToString() || day.DayOfWeek.ToString().StartsWith(d, StringComparison.OrdinalIgnoreCase));
+                : (daysToRepeat ?? "").Contains(((int)day.DayOfWeek + 1).ToString());
             if (!runsToday)
                 continue;
             for (TimeSpan offset = TimeSpan.Zero; offset <= (repeatTime && step > TimeSpan.Zero ? duration : TimeSpan.Zero); offset += step > TimeSpan.Zero ? step : TimeSpan.FromDays(1))

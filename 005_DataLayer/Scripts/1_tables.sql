@@ -744,7 +744,9 @@ CREATE TABLE [EmployeesAlerts] (
     [superiorBodyTemplate] nvarchar(max) NULL,
     [sendToSpecificEmail] nvarchar(max) NULL,
     [sendToSpecificSMS] nvarchar(max) NULL,
-    [mergeEmailsIntoOne] bit NULL
+    [mergeEmailsIntoOne] bit NULL,
+    [properties] nvarchar(max) NULL,
+    [onlySendIfEmployeeHasFingerPrint] bit NULL
 );
 
 CREATE TABLE [EmployeesAptitudeExams] (

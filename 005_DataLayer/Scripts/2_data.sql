@@ -50,3 +50,8 @@ INSERT INTO [SystemAuditType] ([idSystemAuditType], [name], [resources]) VALUES 
 INSERT INTO [SystemAuditType] ([idSystemAuditType], [name], [resources]) VALUES ('4a6e396f-1d89-4f5d-b315-097aa408b857', N'Change', 'AuditTypeChange');
 INSERT INTO [SystemAuditType] ([idSystemAuditType], [name], [resources]) VALUES ('4a6e396f-1d89-4f5d-b315-097aa408b858', N'Delete', 'AuditTypeDelete');
 INSERT INTO [SystemAuditType] ([idSystemAuditType], [name], [resources]) VALUES ('4a6e396f-1d89-4f5d-b315-097aa408b859', N'View', 'AuditTypeView');
+-- Parameters whose value the logic reads as text without a null check (days of week, e.g. '1,7'; empty: none).
+INSERT INTO [Parameters] ([idParameters], [name], [value], [defaultValue]) VALUES ('b7f0c1a2-6d3e-4f58-9a1b-2c3d4e5f6a01', 'HourPackageDayToUse', '', '');
+INSERT INTO [Parameters] ([idParameters], [name], [value], [defaultValue]) VALUES ('b7f0c1a2-6d3e-4f58-9a1b-2c3d4e5f6a02', 'HourPackageDayToUseNegative', '', '');
+INSERT INTO [Parameters] ([idParameters], [name], [value], [defaultValue]) VALUES ('b7f0c1a2-6d3e-4f58-9a1b-2c3d4e5f6a03', 'ExtraHourNightShift', '2001-01-01 22:00:00', '2001-01-01 22:00:00');
+INSERT INTO [Parameters] ([idParameters], [name], [value], [defaultValue]) VALUES ('b7f0c1a2-6d3e-4f58-9a1b-2c3d4e5f6a04', 'ExtraHourNightShiftEnd', '2001-01-01 07:00:00', '2001-01-01 07:00:00');

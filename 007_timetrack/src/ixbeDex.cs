@@ -6,18 +6,11 @@ namespace time.track
     using System.ServiceProcess;
     using System.Linq;
     using logic;
-    using logic.Reports;
-    using Device;
-    using DevExpress.XtraReports.UI;
-    using DevExpress.XtraPrinting;
     using System.Data.SqlClient;
-    using RestSharp;
-    using DevExpress.Pdf;
-    using time.track.DeviceConnections;
     using Newtonsoft.Json;
     using static time.track.utils.Shared;
 
-    partial class ixbeDex
+    partial class timetrackService
     {
         private void ProcessEmployeesAlerts(DataTable dtEmployeesAlerts)
         {
@@ -541,7 +534,7 @@ namespace time.track
                                                         }
                                                     }
 
-                                                    if(Logic.Core.IsEmployeeOnVacations(idEmployees, dt, ref dayHour))
+                                                    if(Logic.Core.IsEmployeeOnVacations(idEmployees, dt, out dayHour))
                                                     {
                                                         ts = ts.Subtract(TimeSpan.FromHours(8));
                                                     }

@@ -1,10 +1,8 @@
 namespace time.track
 {
     using log4net;
-    using RestSharp;
     using System;
     using System.Threading;
-    using time.track.framework;
     using time.track.logic;
     using time.track.logic.Dtos;
     using time.track.utils;
@@ -627,7 +625,7 @@ namespace time.track
                                         ""
                                      ))
                                 {
-                                    query += string.Format("UPDATE [MovimentsFromDevice] SET imported = 1, description = '{0}', updatedAt = '{1}' WHERE idDevices = '{2}' AND dwEnrollNumber = '{3}' AND dwDate = '{4}';\\n",
+                                    query += string.Format("UPDATE [MovimentsFromDevice] SET imported = 1, description = '{0}', updatedAt = '{1}' WHERE idDevices = '{2}' AND dwEnrollNumber = '{3}' AND dwDate = '{4}';\n",
                                         "Movimento importado com sucesso", Utils.DateTimeNowToString(), EscapeSqlValue(device.IdDevice), EscapeSqlValue(deviceMovs.Rows[i]["dwEnrollNumber"].ToString()), Utils.DateTimeToString(Convert.ToDateTime(deviceMovs.Rows[i]["dwDate"])));
                                 }
                             }

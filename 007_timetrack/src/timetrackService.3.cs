@@ -5,7 +5,6 @@ using time.track.logic;
 using time.track.utils;
 using Shared = time.track.utils.Shared;
 using System.Data;
-using DevExpress.XtraReports.UI;
 using System.Data.SqlClient;
 using System.Net.Mail;
 using Microsoft.ApplicationBlocks.Data;

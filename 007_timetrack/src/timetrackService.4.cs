@@ -7,7 +7,6 @@ using System.IO;
 using System.Collections;
 
 using time.track.logic;
-using time.track.framework;
 using DeviceConnections;
 using System.Windows.Forms;
 using System.ServiceProcess;

@@ -1,12 +1,8 @@
 using System;
 using TalrirelSAP = timetrackService.TalrirelSAP;
-using time.track.framework;
-using time.track.framework.ClassifyShift;
-using time.track.framework.QueriesBuilder;
 using time.track.logic;
 using time.track.utils;
 using Shared = time.track.utils.Shared;
-using time.track.utils.Framework;
 
 namespace time.track
 {

@@ -540,8 +540,13 @@ class Session
                 else if (v is byte[] b) raw.sqlite3_bind_blob(st, i, b);
             }
             int count = raw.sqlite3_column_count(st);
+            string head = Regex.Split(masked, @"\bFROM\b", I)[0]; // SQL Server names a column as the select list writes it, SQLite as the table declares it
             for (int i = 0; i < count; i++)
-                cols?.Add((raw.sqlite3_column_name(st, i).utf8_to_string(), raw.sqlite3_column_decltype(st, i).utf8_to_string()));
+            {
+                string name = raw.sqlite3_column_name(st, i).utf8_to_string();
+                Match written = Regex.Match(head, @"(?<![\w@])" + Regex.Escape(name) + @"(?!\w)", I);
+                cols?.Add((written.Success ? written.Value : name, raw.sqlite3_column_decltype(st, i).utf8_to_string()));
+            }
             var rows = new List<object[]>();
             int rc;
             while ((rc = raw.sqlite3_step(st)) == raw.SQLITE_ROW)

@@ -22,6 +22,23 @@ namespace Data
             Execute("INSERT INTO [AlertsSMS] (idAlertsSMS, idEmployeesAlerts, phone, message, sent, createdAt) VALUES (@id, @idEmployeesAlerts, @phone, @message, @sent, @now)",
                 new { id = Guid.NewGuid(), idEmployeesAlerts, phone, message, sent, now = DateTime.Now });
 
+        // The alerts of the enabled employees, for the service's daily check.
+        public DataTable GetEmployeesAlerts() =>
+            Query("SELECT ea.* FROM [EmployeesAlerts] ea INNER JOIN [Employees] e ON e.idEmployees = ea.idEmployees WHERE e.enable = @enable AND e.deletedAt IS NULL", new { enable = true });
+
+        // The queued e-mails and SMS not sent yet, oldest first, and their marks once sent.
+        public DataTable GetAlertsEmailToSend() =>
+            Query("SELECT * FROM [AlertsEmail] WHERE COALESCE(sent, @sent) = @sent AND deletedAt IS NULL ORDER BY createdAt", new { sent = false });
+
+        public int UpdateAlertsEmailSent(string idAlertsEmail, bool sent, bool error) =>
+            Execute("UPDATE [AlertsEmail] SET sent = @sent, error = @error WHERE idAlertsEmail = @idAlertsEmail", new { idAlertsEmail, sent, error });
+
+        public DataTable GetAlertsSMSToSend() =>
+            Query("SELECT * FROM [AlertsSMS] WHERE COALESCE(sent, @sent) = @sent ORDER BY createdAt", new { sent = false });
+
+        public int UpdateAlertsSMSSent(string idAlertsSMS, bool sent) =>
+            Execute("UPDATE [AlertsSMS] SET sent = @sent WHERE idAlertsSMS = @idAlertsSMS", new { idAlertsSMS, sent });
+
         // A portal message about the employee: to the employee, or to the superiors when forSuperiors.
         public int AddMailBox(string idEmployee, string idAlertsType, DateTime date, string message, bool forSuperiors) =>
             Execute("INSERT INTO [MailBox] (idMailBox, idEmployees, idAlertsType, [date], message, forSuperiors, createdAt) VALUES (@id, @idEmployee, @idAlertsType, @date, @message, @forSuperiors, @now)",

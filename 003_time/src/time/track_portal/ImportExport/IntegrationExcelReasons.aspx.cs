@@ -62,7 +62,7 @@ namespace time.track_portal.ImportExport
             {
                 Log.Debug("Proccess excel file");
 
-                for (int i = 0; i < dtExcel.Rows.Count; i++)
+                for (int i = 1; i < dtExcel.Rows.Count; i++) // row 0 is the template's header
                 {
                     string code = dtExcel.Rows[i][0].ToString();
                     string name = dtExcel.Rows[i][1].ToString();
@@ -77,7 +77,7 @@ namespace time.track_portal.ImportExport
                     {
                         TimeTrackLogic.Logic.DbMethods.addReasons(name, description, code, "White", "Blue", 0, 0, true, false, false, false, false,
                         false, false, false, false, false, false, false, false, false, false, false, true, false, true, false, false, false,
-                        false, "White", "Blue", false, false, false, 0, true, "", 0, 0, false, false, abbreviation, false, false, false, false, false);
+                        false, false, "White", "Blue", false, false, false, 0, true, "", 0, 0, false, false, abbreviation, false, false, false, false, false);
                     }
                 }
 
@@ -97,7 +97,7 @@ namespace time.track_portal.ImportExport
             string file;
             file = Path.GetFileName(FileUploadDocument.FileName ?? "");
 
-            string path = tempPath + @"\" + file;
+            string path = Path.Combine(tempPath, file);
 
             if (!IsInTempFolder(path))
             {

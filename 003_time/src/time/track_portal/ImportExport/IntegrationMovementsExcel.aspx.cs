@@ -215,7 +215,7 @@ namespace time.track_portal.ImportExport
             string file;
             file = Path.GetFileName(FileUploadDocument.FileName ?? "");
 
-            string path = tempPath + @"\" + file;
+            string path = Path.Combine(tempPath, file);
 
             if (!IsInTempFolder(path))
             {

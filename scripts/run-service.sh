@@ -1,0 +1,38 @@
+#!/bin/bash
+# Runs the service (007) as its users start it, under mono-service, against the SQL Server stand-in (database
+# "timetrack", created on the first start) and one terminal stand-in (point a Devices row at 127.0.0.1:TERMINAL_PORT).
+# Usage: scripts/run-service.sh [SQL_PORT (14331)] [TERMINAL_PORT (4370)]     (or env SQL_PORT / TERMINAL_PORT)
+# Runs until stopped (Ctrl-C / SIGTERM), then stops what it started. Log: 007_timetrack/bin/Debug/net48/Logs/timetrack.log;
+# data and stand-in logs in /tmp/timetrack-service.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+BIN=$PWD/007_timetrack/bin/Debug/net48
+RUN=/tmp/timetrack-service
+SQL_PORT=${1:-${SQL_PORT:-14331}}
+TERMINAL_PORT=${2:-${TERMINAL_PORT:-4370}}
+mkdir -p "$RUN/db"
+PIDS=()
+trap '[ -f "$RUN/service.lock" ] && kill "$(cat "$RUN/service.lock")" 2>/dev/null; kill "${PIDS[@]}" 2>/dev/null; wait' EXIT
+trap 'exit 0' INT TERM
+
+flock /tmp/build.lock dotnet build 007_timetrack/timetrack.csproj -nologo -v q
+flock /tmp/build.lock dotnet build stubs/SqlServer -nologo -v q
+flock /tmp/build.lock dotnet build stubs/Terminal -nologo -v q
+dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll "$SQL_PORT" "$RUN/db" > "$RUN/sqlserver.log" 2>&1 &
+PIDS+=($!)
+dotnet stubs/Terminal/bin/Debug/net10.0/Terminal.dll "$TERMINAL_PORT" "$RUN/terminal.json" > "$RUN/terminal.log" 2>&1 &
+PIDS+=($!)
+until grep -q listening "$RUN/sqlserver.log" && grep -q listening "$RUN/terminal.log"; do sleep 0.2; done
+
+# The program's settings file, in its own format: AppSettings.txt = site database|(unused)|accounts database|cloud,
+# encoded by Globals.Encode with a new key file BrandingItens.dll.
+(cd "$BIN" && csharp -r:timetracklogic.dll -r:time.track.utils.dll -e "var keys = new time.track.logic.EncryptDecryptFiles();
+System.IO.File.WriteAllBytes(\"BrandingItens.dll\", time.track.logic.EncryptDecryptFiles.Keys);
+System.IO.File.WriteAllText(\"AppSettings.txt\", time.track.logic.Globals.Encode(\"Server=127.0.0.1,$SQL_PORT;Database=timetrack;User Id=sa;Password=sa;|||False\", \".\"));" > /dev/null)
+
+rm -f "$RUN/service.lock"
+MONO_IOMAP=all mono-service -l:"$RUN/service.lock" -d:"$BIN" "$BIN/timetrack.exe"
+for i in $(seq 50); do [ -s "$RUN/service.lock" ] && break; sleep 0.2; done
+echo "service running (pid $(cat "$RUN/service.lock")); SQL Server stand-in on 127.0.0.1:$SQL_PORT, terminal on 127.0.0.1:$TERMINAL_PORT"
+echo "log: $BIN/Logs/timetrack.log"
+while kill -0 "$(cat "$RUN/service.lock")" 2>/dev/null; do sleep 1; done
