@@ -24,7 +24,7 @@ if [ -z "$SQL_PORT" ]; then
     flock /tmp/build.lock dotnet build stubs/SqlServer -nologo -v q
     dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll "$SQL_PORT" "$RUN/db" > "$RUN/sqlserver.log" 2>&1 &
     PIDS+=($!)
-    until grep -q listening "$RUN/sqlserver.log"; do sleep 0.2; done
+    until grep -q listening "$RUN/sqlserver.log"; do kill -0 "${PIDS[-1]}" || exit 1; sleep 0.2; done
 fi
 cat > "$WEB/portal.local.config" <<CFG
 <appSettings>

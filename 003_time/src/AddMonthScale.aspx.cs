@@ -7,7 +7,6 @@ using DevExpress.Web.ASPxTreeList;
 using DevExpress.Web;
 using time.track.logic;
 using time.track.utils;
-using time.track.portal.logic;
 using time.track.logic.Resources.Localization;
 using System.Collections.Generic;
 using time.track.logic.Dtos;

@@ -28,7 +28,7 @@ public partial class Schedules_AddMonthScale
 
     protected global::DevExpress.Web.ASPxLabel ASPxLabelDepartamento;
 
-    protected global::SelectionTree SelectionTree;
+    protected global::time.track.portal.Users.SelectionTree SelectionTree;
 
     protected global::DevExpress.Web.ASPxButton ButtonBack;
 

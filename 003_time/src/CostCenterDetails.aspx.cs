@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Web.UI;
 using DevExpress.Web;
 using time.track.logic;
+using Resources = time.track.logic.Resources;
 using time.track.logic.Dtos;
 using time.track.utils;
 using Shared = time.track.logic.Shared;

@@ -22,7 +22,7 @@ public partial class AuxiliaryTables_CostCenterDetails
 
     protected global::DevExpress.Web.ASPxLabel ASPxLabel3;
 
-    protected global::SelectionTree SelectionTree;
+    protected global::time.track.portal.Users.SelectionTree SelectionTree;
 
     protected global::DevExpress.Web.ASPxButton ButtonBack;
 

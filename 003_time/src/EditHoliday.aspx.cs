@@ -8,8 +8,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Reflection;
 using DataLayer;
-using time.track.framework;
 using time.track.logic;
+using Resources = time.track.logic.Resources;
 
 public partial class Configurations_EditHoliday : BasePageExtended
 {

@@ -8,7 +8,7 @@ using System.Reflection;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using time.track.logic;
-using time.track.logic.Resources;
+using Localization = time.track.logic.Resources.Localization;
 using time.track.logic.Resources.Localization;
 using time.track.utils;
 using Shared = time.track.utils.Shared;

@@ -54,7 +54,7 @@
                 <Columns>
                     <dx:GridViewCommandColumn ShowEditButton="true" />
                     <dx:GridViewDataDateColumn Name="date" FieldName="date" />
-                    <dx:GridViewDataTextColumn Caption="Extra hours" FieldName="extraHours" />
+                    <dx:GridViewDataTextColumn Name="extraHours" Caption="Extra hours" FieldName="extraHours" />
                     <dx:GridViewDataTextColumn Name="extraHoursAproved" FieldName="extraHoursAproved" />
                     <dx:GridViewDataTextColumn Name="compensation" FieldName="compensation" />
                     <dx:GridViewDataTextColumn Name="fundament" FieldName="fundament" />

@@ -66,7 +66,7 @@ namespace DataLayer
             => dbAlerts.AddAlertsEmail(idEmployeesAlerts, email, subject, body, attachment, sent, error, mergeEmailsIntoOne);
         public int AddAlertsSMS(string idEmployeesAlerts, string phone, string message, bool sent) => dbAlerts.AddAlertsSMS(idEmployeesAlerts, phone, message, sent);
         public int AddMailBox(string idEmployee, string idAlertsType, DateTime date, string message, bool forSuperiors) => dbAlerts.AddMailBox(idEmployee, idAlertsType, date, message, forSuperiors);
-        public DataTable GetEmployeesAlerts() => dbAlerts.GetEmployeesAlerts();
+        public DataTable GetEmployeesAlertsDue(DateTime now) => dbAlerts.GetEmployeesAlertsDue(now);
         public DataTable GetAlertsEmailToSend() => dbAlerts.GetAlertsEmailToSend();
         public int UpdateAlertsEmailSent(string idAlertsEmail, bool sent, bool error) => dbAlerts.UpdateAlertsEmailSent(idAlertsEmail, sent, error);
         public DataTable GetAlertsSMSToSend() => dbAlerts.GetAlertsSMSToSend();

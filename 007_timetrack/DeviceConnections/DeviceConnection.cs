@@ -84,6 +84,8 @@ namespace DeviceConnections
 
         public bool ClearLog(bool byDate, DateTime from, DateTime to) => Ok(Ask("CLEAR" + Range(byDate, from, to)));
 
+        public bool SetDeviceTime(DateTime time) => Ok(Ask("TIME " + time.ToString("s")));
+
         public bool UnlockDoor(int seconds, int relay) => Ok(Ask("UNLOCK " + seconds + " " + relay));
 
         /// <summary>backupNumber 12 = all data of the user (ZK numbering).</summary>

@@ -7,6 +7,8 @@ using System.IO;
 using System.Threading;
 using time.track.logic;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("tests")]
+
 namespace time.track
 {
     partial class timetrackService
@@ -18,7 +20,7 @@ namespace time.track
 
         private readonly string picturesLocation;
         private readonly SynchronizedCollection<string> RunningServices = new SynchronizedCollection<string>();
-        private readonly SapImport sap = new SapImport();
+        private readonly SapImport sap;
         private DataTable _dtEmployeesReport, _dtAccessReport, _dtEmployeesMissingSchedule;
         private Thread workerThread;
         private ManualResetEvent m_shutdownEvent;
@@ -63,11 +65,14 @@ namespace time.track
 
             Logic = new Logic(clientId, picturesLocation, connection, UseCloud, path, settings["Language"] ?? "", typeof(timetrackService).Assembly.GetName().Version.ToString());
             SqlConnectionString = Logic.DbMethods.ConnectionString;
+            sap = new SapImport(Logic.DbMethods);
         }
 
         private void LoadParameters()
         {
             Logic.LoadParameters(picturesLocation);
+            // Core works as the signed-in user (statistics, automatic movements): the service's.
+            Logic.EmployeeDetails = Logic.EmployeeDetails ?? new time.track.logic.Dtos.EmployeeDetailsDto { User = new time.track.logic.Dtos.UserDto { IdUsers = Guid.Parse(AdminUser) } };
             LoadDevices();
         }
     }

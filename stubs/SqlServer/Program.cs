@@ -614,6 +614,7 @@ class Session
     static string Translate(string s)
     {
         s = Regex.Replace(s, @"@@ROWCOUNT", "changes()", I);
+        s = Regex.Replace(s, @"\bBACKUP\s+DATABASE\s+\S+\s+TO\s+DISK\s*=", "VACUUM INTO", I); // the file as a copy of the database
         s = Regex.Replace(s, @"\bDEFAULT\s+(\w+\s*\(\s*\))", "DEFAULT ($1)", I);
         s = Regex.Replace(s, @"\bISNULL\s*\(", "IFNULL(", I);
         s = Regex.Replace(s, @"@@IDENTITY|\bSCOPE_IDENTITY\s*\(\s*\)", "last_insert_rowid()", I);

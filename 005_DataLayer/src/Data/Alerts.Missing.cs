@@ -22,9 +22,9 @@ namespace Data
             Execute("INSERT INTO [AlertsSMS] (idAlertsSMS, idEmployeesAlerts, phone, message, sent, createdAt) VALUES (@id, @idEmployeesAlerts, @phone, @message, @sent, @now)",
                 new { id = Guid.NewGuid(), idEmployeesAlerts, phone, message, sent, now = DateTime.Now });
 
-        // The alerts of the enabled employees, for the service's daily check.
-        public DataTable GetEmployeesAlerts() =>
-            Query("SELECT ea.* FROM [EmployeesAlerts] ea INNER JOIN [Employees] e ON e.idEmployees = ea.idEmployees WHERE e.enable = @enable AND e.deletedAt IS NULL", new { enable = true });
+        // The alerts of the enabled employees that are due (lastProcess holds the next time to process them).
+        public DataTable GetEmployeesAlertsDue(DateTime now) =>
+            Query("SELECT ea.* FROM [EmployeesAlerts] ea INNER JOIN [Employees] e ON e.idEmployees = ea.idEmployees WHERE e.enable = @enable AND e.deletedAt IS NULL AND (ea.lastProcess IS NULL OR ea.lastProcess <= @now)", new { enable = true, now });
 
         // The queued e-mails and SMS not sent yet, oldest first, and their marks once sent.
         public DataTable GetAlertsEmailToSend() =>

@@ -6,6 +6,7 @@ using time.track.utils;
 using DevExpress.Web;
 using System.Data;
 using time.track.logic;
+using Resources = time.track.logic.Resources;
 using time.track.logic.Dtos;
 using Shared = time.track.logic.Shared;
 

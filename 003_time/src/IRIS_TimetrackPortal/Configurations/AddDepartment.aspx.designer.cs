@@ -125,7 +125,7 @@ namespace IRIS_TimetrackPortal.Configurations {
         /// Campo generado automáticamente.
         /// Para modificarlo, mueva la declaración del campo del archivo del diseñador al archivo de código subyacente.
         /// </remarks>
-        protected global::IRIS_TimetrackPortal.SelectionTree SelectionTree;
+        protected global::time.track.portal.Users.SelectionTree SelectionTree;
         
         /// <summary>
         /// Campo ButtonBack.

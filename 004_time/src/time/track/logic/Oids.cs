@@ -15,7 +15,7 @@ namespace time.track.logic
         public static readonly Guid idReasonsHoursBalance = new Guid("7c253d16-fb14-4293-b2a6-0a889eff9161");
         public static readonly Guid idReasonsFaultJustify = new Guid("ca6ec325-0c6a-4ab0-a81c-631de8e8e453");
         public static readonly Guid idVacationsDay = new Guid("23bbee68-828f-43ab-85e9-605cb4cae51b");
-        public static readonly Guid idSchedules = new Guid("13fee56b-cc66-412b-9c6e-9419fc1418a8");
+        public static readonly Guid idSchedules = new Guid("0c4ee874-5dfc-4f9d-8b8f-be71e65fb8af");
         public static readonly Guid idCountry = new Guid("44addb10-9efb-41e9-9299-f6aebbb82099");
         public static readonly Guid idRolesAdmin = new Guid("a654b5a3-ff08-4eec-bb27-f4f748607f2a");
         public static readonly Guid idRolesEmployee = new Guid("55f12758-fb79-4987-b413-5d8801f2e930");

@@ -2,16 +2,17 @@ namespace time.track.utils.Enums
 {
     public enum TreeType
     {
-        Departments = 0,
-        DepartmentsEmployees = 1,
-        CostCenters = 2,
-        CostCentersTasks = 3,
-        WarningsEmployees = 4,
-        SectorsMovements = 5,
-        CanteenPlatesType = 6,
-        CanteenPlates = 7,
+        NoTree = -1,
+        TreeForEmployees = 0,
+        TreeDepartmentEmployee = 1,
+        TreeCostCenter = 2,
+        TreeCostCenterTasks = 3,
+        TreeWarningsEmployees = 4,
+        TreeSectorsMovements = 5,
+        TreeCanteenPlatesType = 6,
+        TreeCanteenPlates = 7,
         SectorsAddMovements = 8,
-        DepartmentsEmployeesAll = 9,
-        DepartmentsEmployeesOfTheDepartment = 10
+        TreeDepartmentEmployeeAll = 9,
+        TreeDepartmentEmployeeOfTheDepartment = 10
     }
 }

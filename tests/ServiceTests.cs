@@ -1,0 +1,214 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using DeviceConnections;
+using time.track.logic;
+using time.track.logic.Dtos;
+using time.track.logic.Enums;
+using Xunit;
+
+namespace tests
+{
+    /// <summary>One cycle of the service (ProcessService) as Program runs it, against the SQL Server and terminal stand-ins.</summary>
+    public class ServiceTests : IClassFixture<SqlServerFixture>
+    {
+        const string ZkRfid = "2c15c7ac-8fbc-4f47-8f47-c18269bfcf03", KMTronic = "5d317201-bb42-4227-a37d-781d55cb125f";
+        const string Statistics = "23b969b5-500c-4d36-9922-059586f2e2fc", ImportMovements = "6873f7f2-e8c2-4629-8b64-caa930dbdcb8", RecalcData = "7d01f826-bdfd-41da-b566-d086514c4c6c", NoAction = "23b969b5-500c-4d36-9922-059586f2e2fe";
+        const string Entry = "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", Exit = "15fdeb65-f005-4af2-bce3-b65007b2044a";
+        static readonly DateTime Yesterday = DateTime.Today.AddDays(-1);
+        readonly SqlServerFixture server;
+
+        public ServiceTests(SqlServerFixture server)
+        {
+            this.server = server;
+        }
+
+        /// <summary>
+        /// The program's settings file beside the program (site database, accounts database) as scripts/run-service.sh writes it,
+        /// the service Program builds for that site or cloud account, and a terminal stand-in that a ZK Devices row points at.
+        /// </summary>
+        sealed class Site : IDisposable
+        {
+            public time.track.timetrackService Service;
+            public DataLayer.DataLayer Db => Service.Logic.DbMethods;
+            public string IdDevice;
+            public int Port;
+            readonly string file = Path.Combine(Path.GetTempPath(), "tt-terminal-" + Guid.NewGuid().ToString("N") + ".json");
+            readonly Process terminal;
+
+            public Site(SqlServerFixture server, string account = "", string accounts = "")
+            {
+                string dir = Path.GetDirectoryName(typeof(time.track.timetrackService).Assembly.Location);
+                new EncryptDecryptFiles();
+                File.WriteAllBytes(Path.Combine(dir, "BrandingItens.dll"), EncryptDecryptFiles.Keys);
+                File.WriteAllText(Path.Combine(dir, "AppSettings.txt"), Globals.Encode(server.ConnectionString("site" + Guid.NewGuid().ToString("N")) + "||" + accounts + "|" + (account != ""), dir));
+                Service = new time.track.timetrackService(account);
+                terminal = Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.Combine(SqlServerFixture.RepositoryRoot, "stubs", "Terminal", "bin", "Debug", "net10.0", "Terminal.dll")}\" 0 \"{file}\"") { UseShellExecute = false, RedirectStandardOutput = true });
+                Port = int.Parse(terminal.StandardOutput.ReadLine().Split(':', ',')[1]);
+                var device = new DeviceDto { Name = "Door", Type = Guid.Parse(ZkRfid), IpAddress = "127.0.0.1", Port = Port, Enable = true };
+                Assert.True(Db.AddDeviceDto(device));
+                IdDevice = device.IdDevices.ToString();
+            }
+
+            public string Terminal(string request)
+            {
+                using (var client = new TcpClient("127.0.0.1", Port))
+                {
+                    new StreamWriter(client.GetStream()) { AutoFlush = true }.WriteLine(request);
+                    return new StreamReader(client.GetStream()).ReadLine();
+                }
+            }
+
+            /// <summary>An employee on a 09:00-18:00 plan (break 13:00-14:00) for the months of yesterday and today.</summary>
+            public string Employee(int number)
+            {
+                DateTime Time(int hours, int minutes = 0) => SharedUtils.GetMinimunDate().AddHours(hours).AddMinutes(minutes);
+                var schedule = new ScheduleDto { Name = "Day", MinWorkHours = Time(8), EntryHour = Time(9), ExitHour = Time(18), StartEntryHour = Time(2), StopEntryHour = Time(0, 5), StartExitHour = Time(0, 5), StopExitHour = Time(4) };
+                Assert.True(Db.AddScheduleDto(schedule));
+                Assert.True(Db.AddBreakDto(new BreakDto { IdBreaks = Guid.NewGuid(), IdSchedules = schedule.IdSchedules, Duration = Time(1), ExitHour = Time(13), EntryHour = Time(14), StartExitHour = Time(0, 30), StopExitHour = Time(0, 30), StartEntryHour = Time(0, 30), StopEntryHour = Time(0, 30), CountToRemoveLunchHour = true }));
+                var month = new MonthScheduleDto();
+                foreach (var day in typeof(MonthScheduleDto).GetProperties().Where(p => p.Name.StartsWith("Day")))
+                    day.SetValue(month, schedule.IdSchedules);
+                Assert.True(Db.AddMonthScheduleDto(month));
+                var profile = new ProfileDto();
+                Assert.True(Db.AddProfileDto(profile));
+                foreach (DateTime first in new[] { Yesterday, DateTime.Today }.Select(d => new DateTime(d.Year, d.Month, 1)).Distinct())
+                    Assert.True(Db.AddProfileMonthScheduleDto(new ProfileMonthScheduleDto { IdProfile = profile.IdProfile, Year = first.Year, Month = first.Month, IdMonthSchedules = month.IdMonthSchedules }));
+                var employee = new EmployeeDto { IdEmployees = Guid.NewGuid(), Number = number, Name = "Employee " + number, Enable = true, IdProfile = profile.IdProfile };
+                Assert.True(Db.AddEmployeeDto(employee));
+                Assert.True(Db.AddEmployeeProfileDto(new EmployeeProfileDto { IdEmployee = employee.IdEmployees, IdProfile = profile.IdProfile, DataInit = Yesterday.AddYears(-1), DataEnd = Yesterday.AddYears(1) }));
+                return employee.IdEmployees.ToString();
+            }
+
+            /// <summary>A daily scheduled task of that type, due now; one cycle, then waits until the task has run and set its next run.</summary>
+            public DataRow RunTask(string type)
+            {
+                string id = Db.AddOrUpdateService("", type, type, "00:00", DateTime.Today, true, true, "1234567", 1, false, "", "", true, "", false, "", "", "", "", "", "", false, 1);
+                Db.UpdateServiceNextRun(id, DateTime.Now.AddMinutes(-1));
+                Service.ProcessService();
+                for (int i = 0; i < 600 && !(Db.getServiceByID(id).Rows[0]["nextRun"] is DateTime next && next > DateTime.Now); i++)
+                    Thread.Sleep(100);
+                return Db.getServiceByID(id).Rows[0];
+            }
+
+            public void Dispose()
+            {
+                terminal.Kill();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void AnAlarmDueNowOpensTheRelayOfTheTerminal()
+        {
+            using (var site = new Site(server))
+            {
+                if (DateTime.Now.Second > 50)
+                    Thread.Sleep((61 - DateTime.Now.Second) * 1000);
+                site.Db.AddOrUpdateAlarm("", "Bell", DateTime.Now.ToString("HH:mm"), DateTime.Today, 1, 0, "", 5, true, "", 2);
+                site.Service.ProcessService();
+                Assert.Matches("\"unlocks\":\\[\\{\"relay\":2,\"seconds\":5,", site.Terminal("UNLOCKS"));
+            }
+        }
+
+        [Fact]
+        public void LoadDevicesBuildsAConnectorForEachDevicesRow()
+        {
+            using (var site = new Site(server))
+            {
+                Assert.True(site.Db.AddDeviceDto(new DeviceDto { Name = "Relays", Type = Guid.Parse(KMTronic), IpAddress = "127.0.0.2", Port = 81, Enable = true, CommunicationLogin = "admin" }));
+                site.Service.ProcessService();
+                var devices = site.Service.Logic.Parameters.AllDevices.Cast<DeviceConnection>().OrderBy(d => d.Name).ToList();
+                Assert.Equal(new[] { "Door", "Relays" }, devices.Select(d => d.Name));
+                Assert.IsType<ZkRfidDevice>(devices[0]);
+                Assert.Equal((site.IdDevice, "127.0.0.1", site.Port, true), (devices[0].IdDevice, devices[0].Ip, devices[0].Port, devices[0].Enable));
+                Assert.Equal(("127.0.0.2", 81, "admin"), (devices[1].Ip, devices[1].Port, ((KMTronicConector)devices[1]).Login));
+            }
+        }
+
+        [Fact]
+        public void TheDispatcherRunsADueTaskAndSetsItsNextRun()
+        {
+            using (var site = new Site(server))
+            {
+                DataRow service = site.RunTask(NoAction);
+                Assert.Equal(DateTime.Today.AddDays(1), service["nextRun"]);
+                Assert.True((DateTime)service["lastRun"] > DateTime.Now.AddMinutes(-1));
+            }
+        }
+
+        [Fact]
+        public void PunchesOnTheTerminalBecomeMovementsOfTheEmployee()
+        {
+            using (var site = new Site(server))
+            {
+                string employee = site.Employee(7);
+                site.Terminal($"ADDLOG 7 {Yesterday.AddHours(8).AddMinutes(58):s}");
+                site.Terminal($"ADDLOG 7 {Yesterday.AddHours(18).AddMinutes(3):s} 1");
+                site.RunTask(ImportMovements);
+                var movements = site.Db.GetLastEmployeeMovimentsFrominterval(employee, Yesterday, Yesterday.GetEndDay()).Rows.Cast<DataRow>();
+                Assert.Equal(new[] { Yesterday.AddHours(8).AddMinutes(58), Yesterday.AddHours(18).AddMinutes(3) }, movements.Select(r => (DateTime)r["date"]));
+                Assert.Equal(new[] { MovimentTypesDto.ScheduleEntry, MovimentTypesDto.ScheduleExit }, movements.Select(r => r["movimentType"].ToString()));
+            }
+        }
+
+        [Fact]
+        public void RecalcDataTaskWritesTheWorkResume()
+        {
+            using (var site = new Site(server))
+            {
+                string employee = site.Employee(8);
+                site.Db.addMoviment(Yesterday.AddHours(9), employee, Entry, Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
+                site.Db.addMoviment(Yesterday.AddHours(18), employee, Exit, Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
+                site.RunTask(RecalcData);
+                DataRow resume = site.Db.GetWorkResume(Yesterday, Yesterday.GetEndDay(), employee).Rows.Cast<DataRow>().Single();
+                Assert.Equal(SharedUtils.GetMinimunDate().AddHours(8), resume["EfectiveWorkHours"]);
+            }
+        }
+
+        [Fact]
+        public void StatisticsTaskWritesTodaysStatistics()
+        {
+            using (var site = new Site(server))
+            {
+                string employee = site.Employee(10);
+                site.Db.addMoviment(DateTime.Now.AddMinutes(-5), employee, Entry, Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
+                // calcStatistics counts as of Core.DateToday, which nothing in the service sets yet.
+                site.Service.Logic.Core.DateToday = DateTime.Now;
+                site.RunTask(Statistics);
+                DataRow statistics = site.Db.GetStatisticsFromDate(DateTime.Now).Rows.Cast<DataRow>().Single();
+                Assert.Contains(employee, statistics["employeesIn"].ToString());
+            }
+        }
+
+        [Fact]
+        public void ACloudDemoAccountOverTheCapImportsNothing()
+        {
+            string accounts = "acc" + Guid.NewGuid().ToString("N"), tenant = server.ConnectionString("tenant" + Guid.NewGuid().ToString("N"));
+            foreach (string sql in new[] { $"CREATE DATABASE [{accounts}]", "CREATE TABLE Accounts (Account_id nvarchar(50), state int, ConnectionString nvarchar(max), NumberOfUsers int, ExpirationDate datetime, AccountType_id nvarchar(50), ModuleService bit)",
+                $"INSERT INTO Accounts VALUES ('A1', 1, '{tenant}', 40, '2099-01-31 00:00:00', 'TIMETRACK_CLOUD', 1)" })
+                using (var connection = new SqlConnection(server.ConnectionString(sql.StartsWith("CREATE DATABASE") ? "master" : accounts)))
+                using (var command = new SqlCommand(sql, connection))
+                {
+                    connection.Open();
+                    command.ExecuteNonQuery();
+                }
+            using (var site = new Site(server, "A1", server.ConnectionString(accounts)))
+            {
+                Assert.Equal(tenant, site.Service.SqlConnectionString);
+                string employee = site.Employee(9);
+                for (int i = 0; i <= 100; i++)
+                    site.Db.addMoviment(Yesterday.AddMinutes(i), employee, Entry, Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
+                site.Terminal($"ADDLOG 9 {Yesterday.AddHours(18):s}");
+                site.RunTask(ImportMovements);
+                Assert.Equal(101, site.Db.getMovimentsCount());
+                Assert.Empty(site.Db.GetMovimentsFromDevice(site.IdDevice, false, false, Yesterday, Yesterday).Rows);
+            }
+        }
+    }
+}

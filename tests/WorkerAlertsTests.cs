@@ -1,0 +1,124 @@
+using System;
+using System.Configuration;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using time.track.logic;
+using time.track.logic.Dtos;
+using Xunit;
+
+namespace tests
+{
+    /// <summary>The mail (stubs/SmtpSink) and SMS (stubs/SmsGateway) stand-ins on the ports of tests/App.config, each with its own folder.</summary>
+    public sealed class AlertServersFixture : IDisposable
+    {
+        readonly Process[] processes;
+        public string Mails { get; } = Path.Combine(Path.GetTempPath(), "tt-mail-" + Guid.NewGuid().ToString("N"));
+        public string Sms { get; } = Path.Combine(Path.GetTempPath(), "tt-sms-" + Guid.NewGuid().ToString("N"));
+
+        public AlertServersFixture()
+        {
+            processes = new[] { ("SmtpSink", ConfigurationManager.AppSettings["SmtpPort"], Mails), ("SmsGateway", new Uri(ConfigurationManager.AppSettings["SmsGatewayUrl"]).Port.ToString(), Sms) }
+                .Select(s => Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.Combine(SqlServerFixture.RepositoryRoot, "stubs", s.Item1, "bin", "Debug", "net10.0", s.Item1 + ".dll")}\" {s.Item2} \"{s.Item3}\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+                .ToArray();
+            foreach (Process process in processes)
+                process.StandardOutput.ReadLine();
+        }
+
+        public void Dispose()
+        {
+            foreach (Process process in processes)
+            {
+                process.Kill();
+                process.WaitForExit();
+            }
+        }
+    }
+
+    /// <summary>The worker's alert steps (CheckAlerts, CheckEmails, CheckSMS) of the service on a site database.</summary>
+    public class WorkerAlertsTests : IClassFixture<SqlServerFixture>, IClassFixture<AlertServersFixture>
+    {
+        const string ConsecutiveLates = "3aea44ce-39e5-4fba-b13c-4493a5fb3071", Entry = "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", Exit = "15fdeb65-f005-4af2-bce3-b65007b2044a";
+        static readonly DateTime Yesterday = DateTime.Today.AddDays(-1);
+        readonly time.track.timetrackService service;
+        readonly AlertServersFixture servers;
+
+        /// <summary>The service as Program builds it for a site whose settings file names a new database.</summary>
+        public WorkerAlertsTests(SqlServerFixture server, AlertServersFixture servers)
+        {
+            this.servers = servers;
+            string dir = Path.GetDirectoryName(typeof(time.track.timetrackService).Assembly.Location);
+            new EncryptDecryptFiles();
+            File.WriteAllBytes(Path.Combine(dir, "BrandingItens.dll"), EncryptDecryptFiles.Keys);
+            File.WriteAllText(Path.Combine(dir, "AppSettings.txt"), Globals.Encode(server.ConnectionString("alerts" + Guid.NewGuid().ToString("N")) + "|||False", dir));
+            service = new time.track.timetrackService("");
+        }
+
+        void Step(string name) => typeof(time.track.timetrackService).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, null);
+
+        /// <summary>Employee 7 on a 09:00-18:00 plan every day, who came in at 09:20 on each of the last three days.</summary>
+        string LateEmployee()
+        {
+            var db = service.Logic.DbMethods;
+            DateTime Time(int hours, int minutes = 0) => SharedUtils.GetMinimunDate().AddHours(hours).AddMinutes(minutes);
+            var schedule = new ScheduleDto { Name = "Day", MinWorkHours = Time(8), EntryHour = Time(9), ExitHour = Time(18), StartEntryHour = Time(2), StopEntryHour = Time(0, 5), StartExitHour = Time(0, 5), StopExitHour = Time(4) };
+            Assert.True(db.AddScheduleDto(schedule));
+            var month = new MonthScheduleDto();
+            foreach (var day in typeof(MonthScheduleDto).GetProperties().Where(p => p.Name.StartsWith("Day")))
+                day.SetValue(month, schedule.IdSchedules);
+            Assert.True(db.AddMonthScheduleDto(month));
+            var profile = new ProfileDto();
+            Assert.True(db.AddProfileDto(profile));
+            foreach (DateTime first in new[] { Yesterday.AddDays(-2), Yesterday }.Select(d => new DateTime(d.Year, d.Month, 1)).Distinct())
+                Assert.True(db.AddProfileMonthScheduleDto(new ProfileMonthScheduleDto { IdProfile = profile.IdProfile, Year = first.Year, Month = first.Month, IdMonthSchedules = month.IdMonthSchedules }));
+            var employee = new EmployeeDto { IdEmployees = Guid.NewGuid(), Number = 7, Name = "Employee 7", Enable = true, IdProfile = profile.IdProfile, CompanyEmail = "employee7@example.com" };
+            Assert.True(db.AddEmployeeDto(employee));
+            Assert.True(db.AddEmployeeProfileDto(new EmployeeProfileDto { IdEmployee = employee.IdEmployees, IdProfile = profile.IdProfile, DataInit = Yesterday.AddYears(-1), DataEnd = Yesterday.AddYears(1) }));
+            string id = employee.IdEmployees.ToString();
+            for (DateTime day = Yesterday.AddDays(-2); day <= Yesterday; day = day.AddDays(1))
+            {
+                db.addMoviment(day.AddHours(9).AddMinutes(20), id, Entry, Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
+                db.addMoviment(day.AddHours(18), id, Exit, Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
+            }
+            Step("LoadParameters");
+            service.Logic.Core.RecalcData(null, id, Yesterday.AddDays(-2), Yesterday.AddDays(-1), false, true);
+            return id;
+        }
+
+        [Fact]
+        public void AnEmployeeLateThreeDaysRunningGetsTheAlertMailOnce()
+        {
+            string employee = LateEmployee(), alert = Guid.NewGuid().ToString();
+            service.Logic.DbMethods.ExecuteQueries($@"INSERT INTO [EmployeesAlerts] (idEmployeesAlerts, idEmployees, idAlertType, sendToEmployees, sendToEmployeesSMS, employeesSubjectTemplate, employeesBodyTemplate,
+                sendToSuperior, sendToSuperiorSMS, sendToSpecificEmail, sendToSpecificSMS, mergeEmailsIntoOne, properties, onlySendIfEmployeeHasFingerPrint)
+                VALUES ('{alert}', '{employee}', '{ConsecutiveLates}', 1, 0, 'Late {{daysTotal}} days', '{{name}} was late {{daysTotal}} days running, the last on {{date}}.', 0, 0, '', '', 0, '3', 0)", false);
+            int before = Directory.GetFiles(servers.Mails).Length;
+
+            Step("CheckAlerts");
+            Step("CheckEmails");
+            Step("CheckAlerts");
+            Step("CheckEmails");
+
+            string mail = File.ReadAllText(Directory.GetFiles(servers.Mails).Single(f => File.ReadAllText(f).Contains("employee7@example.com")));
+            Assert.Contains("Subject: Late 3 days", mail);
+            Assert.Contains($"Employee 7 was late 3 days running, the last on {Yesterday:yyyy-MM-dd}.", mail);
+            Assert.Equal(before + 1, Directory.GetFiles(servers.Mails).Length);
+            Assert.True((bool)service.Logic.DbMethods.GetAlertsEmailByAlert(alert).Rows.Cast<DataRow>().Single()["sent"]);
+            Assert.Equal(DateTime.Today.AddDays(1), service.Logic.DbMethods.getEmployeesAlertsByEmployeeAndType(employee, ConsecutiveLates).Rows[0]["lastProcess"]);
+        }
+
+        [Fact]
+        public void AQueuedSmsReachesTheGatewayOnce()
+        {
+            service.Logic.DbMethods.AddAlertsSMS(Guid.NewGuid().ToString(), "912345678", "Late 3 days", false);
+
+            Step("CheckSMS");
+            Step("CheckSMS");
+
+            Assert.Equal("912345678\nLate 3 days", File.ReadAllText(Directory.GetFiles(servers.Sms).Single()));
+            Assert.Empty(service.Logic.DbMethods.GetAlertsSMSToSend().Rows);
+        }
+    }
+}
