@@ -11,8 +11,8 @@ namespace tests
 {
     public class LogicTests : IClassFixture<SqlServerFixture>
     {
-        const string Entry = "47dbbf47-5a16-4c7b-85eb-f85f88e83cce";
-        const string Exit = "15fdeb65-f005-4af2-bce3-b65007b2044a";
+        const string Entry = MovimentTypesDto.ScheduleEntry;
+        const string Exit = MovimentTypesDto.ScheduleExit;
         static readonly DateTime Monday = new DateTime(2026, 3, 2);
         readonly SqlServerFixture server;
 
@@ -141,7 +141,8 @@ namespace tests
             // 07:00-11:00 is cut to the schedule's 09:00 entry: 2 hours
             DataRow absence = logic.DbMethods.GetEmployeeDatePeriodAbsences(id, tuesday, tuesday.GetEndDay()).Rows.Cast<DataRow>().Single();
             Assert.Equal(absence["idAbsences"] + ";", ids, true);
-            Assert.Equal(new object[] { tuesday.AddHours(9), tuesday.AddHours(11), 2, 0 }, new[] { "startDate", "endDate", "hours", "minutes" }.Select(c => c == "hours" || c == "minutes" ? Convert.ToInt32(absence[c]) : absence[c]));
+            Assert.Equal(new object[] { tuesday.AddHours(9), tuesday.AddHours(11) }, new[] { absence["startDate"], absence["endDate"] });
+            Assert.Equal(new[] { 2, 0 }, new[] { Convert.ToInt32(absence["hours"]), Convert.ToInt32(absence["minutes"]) });
             DataRow audit = logic.DbMethods.GetSystemAuditByDate(DateTime.Now.AddMinutes(-5), DateTime.Now.AddMinutes(5), "", 10).Rows.Cast<DataRow>().Single();
             Assert.Equal("Added: Absence (FJ) 2026-03-03 09:00:00 to 2026-03-03 11:00:00 for employee Employee 9", audit["descriptionEN"]);
             Assert.Single(result);
@@ -263,6 +264,44 @@ namespace tests
         }
 
         [Fact]
+        public void ExtraHoursOfAPackageDayGoToTheHourPackage()
+        {
+            Logic logic = NewLogic();
+            EmployeeDto employee = Employee(logic, 18);
+            logic.DbMethods.changeParametroByName("HourPackageDayToUse", "2,3,4,5,6");
+            logic.LoadParameters(AppDomain.CurrentDomain.BaseDirectory);
+            logic.Parameters.ParametersDto.UseHourPackage = true;
+            Punch(logic, employee, Monday.AddHours(9), Entry);
+            Punch(logic, employee, Monday.AddHours(13), Exit);
+            Punch(logic, employee, Monday.AddHours(14), Entry);
+            Punch(logic, employee, Monday.AddHours(19).AddMinutes(30), Exit);
+
+            logic.Core.RecalcData(null, employee.IdEmployees.ToString(), Monday, Monday, false, false);
+
+            // 9:30 worked on an 8 hour day: 90 minutes into the package, waiting for approval
+            DataRow package = logic.DbMethods.GetHoursPackageResumeDay(employee.IdEmployees.ToString(), Monday).Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { 90, false }, new[] { Convert.ToInt32(package["total"]), package["approved"] });
+            Assert.Equal(90, Resume(logic, employee, Monday)["HoursExtra"]);
+        }
+
+        [Fact]
+        public void CalcStatisticsStoresWhoIsInAndWhoIsOnVacationToday()
+        {
+            Logic logic = NewLogic();
+            DateTime today = DateTime.Today;
+            EmployeeDto present = Employee(logic, 20, new ScheduleDto { Name = "Free", Isento = true, MinWorkHours = Time(8) }, planned: today), away = Employee(logic, 21, planned: today);
+            Punch(logic, present, today, Entry);
+            Assert.True(logic.DbMethods.AddVacationDto(new VacationDto { IdEmployees = away.IdEmployees, StartDate = today, EndDate = today.GetEndDay(), Approved = true, ApprovedBySuperior = true }));
+            logic.Core.DateToday = DateTime.Now;
+
+            logic.Core.calcStatistics();
+
+            DataRow statistics = logic.DbMethods.GetStatisticsFromDate(DateTime.Now).Rows.Cast<DataRow>().Single();
+            // the administrator, without a schedule, is among the others
+            Assert.Equal(new[] { $"'{present.IdEmployees}'", $"'{away.IdEmployees}'", "", $"'{Oids.idEmployee}'" }, new[] { "employeesIn", "employeesVacation", "employeesFault", "employeesOthers" }.Select(c => statistics[c].ToString()));
+        }
+
+        [Fact]
         public void ANightScheduleKeepsItsWorkOnTheDayItStartsAndCountsItAsNightWork()
         {
             Logic logic = NewLogic();
@@ -333,45 +372,6 @@ namespace tests
             // one punch a day is a full day for the employee allowed to punch once
             Assert.Equal(480, Resume(logic, single, Monday)["HoursEfectiveWork"]);
             Assert.Equal(0, Resume(logic, other, Monday)["HoursEfectiveWork"]);
-        }
-
-        [Fact]
-        public void ExtraHoursOfAPackageDayGoToTheHourPackage()
-        {
-            Logic logic = NewLogic();
-            EmployeeDto employee = Employee(logic, 18);
-            logic.DbMethods.changeParametroByName("HourPackageDayToUse", "2,3,4,5,6");
-            logic.LoadParameters(AppDomain.CurrentDomain.BaseDirectory);
-            logic.Parameters.ParametersDto.UseHourPackage = true;
-            DateTime tuesday = Monday.AddDays(1);
-            Punch(logic, employee, Monday.AddHours(9), Entry);
-            Punch(logic, employee, Monday.AddHours(13), Exit);
-            Punch(logic, employee, Monday.AddHours(14), Entry);
-            Punch(logic, employee, Monday.AddHours(19).AddMinutes(30), Exit);
-
-            logic.Core.RecalcData(null, employee.IdEmployees.ToString(), Monday, Monday, false, false);
-
-            // 9:30 worked on an 8 hour day: 90 minutes into the package, waiting for approval
-            DataRow package = logic.DbMethods.GetHoursPackageResumeDay(employee.IdEmployees.ToString(), Monday).Rows.Cast<DataRow>().Single();
-            Assert.Equal(new object[] { 90, false }, new[] { Convert.ToInt32(package["total"]), package["approved"] });
-            Assert.Equal(90, Resume(logic, employee, Monday)["HoursExtra"]);
-        }
-
-        [Fact]
-        public void CalcStatisticsStoresWhoIsInAndWhoIsOnVacationToday()
-        {
-            Logic logic = NewLogic();
-            DateTime today = DateTime.Today;
-            EmployeeDto present = Employee(logic, 20, new ScheduleDto { Name = "Free", Isento = true, MinWorkHours = Time(8) }, planned: today), away = Employee(logic, 21, planned: today);
-            Punch(logic, present, today, Entry);
-            Assert.True(logic.DbMethods.AddVacationDto(new VacationDto { IdEmployees = away.IdEmployees, StartDate = today, EndDate = today.GetEndDay(), Approved = true, ApprovedBySuperior = true }));
-            logic.Core.DateToday = DateTime.Now;
-
-            logic.Core.calcStatistics();
-
-            DataRow statistics = logic.DbMethods.GetStatisticsFromDate(DateTime.Now).Rows.Cast<DataRow>().Single();
-            // the administrator, without a schedule, is among the others
-            Assert.Equal(new[] { $"'{present.IdEmployees}'", $"'{away.IdEmployees}'", "", $"'{Oids.idEmployee}'" }, new[] { "employeesIn", "employeesVacation", "employeesFault", "employeesOthers" }.Select(c => statistics[c].ToString()));
         }
     }
 }

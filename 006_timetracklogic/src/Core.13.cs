@@ -467,7 +467,7 @@ namespace time.track.logic
                 }
                 else
                 {
-                    weeklyRequiredBreakUntil8h = SharedUtils.GetMinimunDate().Add(tsFullEffectiveWorkHours);
+                    weeklyComplementaryBreakUntil8h = SharedUtils.GetMinimunDate().Add(tsFullEffectiveWorkHours);
                 }
             }
             else if (isHoliday)
@@ -480,7 +480,7 @@ namespace time.track.logic
                 }
                 else
                 {
-                    weeklyRequiredBreakUntil8h = SharedUtils.GetMinimunDate().Add(tsFullEffectiveWorkHours);
+                    holidayUntil8h = SharedUtils.GetMinimunDate().Add(tsFullEffectiveWorkHours);
                 }
             }
             else if (tsFullEffectiveWorkHours.TotalMinutes > tsExpectedWorkHours.TotalMinutes)

@@ -411,23 +411,23 @@ namespace time.track.logic
 
         public TimeSpan GetLateAfterAbsence(BreakDto brk, DateTime movDate, DateTime absenceStop)
         {
-            if (movDate <= brk.EntryHour && movDate >= absenceStop)
+            if (movDate <= brk.EntryHourDate && movDate >= absenceStop)
             {
                 return movDate.Subtract(absenceStop);
             }
 
-            if (movDate >= brk.EntryHour && movDate <= brk.ExitHour && brk.EntryHour >= absenceStop)
+            if (movDate >= brk.EntryHourDate && movDate <= brk.ExitHourDate && brk.EntryHourDate >= absenceStop)
             {
-                return brk.EntryHour.Subtract(absenceStop);
+                return brk.EntryHourDate.Subtract(absenceStop);
             }
 
-            if (movDate >= brk.ExitHour)
+            if (movDate >= brk.ExitHourDate)
             {
                 TimeSpan tsReturn2 = TimeSpan.Zero;
-                tsReturn2 = tsReturn2.Add(movDate.Subtract(brk.ExitHour));
-                if (brk.EntryHour >= absenceStop)
+                tsReturn2 = tsReturn2.Add(movDate.Subtract(brk.ExitHourDate));
+                if (brk.EntryHourDate >= absenceStop)
                 {
-                    tsReturn2 = tsReturn2.Add(brk.EntryHour.Subtract(absenceStop));
+                    tsReturn2 = tsReturn2.Add(brk.EntryHourDate.Subtract(absenceStop));
                 }
 
                 return tsReturn2;

@@ -14,13 +14,14 @@ namespace Data
             return Execute($"INSERT INTO [{table}] ([{string.Join("], [", names)}]) VALUES (@{string.Join(", @", names)})", row);
         }
 
+        // Changes and deletes answer as their callers test them: 0 done, -1 no such row.
         int UpdateWhere(string table, string key, object row)
         {
             var names = row.GetType().GetProperties().Select(p => p.Name).Where(n => n != key);
-            return Execute($"UPDATE [{table}] SET {string.Join(", ", names.Select(n => $"[{n}] = @{n}"))} WHERE [{key}] = @{key}", row);
+            return Execute($"UPDATE [{table}] SET {string.Join(", ", names.Select(n => $"[{n}] = @{n}"))} WHERE [{key}] = @{key}", row) > 0 ? 0 : -1;
         }
 
-        int MarkDeleted(string table, string key, string id) => Execute($"UPDATE [{table}] SET deletedAt = @now WHERE [{key}] = @id AND deletedAt IS NULL", new { now = DateTime.Now, id });
+        int MarkDeleted(string table, string key, string id) => Execute($"UPDATE [{table}] SET deletedAt = @now WHERE [{key}] = @id AND deletedAt IS NULL", new { now = DateTime.Now, id }) > 0 ? 0 : -1;
 
         DataTable SelectActive(string table, string key = null, string id = null) =>
             Query($"SELECT * FROM [{table}] WHERE deletedAt IS NULL{(key == null ? "" : $" AND [{key}] = @id")}", new { id });
