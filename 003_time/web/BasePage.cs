@@ -55,7 +55,7 @@ public class BasePage : Page
     }
 
     public string tempPath { get => Get<string>(); set => Set(value); }
-    protected string idScalesEdit { get => Get("-1"); set => Set(value); }
+    protected string idScalesEdit { get => Request.QueryString["idScalesEdit"] ?? Get("-1"); set => Set(value); }
     protected DataRow[] dtProfile { get => Get<DataRow[]>(); set => Set(value); }
     protected DataTable dtDepartment { get => Get<DataTable>(); set => Set(value); }
     protected DataTable dtCostCenterDetails { get => Get<DataTable>(); set => Set(value); }
