@@ -1,0 +1,310 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading;
+using ExcelDataReader;
+using Xunit;
+
+namespace tests
+{
+    /// <summary>
+    /// The portal served as scripts/run-portal.sh serves it (a copy of 003_time/web with the built bin, fastcgi-mono-server4 behind nginx)
+    /// against its own SQL Server stand-in, with two holidays and a device added after the first sign-in created the database.
+    /// </summary>
+    public sealed class PortalHostFixture : IDisposable
+    {
+        readonly SqlServerFixture sql = new SqlServerFixture();
+        readonly List<Process> processes = new List<Process>();
+        public string Url { get; }
+        public string ConnectionString => sql.ConnectionString("timetrack");
+
+        public PortalHostFixture()
+        {
+            string root = SqlServerFixture.RepositoryRoot, web = Path.Combine(Path.GetTempPath(), "tt-web-" + Guid.NewGuid().ToString("N"));
+            Copy(Path.Combine(root, "003_time", "web"), web);
+            Copy(Path.Combine(root, "003_time", "bin", "Debug", "net48"), Path.Combine(web, "bin"));
+            File.WriteAllText(Path.Combine(web, "portal.local.config"), $"<appSettings><add key=\"ConnectionString\" value=\"{ConnectionString}\" /><add key=\"TempPath\" value=\"{web}/temp\" /><add key=\"PicturesPath\" value=\"{web}/pictures\" /></appSettings>");
+            int port = FreePort(), fcgi = FreePort();
+            Start("fastcgi-mono-server4", $"--applications=/:{web} --socket=tcp:127.0.0.1:{fcgi}");
+            File.WriteAllText(Path.Combine(web, "nginx.conf"), $@"pid {web}/nginx.pid; error_log {web}/nginx-error.log;{(Environment.UserName == "root" ? " user root;" : "")}
+events {{ worker_connections 64; }}
+http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {web}/body; fastcgi_temp_path {web}/fastcgi; proxy_temp_path {web}/proxy; uwsgi_temp_path {web}/uwsgi; scgi_temp_path {web}/scgi;
+  server {{ listen 127.0.0.1:{port}; root {web};
+    location ~ (^/$|\.(aspx|ascx|axd)$) {{ fastcgi_pass 127.0.0.1:{fcgi}; include /etc/nginx/fastcgi_params; fastcgi_param SCRIPT_FILENAME $document_root$fastcgi_script_name; fastcgi_param PATH_INFO """"; }} }} }}");
+            Start("nginx", $"-c {web}/nginx.conf -g \"daemon off;\"");
+            Url = $"http://127.0.0.1:{port}/";
+            new Browser(Url).SignIn();
+            using (var connection = new SqlConnection(ConnectionString))
+            {
+                connection.Open();
+                var command = new SqlCommand("INSERT INTO [Holidays] (idHolidays, name, day, month, year, fixed, halfDay) VALUES (@a, 'Carnival 2025', 4, 3, 2025, 0, 0), (@b, 'Christmas', 25, 12, 2025, 1, 0), (@d, 'Easter 2025', 20, 4, 2025, 0, 0);"
+                    + " INSERT INTO [Devices] (idDevices, name, ipAddress, serialNumber, enable) VALUES (@c, 'Door A', '10.0.0.5', 'SN-A', 1);", connection);
+                command.Parameters.AddWithValue("@a", Guid.NewGuid());
+                command.Parameters.AddWithValue("@b", Guid.NewGuid());
+                command.Parameters.AddWithValue("@c", Guid.NewGuid());
+                command.Parameters.AddWithValue("@d", Guid.NewGuid());
+                command.ExecuteNonQuery();
+            }
+        }
+
+        public object Scalar(string query, string value)
+        {
+            using (var connection = new SqlConnection(ConnectionString))
+            {
+                connection.Open();
+                var command = new SqlCommand(query, connection);
+                command.Parameters.AddWithValue("@v", value);
+                return command.ExecuteScalar();
+            }
+        }
+
+        void Start(string file, string args)
+        {
+            processes.Add(Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true }));
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        static void Copy(string from, string to)
+        {
+            foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+                Directory.CreateDirectory(dir.Replace(from, to));
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories).Where(f => !f.StartsWith(Path.Combine(from, "bin") + "/")))
+                File.Copy(file, file.Replace(from, to), true);
+        }
+
+        public void Dispose()
+        {
+            foreach (var process in processes)
+                process.Kill();
+            sql.Dispose();
+        }
+    }
+
+    /// <summary>What a browser does with a WebForms page: keeps the cookie, posts back the form's fields with the ones changed or clicked.</summary>
+    public sealed class Browser
+    {
+        readonly HttpClient http;
+        Uri url;
+        public string Html { get; private set; }
+
+        public Browser(string baseUrl)
+        {
+            http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(baseUrl), Timeout = TimeSpan.FromMinutes(2) };
+        }
+
+        public Browser SignIn()
+        {
+            for (int i = 0; i < 300 && Get("Login.aspx?ReturnUrl=%2fUsers%2fListProfile.aspx") == null; i++)
+                Thread.Sleep(200);
+            Post(("TextBoxUser", "admin"), ("TextBoxPassword", "admin"), ("ButtonLogin", "Sign in"));
+            return this;
+        }
+
+        public string Get(string path)
+        {
+            try
+            {
+                return Read(http.GetAsync(path).Result);
+            }
+            catch (Exception e) when (e is AggregateException || e is HttpRequestException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>Posts the form: fields named by the end of their name; a null value drops the field.</summary>
+        public string Post(params (string name, string value)[] changes)
+        {
+            var fields = Regex.Matches(Html, "<input [^>]*>").Cast<Match>().Select(m => m.Value)
+                .Where(i => Attr(i, "type") != "submit" && Attr(i, "type") != "image" && ((Attr(i, "type") != "checkbox" && Attr(i, "type") != "radio") || i.Contains(" checked")))
+                .Select(i => (name: Attr(i, "name"), value: Attr(i, "value") ?? "on"))
+                .Concat(Regex.Matches(Html, "<select name=\"([^\"]+)\".*?<option value=\"([^\"]*)\" selected", RegexOptions.Singleline).Cast<Match>().Select(m => (name: m.Groups[1].Value, value: m.Groups[2].Value)))
+                .Where(f => f.name != null).ToList();
+            foreach (var change in changes)
+            {
+                string name = Names().FirstOrDefault(n => n == change.name || n.EndsWith("$" + change.name)) ?? change.name;
+                fields.RemoveAll(f => f.name == name && (change.value != null ? !name.EndsWith("$S") : f.value != ""));
+                if (change.value != null)
+                    fields.Add((name, change.value));
+            }
+            return Read(http.PostAsync(url, new FormUrlEncodedContent(fields.Select(f => new KeyValuePair<string, string>(f.name, f.value)))).Result);
+        }
+
+        /// <summary>Clicks the image button with that alternate text, in the grid row showing the text given.</summary>
+        public string Click(string alt, string row, params (string name, string value)[] changes)
+        {
+            string input = Regex.Split(Html, "<tr").Where(r => r.Contains(row)).Select(r => Regex.Match(r, "<input [^>]*alt=\"" + alt + "\"[^>]*>").Value).First(i => i != "");
+            return Post(changes.Concat(new[] { (Attr(input, "name") + ".x", "1"), (Attr(input, "name") + ".y", "1") }).ToArray());
+        }
+
+        /// <summary>The name and value of a tree node's radio or checkbox, by its text.</summary>
+        public (string, string) Node(string text)
+        {
+            string input = Regex.Match(Html, "<input [^>]*data-text=\"" + text + "\"[^>]*>").Value;
+            return (Attr(input, "name"), Attr(input, "value"));
+        }
+
+        public IEnumerable<string> Alerts => Regex.Matches(Html, "alert\\(\"(.*?)\"\\);").Cast<Match>().Select(m => Regex.Unescape(m.Groups[1].Value));
+
+        public string Opened => Regex.Match(Html, "window.open\\('([^']+)'").Groups[1].Value;
+
+        public byte[] Download(string path) => http.GetByteArrayAsync(path).Result;
+
+        IEnumerable<string> Names() => Regex.Matches(Html, "name=\"([^\"]+)\"").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value));
+
+        static string Attr(string tag, string name)
+        {
+            var match = Regex.Match(tag, " " + name + "=\"([^\"]*)\"");
+            return match.Success ? WebUtility.HtmlDecode(match.Groups[1].Value) : null;
+        }
+
+        string Read(HttpResponseMessage response)
+        {
+            url = response.RequestMessage.RequestUri;
+            Html = response.Content.ReadAsStringAsync().Result;
+            return response.IsSuccessStatusCode ? Html : throw new HttpRequestException(response.StatusCode + ": " + Html);
+        }
+    }
+
+    /// <summary>The jobs of the holiday, device, profile, cost-centre, department and monthly-scale pages, as a user does them through the served portal.</summary>
+    public class PortalPagesTests : IClassFixture<PortalHostFixture>
+    {
+        readonly PortalHostFixture host;
+        readonly Browser browser;
+
+        public PortalPagesTests(PortalHostFixture host)
+        {
+            this.host = host;
+            browser = new Browser(host.Url).SignIn();
+        }
+
+        [Fact]
+        public void HolidaysAreListedByYear()
+        {
+            Assert.Contains("Christmas", browser.Get("Configurations/EditHoliday.aspx"));
+            Assert.DoesNotContain("Carnival 2025", browser.Html);
+
+            browser.Post(("__EVENTTARGET", "ctl00$MainContent$ASPxComboBoxYear"), ("ASPxComboBoxYear", "9"));
+
+            Assert.Contains("Carnival 2025", browser.Html);
+            Assert.Contains("Christmas", browser.Html);
+        }
+
+        [Fact]
+        public void AHolidayIsDeletedOnlyWhenConfirmed()
+        {
+            browser.Get("Configurations/EditHoliday.aspx");
+            browser.Post(("__EVENTTARGET", "ctl00$MainContent$ASPxComboBoxYear"), ("ASPxComboBoxYear", "9"));
+            string answer(bool yes) => Regex.Match(browser.Html, "confirm\\(.*?\\) \\? \"(.*?)\" : \"(.*?)\"").Groups[yes ? 1 : 2].Value;
+
+            browser.Click("Delete", "Easter 2025", ("confirm_value", answer(false)));
+            Assert.Contains("Easter 2025", browser.Html);
+
+            browser.Click("Delete", "Easter 2025", ("confirm_value", answer(true)));
+            Assert.Contains("Holiday successfully deleted.", browser.Alerts);
+            Assert.DoesNotContain("Easter 2025", browser.Html);
+            Assert.IsType<DateTime>(host.Scalar("SELECT deletedAt FROM [Holidays] WHERE name = @v", "Easter 2025"));
+        }
+
+        [Fact]
+        public void TheHolidayListIsExportedToXlsx()
+        {
+            browser.Get("Configurations/EditHoliday.aspx");
+            browser.Click("Excel", "");
+
+            using (var reader = ExcelReaderFactory.CreateReader(new MemoryStream(browser.Download(browser.Opened))))
+            {
+                DataTable sheet = reader.AsDataSet().Tables[0];
+                Assert.Equal(new object[] { "Day", "Month", "Name", "25", "December", "Christmas" }, sheet.Rows.Cast<DataRow>().SelectMany(r => r.ItemArray));
+            }
+        }
+
+        [Fact]
+        public void DevicesAreListedAndTheirCommandsQueued()
+        {
+            Assert.Contains("10.0.0.5", browser.Get("Configurations/EditDevice.aspx"));
+
+            browser.Click("Restart", "Door A");
+
+            Assert.Contains("Information saved in the database.", browser.Alerts);
+            Assert.Equal("19023c07-3c3b-4a30-b17f-63a8ed6d419e", host.Scalar("SELECT idCommandsDevicesType FROM [CommandsDevices] WHERE description = @v", "Restart Door A").ToString());
+        }
+
+        [Fact]
+        public void ProfilesAreListed()
+        {
+            browser.Get("Users/ListProfile.aspx");
+
+            Assert.Contains("Administrador", browser.Html);
+            Assert.Contains("Funcionário", WebUtility.HtmlDecode(browser.Html));
+        }
+
+        /// <summary>Refuses an empty name, adds a unit under the root, a second under the first picked in the tree, then renames the second.</summary>
+        void AddAndChangeUnderAParent(string page, string query, string table, string parent, string changed)
+        {
+            string a = "A" + Guid.NewGuid().ToString("N").Substring(0, 8), b = a + "b";
+            browser.Get(page);
+            browser.Post(("ASPxTextBox1", ""), ("ASPxTextBoxCode", "X"), ("ButtonSave", "Save"));
+            Assert.Contains("Please fill in the name.", browser.Alerts);
+            browser.Post(("ASPxTextBox1", a), ("ButtonSave", "Save"));
+            browser.Get(page);
+            browser.Post(("ASPxTextBox1", b), browser.Node(a), ("ButtonSave", "Save"));
+            string id = host.Scalar($"SELECT id{table} FROM [{table}] WHERE name = @v", b).ToString();
+            Assert.Equal(host.Scalar($"SELECT id{table} FROM [{table}] WHERE name = @v", a), host.Scalar($"SELECT {parent} FROM [{table}] WHERE name = @v", b));
+
+            browser.Get(page + "?" + query + "=" + id);
+            Assert.Contains("value=\"" + b + "\"", browser.Html);
+            browser.Post(("ASPxTextBox1", b + "2"), ("ButtonSave", "Save"));
+
+            Assert.Contains(changed, browser.Alerts);
+            Assert.Equal(id, host.Scalar($"SELECT id{table} FROM [{table}] WHERE name = @v", b + "2").ToString());
+        }
+
+        [Fact]
+        public void ACostCentreIsAddedAndChangedUnderAParent()
+        {
+            AddAndChangeUnderAParent("AuxiliaryTables/CostCenterDetails.aspx", "idCostCenter", "CostCenter", "idParent", "Cost center successfully changed.");
+        }
+
+        [Fact]
+        public void ADepartmentIsAddedAndChangedUnderAParent()
+        {
+            AddAndChangeUnderAParent("Configurations/AddDepartment.aspx", "idDepartment", "Department", "idFather", "Department successfully changed.");
+        }
+
+        [Fact]
+        public void AMonthlyScaleIsAddedAndChangedWithItsDepartments()
+        {
+            string name = "S" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            browser.Get("Schedules/AddMonthScale.aspx");
+            browser.Post(("ASPxTextBox1", name), ("ASPxCheckBoxAtive", "on"), browser.Node("All"), ("ButtonSave", "Save"));
+            Assert.Contains("Monthly plan successfully added.", browser.Alerts);
+            string id = host.Scalar("SELECT idProfile FROM [Profile] WHERE name = @v", name).ToString();
+            Assert.Equal(1, Convert.ToInt32(host.Scalar("SELECT COUNT(*) FROM [ProfileDepartments] WHERE deletedAt IS NULL AND idProfile = @v", id)));
+
+            browser.Get("Schedules/AddMonthScale.aspx?idScalesEdit=" + id);
+            Assert.Contains("value=\"" + name + "\"", browser.Html);
+            browser.Post(("ASPxTextBox1", name + "b"), (browser.Node("All").Item1, null), ("ButtonSave", "Save"));
+
+            Assert.Contains("Monthly plan successfully changed.", browser.Alerts);
+            Assert.Equal(id, host.Scalar("SELECT idProfile FROM [Profile] WHERE name = @v", name + "b").ToString());
+            Assert.Equal(0, Convert.ToInt32(host.Scalar("SELECT COUNT(*) FROM [ProfileDepartments] WHERE deletedAt IS NULL AND idProfile = @v", id)));
+        }
+    }
+}
