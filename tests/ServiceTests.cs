@@ -163,9 +163,14 @@ namespace tests
             using (var site = new Site(server))
             {
                 string employee = site.Employee(8);
-                site.Db.addMoviment(Yesterday.AddHours(9), employee, Entry, Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
-                site.Db.addMoviment(Yesterday.AddHours(18), employee, Exit, Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
+                // the recalculation reads punches again without the terminal's direction, so this site analyses them by the schedule
+                site.Db.ExecuteQueries("INSERT INTO [Parameters] ([idParameters], [name], [value]) VALUES (NEWID(), 'AutomaticAnalyseMovs', 'True')", false);
+                site.Terminal($"ADDLOG 8 {Yesterday.AddHours(9):s}");
+                site.Terminal($"ADDLOG 8 {Yesterday.AddHours(18):s} 1");
+                site.RunTask(ImportMovements);
                 site.RunTask(RecalcData);
+                var movements = site.Db.GetLastEmployeeMovimentsFrominterval(employee, Yesterday, Yesterday.GetEndDay()).Rows.Cast<DataRow>();
+                Assert.Equal(new[] { MovimentTypesDto.ScheduleEntry, MovimentTypesDto.ScheduleExit }, movements.Select(r => r["movimentType"].ToString()));
                 DataRow resume = site.Db.GetWorkResume(Yesterday, Yesterday.GetEndDay(), employee).Rows.Cast<DataRow>().Single();
                 Assert.Equal(SharedUtils.GetMinimunDate().AddHours(8), resume["EfectiveWorkHours"]);
             }
@@ -178,8 +183,6 @@ namespace tests
             {
                 string employee = site.Employee(10);
                 site.Db.addMoviment(DateTime.Now.AddMinutes(-5), employee, Entry, Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
-                // calcStatistics counts as of Core.DateToday, which nothing in the service sets yet.
-                site.Service.Logic.Core.DateToday = DateTime.Now;
                 site.RunTask(Statistics);
                 DataRow statistics = site.Db.GetStatisticsFromDate(DateTime.Now).Rows.Cast<DataRow>().Single();
                 Assert.Contains(employee, statistics["employeesIn"].ToString());

@@ -85,6 +85,7 @@ namespace time.track
                 switch (type)
                 {
                     case "23b969b5-500c-4d36-9922-059586f2e2fc":
+                        Logic.Core.DateToday = DateTime.Now;
                         Logic.Core.calcStatistics();
                         break;
 
