@@ -1,6 +1,7 @@
 #!/bin/bash
 # Runs the service (007) as its users start it, under mono-service, against the SQL Server stand-in (database
-# "timetrack", created on the first start) and one terminal stand-in (point a Devices row at 127.0.0.1:TERMINAL_PORT).
+# "timetrack", created on the first start), one terminal stand-in (point a Devices row at 127.0.0.1:TERMINAL_PORT)
+# and the mail and SMS stand-ins on the ports of 007_timetrack/App.config (2525, 2580; messages in $RUN/mail, $RUN/sms).
 # Usage: scripts/run-service.sh [SQL_PORT (14331)] [TERMINAL_PORT (4370)]     (or env SQL_PORT / TERMINAL_PORT)
 # Runs until stopped (Ctrl-C / SIGTERM), then stops what it started. Log: 007_timetrack/bin/Debug/net48/Logs/timetrack.log;
 # data and stand-in logs in /tmp/timetrack-service.
@@ -18,9 +19,15 @@ trap 'exit 0' INT TERM
 flock /tmp/build.lock dotnet build 007_timetrack/timetrack.csproj -nologo -v q
 flock /tmp/build.lock dotnet build stubs/SqlServer -nologo -v q
 flock /tmp/build.lock dotnet build stubs/Terminal -nologo -v q
+flock /tmp/build.lock dotnet build stubs/SmtpSink -nologo -v q
+flock /tmp/build.lock dotnet build stubs/SmsGateway -nologo -v q
 dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll "$SQL_PORT" "$RUN/db" > "$RUN/sqlserver.log" 2>&1 &
 PIDS+=($!)
 dotnet stubs/Terminal/bin/Debug/net10.0/Terminal.dll "$TERMINAL_PORT" "$RUN/terminal.json" > "$RUN/terminal.log" 2>&1 &
+PIDS+=($!)
+dotnet stubs/SmtpSink/bin/Debug/net10.0/SmtpSink.dll 2525 "$RUN/mail" > "$RUN/smtp.log" 2>&1 &
+PIDS+=($!)
+dotnet stubs/SmsGateway/bin/Debug/net10.0/SmsGateway.dll 2580 "$RUN/sms" > "$RUN/sms.log" 2>&1 &
 PIDS+=($!)
 until grep -q listening "$RUN/sqlserver.log" && grep -q listening "$RUN/terminal.log"; do sleep 0.2; done
 
