@@ -32,7 +32,7 @@ namespace tests
             Copy(Path.Combine(root, "003_time", "web"), web);
             Copy(Path.Combine(root, "003_time", "bin", "Debug", "net48"), Path.Combine(web, "bin"));
             File.WriteAllText(Path.Combine(web, "portal.local.config"), $"<appSettings><add key=\"ConnectionString\" value=\"{ConnectionString}\" /><add key=\"TempPath\" value=\"{web}/temp\" /><add key=\"PicturesPath\" value=\"{web}/pictures\" /></appSettings>");
-            int port = FreePort(), fcgi = FreePort();
+            int port = SqlServerFixture.FreePort(), fcgi = SqlServerFixture.FreePort();
             Start("fastcgi-mono-server4", $"--applications=/:{web} --socket=tcp:127.0.0.1:{fcgi}");
             File.WriteAllText(Path.Combine(web, "nginx.conf"), $@"pid {web}/nginx.pid; error_log {web}/nginx-error.log;{(Environment.UserName == "root" ? " user root;" : "")}
 events {{ worker_connections 64; }}
@@ -69,15 +69,6 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
         void Start(string file, string args)
         {
             processes.Add(Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true }));
-        }
-
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         static void Copy(string from, string to)

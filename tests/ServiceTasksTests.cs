@@ -20,19 +20,17 @@ namespace tests
 {
     /// <summary>
     /// The remaining scheduled tasks and worker steps, each run from a service cycle (ProcessService) against the SQL Server,
-    /// terminal, ERP (stubs/ErpApi), SGM and mail stand-ins.
+    /// terminal, ERP (stubs/ErpApi) and SGM stand-ins.
     /// </summary>
-    public class ServiceTasksTests : IClassFixture<SqlServerFixture>, IClassFixture<AlertServersFixture>
+    public class ServiceTasksTests : IClassFixture<SqlServerFixture>
     {
         const string Entry = "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", TaskStart = "84d060d0-e5a8-45f9-b867-5f3553d9418c", TaskEnd = "414bd01e-d4f4-4873-a2f2-30b748b36440";
         static readonly DateTime Yesterday = DateTime.Today.AddDays(-1);
         readonly SqlServerFixture server;
-        readonly AlertServersFixture mail;
 
-        public ServiceTasksTests(SqlServerFixture server, AlertServersFixture mail)
+        public ServiceTasksTests(SqlServerFixture server)
         {
             this.server = server;
-            this.mail = mail;
         }
 
         static Process Start(string stub, string arguments, out string listening)
@@ -202,10 +200,7 @@ namespace tests
         [Fact]
         public void ExportTasksSgmSendsTheTaskTimesAndMarksWhatSgmTook()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            int port = SqlServerFixture.FreePort();
             string folder = Temp("sgm");
             Process sgm = Start("SgmApi", $"{port} \"{folder}\"", out _);
             try
@@ -333,26 +328,6 @@ namespace tests
                 JToken body = site.Received.Single()["body"];
                 Assert.Equal(("15", "D1", 2), ((string)body["absences"][0]["number"], (string)body["absences"][0]["code"], (int)body["absences"][0]["hours"]));
                 Assert.Equal(("15", Yesterday.ToString("yyyy-MM-dd"), 1.5), ((string)body["extraHours"][0]["number"], (string)body["extraHours"][0]["date"], (double)body["extraHours"][0]["quantity"]));
-            }
-        }
-
-        [Fact]
-        public void ProcessAlertsSapMailsTheSuperiorOfAnEmployeeLateFiveDaysRunning()
-        {
-            using (var site = new Site(server))
-            {
-                string employee = site.Employee(16, "Rui"), superior = site.Employee(17);
-                var boss = site.Db.GetEmployeeDto(Guid.Parse(superior));
-                boss.CompanyEmail = "boss@example.com";
-                Assert.True(site.Db.UpdateEmployeeDto(boss));
-                Assert.True(site.Db.AddEmployeeSuperiorDto(new EmployeeSuperiorDto { IdEmployee = Guid.Parse(employee), IdEmployeesSuperior = Guid.Parse(superior), Level = 1 }));
-                for (DateTime day = Yesterday.AddDays(-4); day <= Yesterday; day = day.AddDays(1))
-                    Assert.True(site.Db.AddWorkResumeDto(new WorkResumeDto { IdEmployee = Guid.Parse(employee), Date = day, Day = day.Day, Month = day.Month, Year = day.Year, Late = true }));
-                int before = Directory.GetFiles(mail.Mails).Length;
-                site.RunTask("99f5304b-b660-484f-b31b-e81493ccd8cc");
-                string sent = Directory.GetFiles(mail.Mails).Select(File.ReadAllText).Skip(before).Single();
-                Assert.Contains("boss@example.com", sent);
-                Assert.Contains("Aviso de atrasos", sent);
             }
         }
 

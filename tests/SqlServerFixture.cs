@@ -18,10 +18,7 @@ namespace tests
 
         public SqlServerFixture()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            Port = FreePort();
             string folder = Path.Combine(Path.GetTempPath(), "tt-sql-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string dll = Path.Combine(RepositoryRoot, "stubs", "SqlServer", "bin", "Debug", "net10.0", "SqlServer.dll");
@@ -41,6 +38,15 @@ namespace tests
                 }
             }
             throw new InvalidOperationException("The SQL Server stand-in did not start: " + dll);
+        }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         public string ConnectionString(string database)

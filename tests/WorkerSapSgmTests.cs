@@ -83,10 +83,7 @@ namespace tests
 
             public StandIn(string name)
             {
-                var listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-                listener.Stop();
+                int port = SqlServerFixture.FreePort();
                 string dll = Path.Combine(SqlServerFixture.RepositoryRoot, "stubs", name, "bin", "Debug", "net10.0", name + ".dll");
                 process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" {port} \"{Folder}\"") { UseShellExecute = false, RedirectStandardOutput = true });
                 process.StandardOutput.ReadLine();
