@@ -227,8 +227,6 @@ namespace time.track
 
         private void CheckAutomaticInsOuts() => Step(() =>
         {
-            // Core writes the automatic movements as the signed-in user: the service's.
-            Logic.EmployeeDetails = Logic.EmployeeDetails ?? new EmployeeDetailsDto { User = new UserDto { IdUsers = Guid.Parse(AdminUser) } };
             foreach (string idEmployee in Logic.DbMethods.GetAllEmployeesAutomaticInsOuts().Rows.Cast<DataRow>().Select(r => r["idEmployee"].ToString()).Distinct())
             {
                 Logic.Core.verifyAutomaticInsOuts(idEmployee);

@@ -7,21 +7,10 @@ namespace Data
 {
     public partial class AuxTables
     {
-        // Column names are the property names of row; the key column is one of them.
-        int InsertInto(string table, object row)
-        {
-            var names = row.GetType().GetProperties().Select(p => p.Name).ToList();
-            return Execute($"INSERT INTO [{table}] ([{string.Join("], [", names)}]) VALUES (@{string.Join(", @", names)})", row);
-        }
-
         // Changes and deletes answer as their callers test them: 0 done, -1 no such row.
-        int UpdateWhere(string table, string key, object row)
-        {
-            var names = row.GetType().GetProperties().Select(p => p.Name).Where(n => n != key);
-            return Execute($"UPDATE [{table}] SET {string.Join(", ", names.Select(n => $"[{n}] = @{n}"))} WHERE [{key}] = @{key}", row) > 0 ? 0 : -1;
-        }
+        int UpdateWhere(string table, string key, object row) => Update(table, key, row) > 0 ? 0 : -1;
 
-        int MarkDeleted(string table, string key, string id) => Execute($"UPDATE [{table}] SET deletedAt = @now WHERE [{key}] = @id AND deletedAt IS NULL", new { now = DateTime.Now, id }) > 0 ? 0 : -1;
+        int MarkDeleted(string table, string key, string id) => SoftDelete(table, key, id) > 0 ? 0 : -1;
 
         DataTable SelectActive(string table, string key = null, string id = null) =>
             Query($"SELECT * FROM [{table}] WHERE deletedAt IS NULL{(key == null ? "" : $" AND [{key}] = @id")}", new { id });
@@ -29,29 +18,29 @@ namespace Data
         string NewId(string table, Func<string, object> row)
         {
             string id = Guid.NewGuid().ToString();
-            InsertInto(table, row(id));
+            Insert(table, row(id));
             return id;
         }
 
         #region Simple tables
 
-        public int addContracts(string name) => InsertInto("Contracts", new { idContract = Guid.NewGuid(), name });
+        public int addContracts(string name) => Insert("Contracts", new { idContract = Guid.NewGuid(), name });
         public int changeContracts(string idContract, string name) => UpdateWhere("Contracts", "idContract", new { idContract, name });
         public int delContracts(string idContract) => MarkDeleted("Contracts", "idContract", idContract);
 
-        public int addCountry(string name) => InsertInto("Country", new { idCountry = Guid.NewGuid(), name });
+        public int addCountry(string name) => Insert("Country", new { idCountry = Guid.NewGuid(), name });
         public int changeCountry(string idCountry, string name) => UpdateWhere("Country", "idCountry", new { idCountry, name });
         public int delCountry(string idCountry) => MarkDeleted("Country", "idCountry", idCountry);
 
-        public int addNationality(string name) => InsertInto("Nationality", new { idNationality = Guid.NewGuid(), name });
+        public int addNationality(string name) => Insert("Nationality", new { idNationality = Guid.NewGuid(), name });
         public int changeNationality(string idNationality, string name) => UpdateWhere("Nationality", "idNationality", new { idNationality, name });
         public int delNationality(string idNationality) => MarkDeleted("Nationality", "idNationality", idNationality);
 
-        public int addOperationalRequirements(string name) => InsertInto("OperationalRequirements", new { idOperationalRequirements = Guid.NewGuid(), name });
+        public int addOperationalRequirements(string name) => Insert("OperationalRequirements", new { idOperationalRequirements = Guid.NewGuid(), name });
         public int changeOperationalRequirements(string idOperationalRequirements, string name) => UpdateWhere("OperationalRequirements", "idOperationalRequirements", new { idOperationalRequirements, name });
         public int delOperationalRequirements(string idOperationalRequirements) => MarkDeleted("OperationalRequirements", "idOperationalRequirements", idOperationalRequirements);
 
-        public int addSkills(string name) => InsertInto("Skills", new { idSkills = Guid.NewGuid(), name });
+        public int addSkills(string name) => Insert("Skills", new { idSkills = Guid.NewGuid(), name });
         public int changeSkills(string idSkills, string name) => UpdateWhere("Skills", "idSkills", new { idSkills, name });
         public int delSkills(string idSkills) => MarkDeleted("Skills", "idSkills", idSkills);
 
@@ -77,7 +66,7 @@ namespace Data
         public int delHolidays(string idHolidays) => MarkDeleted("Holidays", "idHolidays", idHolidays);
 
         public int addVacationsConfiguration(int firstYear, int lastYear, int numberDaysToAdd, int twoDayForEachMonthOfWork, int oneDayForEachMonthOfWork) =>
-            InsertInto("VacationsConfiguration", new { idVacationsConfiguration = Guid.NewGuid(), firstYear, lastYear, numberDaysToAdd, twoDayForEachMonthOfWork, oneDayForEachMonthOfWork });
+            Insert("VacationsConfiguration", new { idVacationsConfiguration = Guid.NewGuid(), firstYear, lastYear, numberDaysToAdd, twoDayForEachMonthOfWork, oneDayForEachMonthOfWork });
         public int changeVacationsConfiguration(string idVacationsConfiguration, int firstYear, int lastYear, int numberDaysToAdd, int twoDayForEachMonthOfWork, int oneDayForEachMonthOfWork) =>
             UpdateWhere("VacationsConfiguration", "idVacationsConfiguration", new { idVacationsConfiguration, firstYear, lastYear, numberDaysToAdd, twoDayForEachMonthOfWork, oneDayForEachMonthOfWork });
         public int deleteVacationsConfiguration(string idVacationsConfiguration) => MarkDeleted("VacationsConfiguration", "idVacationsConfiguration", idVacationsConfiguration);
@@ -89,14 +78,14 @@ namespace Data
         public DataTable getAllContingent() => Query("SELECT * FROM [Contingent] WHERE deletedAt IS NULL ORDER BY [name]");
         public DataTable getContingentById(string idContingent) => SelectActive("Contingent", "idContingent", idContingent);
         public int addContingent(string name, string code, string description, int calcValues, double fixedValue, int period, int daysOrHours) =>
-            InsertInto("Contingent", new { idContingent = Guid.NewGuid(), name, code, description, calcValues, fixedValue, period, daysOrHours });
+            Insert("Contingent", new { idContingent = Guid.NewGuid(), name, code, description, calcValues, fixedValue, period, daysOrHours });
         public int changeContingent(string idContingent, string name, string code, string description, int calcValues, double fixedValue, int period, int daysOrHours) =>
             UpdateWhere("Contingent", "idContingent", new { idContingent, name, code, description, calcValues, fixedValue, period, daysOrHours });
         public int deleteContingent(string idContingent) => MarkDeleted("Contingent", "idContingent", idContingent);
 
         public DataTable getReasonsContingent(string idReasons) => SelectActive("ReasonsContingent", "idReasons", idReasons);
         public DataTable getReasonsContingentByContigent(string idContingent) => SelectActive("ReasonsContingent", "idContingent", idContingent);
-        public int addReasonsContingent(string idReasons, string idContingent) => InsertInto("ReasonsContingent", new { idReasonsContingent = Guid.NewGuid(), idReasons, idContingent });
+        public int addReasonsContingent(string idReasons, string idContingent) => Insert("ReasonsContingent", new { idReasonsContingent = Guid.NewGuid(), idReasons, idContingent });
         public int deleteReasonsContingent(string idContingent) => MarkDeleted("ReasonsContingent", "idContingent", idContingent);
 
         #endregion
@@ -129,7 +118,7 @@ namespace Data
             WHERE fr.idRoles = @idRole AND fr.deletedAt IS NULL AND f.deletedAt IS NULL ORDER BY f.name", new { idRole });
         public DataSet getRoleFunctionsMobile(string idRole) => QuerySet(@"SELECT fr.idFunctionRole, f.* FROM [FunctionsRoles] fr INNER JOIN [Functions] f ON f.idFunctions = fr.idFunctions
             WHERE fr.idRoles = @idRole AND f.name LIKE @app AND fr.deletedAt IS NULL AND f.deletedAt IS NULL ORDER BY f.name", new { idRole, app = "APP access%" });
-        public int addFunctionsRoles(string idFunction, string idRole) => InsertInto("FunctionsRoles", new { idFunctionRole = Guid.NewGuid(), idFunctions = idFunction, idRoles = idRole });
+        public int addFunctionsRoles(string idFunction, string idRole) => Insert("FunctionsRoles", new { idFunctionRole = Guid.NewGuid(), idFunctions = idFunction, idRoles = idRole });
         public int delFunctionsRoles(string idFunctionsRoles) => MarkDeleted("FunctionsRoles", "idFunctionRole", idFunctionsRoles);
 
         public string addRoles(string name, string description, bool timeRole, bool accessRole, bool onlyIsData) =>
@@ -138,7 +127,7 @@ namespace Data
             UpdateWhere("Roles", "idRoles", new { idRoles, name, description, timeRole, accessRole, onlyIsData });
         public int delRoles(string idRoles) => MarkDeleted("Roles", "idRoles", idRoles);
 
-        public int addUserRoles(string idUser, string idRole) => InsertInto("UsersRoles", new { idUserRole = Guid.NewGuid(), idUsers = idUser, idRoles = idRole });
+        public int addUserRoles(string idUser, string idRole) => Insert("UsersRoles", new { idUserRole = Guid.NewGuid(), idUsers = idUser, idRoles = idRole });
         public int delUserRoles(string idUserRoles) => MarkDeleted("UsersRoles", "idUserRole", idUserRoles);
 
         public string addProfile(string name, string desc, string workType, string code, bool availableToAllDepartments, bool enabled) =>
@@ -166,7 +155,7 @@ namespace Data
             bool addAbsencesOnHolidaysIfHaveSchedule, bool countAsDayOff)
         {
             string id = Guid.NewGuid().ToString();
-            InsertInto("Reasons", new { idReasons = id, name, description, code, backColor, textColor, minDuration, maxDuration, workDays, calendarDays, needContingent, countAbsenteeism,
+            Insert("Reasons", new { idReasons = id, name, description, code, backColor, textColor, minDuration, maxDuration, workDays, calendarDays, needContingent, countAbsenteeism,
                 discountFromExpectedHours, adjustFixedPeriod, separateFixedPeriod, discountFromPackageHours, addToEffectiveHours, discountFromVacations, countAsPresence, countToMealAllowance,
                 discountFromSalary, justifiedAbsences, discountMealAllowance, countBalanceReport, discountBalanceReport, countToEffectiveHours, discountFromCompensatoryBreak, isExported,
                 discountFromVacationsNextYear, showInVacations, backColorYellowExportGerhup, differentColorsWhenMovements, backColorWhenMovements, textColorWhenMovements, alertsWhenMovements,
@@ -218,17 +207,17 @@ namespace Data
         public string getIdEmployee(string idUsers) => Convert.ToString(Scalar("SELECT idEmployees FROM [Users] WHERE idUsers = @idUsers", new { idUsers }));
         public string getIdEmployeeByNumber(int number) => Convert.ToString(Scalar("SELECT idEmployees FROM [Employees] WHERE number = @number AND deletedAt IS NULL", new { number }));
 
-        public int addUsersDepartment(string idUser, string idDepartment) => InsertInto("UsersDepartment", new { idUsersDepartment = Guid.NewGuid(), idUsers = idUser, idDepartment });
+        public int addUsersDepartment(string idUser, string idDepartment) => Insert("UsersDepartment", new { idUsersDepartment = Guid.NewGuid(), idUsers = idUser, idDepartment });
         public int delUsersDepartment(string idUsersDepartment) => MarkDeleted("UsersDepartment", "idUsersDepartment", idUsersDepartment);
         public DataSet getUserDepartments(string idUsers) => QuerySet(@"SELECT ud.idUsersDepartment, d.* FROM [UsersDepartment] ud INNER JOIN [Department] d ON d.idDepartment = ud.idDepartment
             WHERE ud.idUsers = @idUsers AND ud.deletedAt IS NULL AND d.deletedAt IS NULL ORDER BY d.name", new { idUsers });
 
-        public int addUsersCostCenter(string idUser, string idCostCenter) => InsertInto("UsersCostCenter", new { idUsersCostCenter = Guid.NewGuid(), idUsers = idUser, idCostCenter });
+        public int addUsersCostCenter(string idUser, string idCostCenter) => Insert("UsersCostCenter", new { idUsersCostCenter = Guid.NewGuid(), idUsers = idUser, idCostCenter });
         public int deleteUsersCostCenter(string idUsers) => MarkDeleted("UsersCostCenter", "idUsers", idUsers);
         public DataSet getUsersCostCenter(string idUsers) => QuerySet(@"SELECT uc.idUsersCostCenter, c.* FROM [UsersCostCenter] uc INNER JOIN [CostCenter] c ON c.idCostCenter = uc.idCostCenter
             WHERE uc.idUsers = @idUsers AND uc.deletedAt IS NULL AND c.deletedAt IS NULL ORDER BY c.name", new { idUsers });
 
-        public int addUsersDevices(string idUser, string idDevices) => InsertInto("UsersDevices", new { idUsersDevice = Guid.NewGuid(), idUser, idDevice = idDevices });
+        public int addUsersDevices(string idUser, string idDevices) => Insert("UsersDevices", new { idUsersDevice = Guid.NewGuid(), idUser, idDevice = idDevices });
         public int deleteUsersDevices(string idUsers) => MarkDeleted("UsersDevices", "idUser", idUsers);
         public DataSet getUsersDevices(string idUsers) => QuerySet(@"SELECT ud.idUsersDevice, d.* FROM [UsersDevices] ud INNER JOIN [Devices] d ON d.idDevices = ud.idDevice
             WHERE ud.idUser = @idUsers AND ud.deletedAt IS NULL AND d.deletedAt IS NULL ORDER BY d.name", new { idUsers });
@@ -266,7 +255,7 @@ namespace Data
 
         public int addSchedulingTasks(string idDevices, DateTime startDate, DateTime endDate, string mondayTasks, string tuesdayTasks, string wednesdayTasks, string thursdayTasks,
             string fridayTasks, string saturdayTasks, string sundayTasks) =>
-            InsertInto("SchedulingTasks", new { idSchedulingTasks = Guid.NewGuid(), idDevices, startDate, endDate, mondayTasks, tuesdayTasks, wednesdayTasks, thursdayTasks, fridayTasks, saturdayTasks, sundayTasks });
+            Insert("SchedulingTasks", new { idSchedulingTasks = Guid.NewGuid(), idDevices, startDate, endDate, mondayTasks, tuesdayTasks, wednesdayTasks, thursdayTasks, fridayTasks, saturdayTasks, sundayTasks });
         // Marks the scheduling as run now.
         public int changeSchedulingTasks(string idSchedulingTasks) => UpdateWhere("SchedulingTasks", "idSchedulingTasks", new { idSchedulingTasks, lastRun = DateTime.Now });
         public int deleteSchedulingTasks(string idSchedulingTasks) => MarkDeleted("SchedulingTasks", "idSchedulingTasks", idSchedulingTasks);
@@ -327,7 +316,7 @@ namespace Data
             MarkDeleted("TaskManagementProductionUnfinished", "idTaskManagementProductionUnfinished", idTaskManagementProductionUnfinished);
 
         public int addTaskManagementProductionUnfinishedTime(string idTaskManagementProductionUnfinished, string startDate, string endDate, string finished) =>
-            InsertInto("TaskManagementProductionUnfinishedTime", new { idTaskManagementProductionUnfinishedTime = Guid.NewGuid(), idTaskManagementProductionUnfinished, startDate, endDate, finished });
+            Insert("TaskManagementProductionUnfinishedTime", new { idTaskManagementProductionUnfinishedTime = Guid.NewGuid(), idTaskManagementProductionUnfinished, startDate, endDate, finished });
         // Closes the open period (no end yet) of the unfinished production.
         public int updateTaskManagementProductionUnfinishedTime(string idTaskManagementProductionUnfinished, string endDate, string finished) =>
             Execute(@"UPDATE [TaskManagementProductionUnfinishedTime] SET endDate = @endDate, finished = @finished
@@ -343,7 +332,7 @@ namespace Data
 
         public int addStatistic(DateTime date, string employeesIn, string employeesLate, string employeesLateOut, string employeesOnBreak, string employeesFault, string employeesVacation,
             string employeesAbsences, string employeesExtraHours, string connectedDevices, string employeesOthers) =>
-            InsertInto("Statistics", new { idStatistics = Guid.NewGuid(), date, employeesIn, employeesLate, employeesLateOut, employeesOnBreak, employeesFault, employeesVacation,
+            Insert("Statistics", new { idStatistics = Guid.NewGuid(), date, employeesIn, employeesLate, employeesLateOut, employeesOnBreak, employeesFault, employeesVacation,
                 employeesAbsences, employeesExtraHours, connectedDevices, employeesOthers });
         public int changeStatistics(string idStatistics, DateTime date, string employeesIn, string employeesLate, string employeesLateOut, string employeesOnBreak, string employeesFault,
             string employeesVacation, string employeesAbsences, string employeesExtraHours, string connectedDevices, string employeesOthers) =>
@@ -352,14 +341,14 @@ namespace Data
 
         public DataTable getAllSystemAuditType() => SelectActive("SystemAuditType");
         public int insertSystemAudit(string idUsers, string idSystemAuditType, DateTime date, string descriptionPT, string descriptionEN, string descriptionFR, string descriptionES, string app) =>
-            InsertInto("SystemAudit", new { idSystemAudit = Guid.NewGuid(), idUsers, idSystemAuditType, date, descriptionPT, descriptionEN, descriptionFR, descriptionES, app });
+            Insert("SystemAudit", new { idSystemAudit = Guid.NewGuid(), idUsers, idSystemAuditType, date, descriptionPT, descriptionEN, descriptionFR, descriptionES, app });
 
         public DataTable getCommandsToGet(string serialNumber) => Query("SELECT * FROM [Commands] WHERE serialNumber = @serialNumber ORDER BY createdAt", new { serialNumber });
         // Queues the push command that makes the terminal upload its users.
         public int getUsers(string serialNumber, string idDevice, string idUser) => AddCommand("DATA QUERY USERINFO", serialNumber, idDevice, idUser);
 
         public bool isDatabaseEncrypted() => Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [DatabaseEncrypted]")) > 0;
-        public int insertDatabaseEncypted() => InsertInto("DatabaseEncrypted", new { idDatabaseEncrypted = Guid.NewGuid(), date = DateTime.Now });
+        public int insertDatabaseEncypted() => Insert("DatabaseEncrypted", new { idDatabaseEncrypted = Guid.NewGuid(), date = DateTime.Now });
 
         #endregion
     }

@@ -78,15 +78,15 @@ namespace Data
 
         public DataTable GetAllAcademicDegree() => AllByName("AcademicDegree");
         public DataTable GetAcademicDegreeById(string idAcademicDegree) => SelectActive("AcademicDegree", "idAcademicDegree", idAcademicDegree);
-        public int addAcademicDegree(string name, string description) => InsertInto("AcademicDegree", new { idAcademicDegree = Guid.NewGuid(), name, description });
+        public int addAcademicDegree(string name, string description) => Insert("AcademicDegree", new { idAcademicDegree = Guid.NewGuid(), name, description });
 
         public DataTable GetAllAptitudeExams() => AllByName("AptitudeExams");
-        public int addAptitudeExams(string name) => InsertInto("AptitudeExams", new { idAptitudeExams = Guid.NewGuid(), name });
+        public int addAptitudeExams(string name) => Insert("AptitudeExams", new { idAptitudeExams = Guid.NewGuid(), name });
 
         // Callers read the id as column 0 and the name as column 1.
         public DataTable GetAllBreakType() => Query("SELECT [idBreakType], [name], [description], [defaultDuration] FROM [BreakType] WHERE deletedAt IS NULL ORDER BY [name]");
         public DataSet GetBreakTypeById(string idBreakType) => QuerySet("SELECT * FROM [BreakType] WHERE idBreakType = @idBreakType AND deletedAt IS NULL", new { idBreakType });
-        public int addBreakType(string name, string description, DateTime defaultDuration) => InsertInto("BreakType", new { idBreakType = Guid.NewGuid(), name, description, defaultDuration });
+        public int addBreakType(string name, string description, DateTime defaultDuration) => Insert("BreakType", new { idBreakType = Guid.NewGuid(), name, description, defaultDuration });
 
         // The facade always passes arg2 empty.
         public string addCareerFunctions(string name, string arg2) => NewId("CareerFunctions", id => new { idCareerFunctions = id, name });
@@ -94,7 +94,7 @@ namespace Data
         public DataTable GetAllCities() => AllByName("City");
         public DataSet GetCitiesById(string idCity) => QuerySet("SELECT * FROM [City] WHERE idCity = @idCity AND deletedAt IS NULL", new { idCity });
         public DataTable GetCitiesByName(string name) => SelectActive("City", "name", name);
-        public int addCity(string name) => InsertInto("City", new { idCity = Guid.NewGuid(), name });
+        public int addCity(string name) => Insert("City", new { idCity = Guid.NewGuid(), name });
 
         public DataTable GetAllCountries() => AllByName("Country");
         public DataTable GetCountryById(string idCountry) => SelectActive("Country", "idCountry", idCountry);
@@ -130,21 +130,21 @@ namespace Data
 
         public DataTable GetAllDocumentsType(string listIdDocumentsType) => AllInList("DocumentsType", "idDocumentsType", listIdDocumentsType);
         public DataTable GetDocumentsType(string id) => SelectActive("DocumentsType", "idDocumentsType", id);
-        public int AddDocumentsType(string name) => InsertInto("DocumentsType", new { idDocumentsType = Guid.NewGuid(), name });
+        public int AddDocumentsType(string name) => Insert("DocumentsType", new { idDocumentsType = Guid.NewGuid(), name });
         public int UpdateDocumentsType(string id, string name) => UpdateWhere("DocumentsType", "idDocumentsType", new { idDocumentsType = id, name });
         public int DeleteDocumentsType(string id) => MarkDeleted("DocumentsType", "idDocumentsType", id);
 
         public DataTable GetAllMaterialRequestOptions(string listIdMaterialRequestOptions, bool all) =>
             AllInList("MaterialRequestOptions", "idMaterialRequestOptions", listIdMaterialRequestOptions, all ? "" : " AND [enable] = @enable", new { enable = true });
         public DataTable GetMaterialRequestOptions(string id) => SelectActive("MaterialRequestOptions", "idMaterialRequestOptions", id);
-        public int AddMaterialRequestOptions(string name, bool enable) => InsertInto("MaterialRequestOptions", new { idMaterialRequestOptions = Guid.NewGuid(), name, enable });
+        public int AddMaterialRequestOptions(string name, bool enable) => Insert("MaterialRequestOptions", new { idMaterialRequestOptions = Guid.NewGuid(), name, enable });
         public int UpdateMaterialRequestOptions(string id, string name, bool enable) => UpdateWhere("MaterialRequestOptions", "idMaterialRequestOptions", new { idMaterialRequestOptions = id, name, enable });
         public int DeleteMaterialRequestOptions(string id) => MarkDeleted("MaterialRequestOptions", "idMaterialRequestOptions", id);
 
         // Minutes added to the hours package on a holiday per absence reason (callers look rows up by idReasons).
         public DataTable GetAllHoursPackageReasonsConfigurations() => SelectActive("HoursPackageReasonsConfigurations");
         public int AddHoursPackageReasonsConfigurations(string idReasons, int numberMinutes) =>
-            InsertInto("HoursPackageReasonsConfigurations", new { idHoursPackageReasonsConfigurations = Guid.NewGuid(), idReasons, numberMinutes });
+            Insert("HoursPackageReasonsConfigurations", new { idHoursPackageReasonsConfigurations = Guid.NewGuid(), idReasons, numberMinutes });
         public int UpdateHoursPackageReasonsConfigurations(string id, int numberMinutes) =>
             UpdateWhere("HoursPackageReasonsConfigurations", "idHoursPackageReasonsConfigurations", new { idHoursPackageReasonsConfigurations = id, numberMinutes });
         public int DeleteHoursPackageReasonsConfigurations(string id) => MarkDeleted("HoursPackageReasonsConfigurations", "idHoursPackageReasonsConfigurations", id);
@@ -215,14 +215,14 @@ namespace Data
         public DataSet GetAllFunctionsMobile() => QuerySet("SELECT * FROM [Functions] WHERE [name] LIKE @app AND deletedAt IS NULL ORDER BY [name]", new { app = "APP access%" });
         public DataSet GetUserFunctions(string idUser) => QuerySet(@"SELECT uf.idUserFunction, f.* FROM [UsersFunctions] uf INNER JOIN [Functions] f ON f.idFunctions = uf.idFunction
             WHERE uf.idUser = @idUser AND uf.deletedAt IS NULL AND f.deletedAt IS NULL ORDER BY f.[name]", new { idUser });
-        public int AddUserFunctions(string idUser, string idFunctions) => InsertInto("UsersFunctions", new { idUserFunction = Guid.NewGuid(), idUser, idFunction = idFunctions });
+        public int AddUserFunctions(string idUser, string idFunctions) => Insert("UsersFunctions", new { idUserFunction = Guid.NewGuid(), idUser, idFunction = idFunctions });
         public int DelUserFunctions(string idUser) => MarkDeleted("UsersFunctions", "idUser", idUser);
 
         public DataTable GetUsersReasons(string idUsers) => Query(@"SELECT r.* FROM [UsersReasons] ur INNER JOIN [Reasons] r ON r.idReasons = ur.idReasons
             WHERE ur.idUsers = @idUsers AND ur.deletedAt IS NULL AND r.deletedAt IS NULL ORDER BY r.[name]", new { idUsers });
 
         public DataTable GetUsersScales(string idUsers) => SelectActive("UsersScales", "idUsers", idUsers);
-        public int AddUsersScales(string idUser, string id_ScalesServices) => InsertInto("UsersScales", new { id = Guid.NewGuid(), idUsers = idUser, idScalesServices = id_ScalesServices });
+        public int AddUsersScales(string idUser, string id_ScalesServices) => Insert("UsersScales", new { id = Guid.NewGuid(), idUsers = idUser, idScalesServices = id_ScalesServices });
         public int DeleteUsersScales(string idUsers) => MarkDeleted("UsersScales", "idUsers", idUsers);
 
         #endregion
@@ -230,7 +230,7 @@ namespace Data
         #region Terminal commands (push protocol)
 
         public int AddCommand(string command, string serialNumber, string idDevice, string idUser) =>
-            InsertInto("Commands", new { idCommands = Guid.NewGuid(), command, serialNumber, idDevice = string.IsNullOrEmpty(idDevice) ? null : idDevice,
+            Insert("Commands", new { idCommands = Guid.NewGuid(), command, serialNumber, idDevice = string.IsNullOrEmpty(idDevice) ? null : idDevice,
                 idUser = string.IsNullOrEmpty(idUser) ? null : idUser, createdAt = DateTime.Now });
 
         public int AddUserToDevice(string PIN, string Name, string Pri, string Password, string Card, string Grp, string Tz, string serialNumber, string idDevice, string idUser) =>
@@ -255,7 +255,7 @@ namespace Data
                 daysToRepeat, numberDaysBack, repeatTime, timeToRepeat, repeatDuration, allEmployees, companyCode, onlyFromLastExport, fileName, sqlInstance, sqlDatabase, sqlLogin,
                 sqlPass, apiUrl, oneTimePerMonth, dayOfMonth, nextRun = (DateTime?)null };
             if (string.IsNullOrEmpty(idCloudService))
-                InsertInto("CloudService", row);
+                Insert("CloudService", row);
             else
                 UpdateWhere("CloudService", "idCloudService", row);
             return row.idCloudService;
@@ -333,7 +333,7 @@ namespace Data
                         AND idCanteenMenuPlates IN (SELECT mp.id FROM [CanteenMenuPlates] mp INNER JOIN [CanteenPlates] c ON c.id = mp.idCanteenPlates
                         INNER JOIN [CanteenMenuPlates] x ON x.idCanteenMenu = mp.idCanteenMenu AND x.[date] = mp.[date] WHERE x.id = @idPlate AND c.idCanteenPlatesType = @idCanteenPlatesType)",
                         new { yes = true, no = false, dateReservation, idEmployees, idPlate = p["id"], idCanteenPlatesType = p["idCanteenPlatesType"] });
-                count += InsertInto("CanteenMenuReservations", new { id = Guid.NewGuid(), idCanteenMenuPlates = p["id"], idEmployees, dateReservation, canceled = false, checkIn = false, sendPhc = false });
+                count += Insert("CanteenMenuReservations", new { id = Guid.NewGuid(), idCanteenMenuPlates = p["id"], idEmployees, dateReservation, canceled = false, checkIn = false, sendPhc = false });
             }
             return count;
         }

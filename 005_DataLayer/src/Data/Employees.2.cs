@@ -15,20 +15,10 @@ namespace Data
 
         const string ProofOfLifeSql = "SELECT p.*, e.number, e.name, e.idDepartment FROM [EmployeesProofOfLife] p INNER JOIN [Employees] e ON e.idEmployees = p.idEmployees WHERE p.deletedAt IS NULL AND e.deletedAt IS NULL AND p.dateProofOfLife >= @startDate AND p.dateProofOfLife <= @endDate";
 
-        // Column names are the property names of row; an insert leaves out updatedAt, an update leaves out the key and createdAt.
-        int InsertRow(string table, object row)
-        {
-            var names = row.GetType().GetProperties().Select(p => p.Name).Where(n => n != "updatedAt").ToList();
-            return Execute($"INSERT INTO [{table}] ([{string.Join("], [", names)}]) VALUES (@{string.Join(", @", names)})", row);
-        }
+        // An insert leaves out updatedAt, an update createdAt.
+        int InsertRow(string table, object row) => Insert(table, row, "updatedAt");
 
-        int UpdateRow(string table, string key, object row)
-        {
-            var names = row.GetType().GetProperties().Select(p => p.Name).Where(n => n != key && n != "createdAt");
-            return Execute($"UPDATE [{table}] SET {string.Join(", ", names.Select(n => $"[{n}] = @{n}"))} WHERE [{key}] = @{key}", row);
-        }
-
-        int SoftDelete(string table, string key, string id) => Execute($"UPDATE [{table}] SET deletedAt = @now WHERE [{key}] = @id AND deletedAt IS NULL", new { now = DateTime.Now, id });
+        int UpdateRow(string table, string key, object row) => Update(table, key, row, "createdAt");
 
         // Employees keeps dates as (possibly encrypted) text.
         static string DateText(DateTime date) => date.DateTimeToString("yyyy-MM-dd HH:mm:ss");

@@ -8,8 +8,6 @@ namespace Data
     {
         public Moviments(string connectionString) : base(connectionString) { }
 
-        int Insert(string table, object values) => Execute(SchedulesMovimentsSql.Insert(table, values), values);
-        int Update(string table, object values) => Execute(SchedulesMovimentsSql.Update(table, values), values);
         string Add(string table, object values) => Insert(table, values) > 0 ? SchedulesMovimentsSql.FirstValue(values) : "-1";
         static string Id() => Guid.NewGuid().ToString();
         static object Id(string id) => SchedulesMovimentsSql.Id(id);

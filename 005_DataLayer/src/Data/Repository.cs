@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Linq;
 
 namespace Data
 {
@@ -22,6 +24,23 @@ namespace Data
         {
             this.sendToCloud = sendToCloud;
         }
+
+        // Column names are the property names of row, less those left out; an update's key column is one of them.
+        protected int Insert(string table, object row, params string[] leftOut)
+        {
+            var names = Names(row, leftOut);
+            return Execute($"INSERT INTO [{table}] ([{string.Join("], [", names)}]) VALUES (@{string.Join(", @", names)})", row);
+        }
+
+        protected int Update(string table, string key, object row, params string[] leftOut) =>
+            Execute($"UPDATE [{table}] SET {string.Join(", ", Names(row, leftOut.Concat(new[] { key })).Select(n => $"[{n}] = @{n}"))} WHERE [{key}] = @{key}", row);
+
+        // The key column is row's first property.
+        protected int Update(string table, object row) => Update(table, Names(row, new string[0])[0], row);
+
+        protected int SoftDelete(string table, string key, string id) => Execute($"UPDATE [{table}] SET deletedAt = @now WHERE [{key}] = @id AND deletedAt IS NULL", new { now = DateTime.Now, id });
+
+        static List<string> Names(object row, IEnumerable<string> leftOut) => row.GetType().GetProperties().Select(p => p.Name).Except(leftOut).ToList();
 
         protected DataSet QuerySet(string sql, object param = null)
         {

@@ -9,8 +9,6 @@ namespace Data
     {
         public Schedules(string connectionString) : base(connectionString) { }
 
-        int Insert(string table, object values) => Execute(SchedulesMovimentsSql.Insert(table, values), values);
-        int Update(string table, object values) => Execute(SchedulesMovimentsSql.Update(table, values), values);
         string Add(string table, object values) => Insert(table, values) > 0 ? SchedulesMovimentsSql.FirstValue(values) : "-1";
         int SoftDelete(string table, string where, object param) => Execute($"UPDATE [{table}] SET [deletedAt] = @now WHERE [deletedAt] IS NULL AND {where}", param);
         static string Id() => Guid.NewGuid().ToString();
@@ -286,17 +284,6 @@ namespace Data
     /// <summary>SQL text shared by Schedules and Moviments: INSERT/UPDATE from an object's properties (the first one is the key) and quoted id lists.</summary>
     internal static class SchedulesMovimentsSql
     {
-        static IEnumerable<string> Names(object values) => values.GetType().GetProperties().Select(p => p.Name);
-
-        public static string Insert(string table, object values)
-            => $"INSERT INTO [{table}] ([{string.Join("], [", Names(values))}]) VALUES (@{string.Join(", @", Names(values))})";
-
-        public static string Update(string table, object values)
-        {
-            string key = Names(values).First();
-            return $"UPDATE [{table}] SET {string.Join(", ", Names(values).Skip(1).Select(n => $"[{n}] = @{n}"))} WHERE [{key}] = @{key}";
-        }
-
         public static string FirstValue(object values) => values.GetType().GetProperties()[0].GetValue(values).ToString();
 
         public static object Id(string id) => string.IsNullOrWhiteSpace(id) ? null : id;

@@ -31,7 +31,7 @@ namespace Data
             }
             var row = new { idTaskManagement, code, name, idFather = SchedulesMovimentsSql.Id(idFather), active = active != 0, barcodeNumber, description, observations, idEmployees = SchedulesMovimentsSql.Id(idEmployees), taskManagementIndexType, plannedMinutes, priority, taskManagementIndexValue, idCostCenter = SchedulesMovimentsSql.Id(idCostCenter), orderNumber, client, startDate, location, contact, nameDevice,
                 customField1, customField2, customField3, customField4, customField5, customField6, customField7, customField8, customField9, customField10, ignoreToSgm, updatedAt = DateTime.Now };
-            return Execute(SchedulesMovimentsSql.Update("TaskManagement", row), row) > 0 ? idTaskManagement : "-1";
+            return Update("TaskManagement", row) > 0 ? idTaskManagement : "-1";
         }
 
         public int UpdateTaskManagementClosedOnSgm(string idTaskManagement, bool closedOnSgm) => UpdateTask("closedOnSgm = @closedOnSgm", new { idTaskManagement, closedOnSgm, now = DateTime.Now });
