@@ -24,11 +24,12 @@ namespace tests
         readonly SqlServerFixture sql = new SqlServerFixture();
         readonly List<Process> processes = new List<Process>();
         public string Url { get; }
+        readonly string web = Path.Combine(Path.GetTempPath(), "tt-web-" + Guid.NewGuid().ToString("N"));
         public string ConnectionString => sql.ConnectionString("timetrack");
 
         public PortalHostFixture()
         {
-            string root = SqlServerFixture.RepositoryRoot, web = Path.Combine(Path.GetTempPath(), "tt-web-" + Guid.NewGuid().ToString("N"));
+            string root = SqlServerFixture.RepositoryRoot;
             Copy(Path.Combine(root, "003_time", "web"), web);
             Copy(Path.Combine(root, "003_time", "bin", "Debug", "net48"), Path.Combine(web, "bin"));
             File.WriteAllText(Path.Combine(web, "portal.local.config"), $"<appSettings><add key=\"ConnectionString\" value=\"{ConnectionString}\" /><add key=\"TempPath\" value=\"{web}/temp\" /><add key=\"PicturesPath\" value=\"{web}/pictures\" /></appSettings>");
@@ -81,7 +82,10 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
 
         public void Dispose()
         {
-            foreach (var process in processes)
+            // nginx stops its workers itself; a killed master would leave them running
+            Process.Start("nginx", $"-c {web}/nginx.conf -s quit").WaitForExit();
+            processes[1].WaitForExit(10000);
+            foreach (var process in processes.Where(p => !p.HasExited))
                 process.Kill();
             sql.Dispose();
         }
