@@ -33,13 +33,20 @@ namespace tests
             return logic;
         }
 
-        /// <summary>
-        /// An employee on a profile whose month plan (March 2026 unless planned says) has one schedule every day: by default 09:00-18:00
-        /// (8 h expected, 5 min tolerance, break 13:00-14:00); then the parameters and tables reloaded as the program does after a change.
-        /// </summary>
+        /// <summary>An employee on a plan (March 2026 unless planned says), then the parameters and tables reloaded as the program does after a change.</summary>
         static EmployeeDto Employee(Logic logic, int number, ScheduleDto schedule = null, Action<EmployeeDto> set = null, DateTime? planned = null)
         {
-            var db = logic.DbMethods;
+            EmployeeDto employee = PlannedEmployee(logic.DbMethods, number, new[] { planned ?? Monday }, schedule, set);
+            logic.LoadParameters(AppDomain.CurrentDomain.BaseDirectory);
+            return employee;
+        }
+
+        /// <summary>
+        /// An employee on a profile (2020-2030) whose month plans, for the months of the days given, have one schedule every day:
+        /// by default 09:00-18:00 (8 h expected, 5 min tolerance, break 13:00-14:00).
+        /// </summary>
+        internal static EmployeeDto PlannedEmployee(DataLayer.DataLayer db, int number, DateTime[] days, ScheduleDto schedule = null, Action<EmployeeDto> set = null)
+        {
             if (schedule == null)
             {
                 schedule = new ScheduleDto { Name = "Day", MinWorkHours = Time(8), EntryHour = Time(9), ExitHour = Time(18), StartEntryHour = Time(2), StopEntryHour = Time(0, 5), StartExitHour = Time(0, 5), StopExitHour = Time(4) };
@@ -52,12 +59,12 @@ namespace tests
             Assert.True(db.AddMonthScheduleDto(month));
             var profile = new ProfileDto();
             Assert.True(db.AddProfileDto(profile));
-            Assert.True(db.AddProfileMonthScheduleDto(new ProfileMonthScheduleDto { IdProfile = profile.IdProfile, Year = (planned ?? Monday).Year, Month = (planned ?? Monday).Month, IdMonthSchedules = month.IdMonthSchedules }));
+            foreach (DateTime first in days.Select(d => new DateTime(d.Year, d.Month, 1)).Distinct())
+                Assert.True(db.AddProfileMonthScheduleDto(new ProfileMonthScheduleDto { IdProfile = profile.IdProfile, Year = first.Year, Month = first.Month, IdMonthSchedules = month.IdMonthSchedules }));
             var employee = new EmployeeDto { IdEmployees = Guid.NewGuid(), Number = number, Name = "Employee " + number, Enable = true, IdProfile = profile.IdProfile };
             set?.Invoke(employee);
             Assert.True(db.AddEmployeeDto(employee));
             Assert.True(db.AddEmployeeProfileDto(new EmployeeProfileDto { IdEmployee = employee.IdEmployees, IdProfile = profile.IdProfile, DataInit = new DateTime(2020, 1, 1), DataEnd = new DateTime(2030, 12, 31) }));
-            logic.LoadParameters(AppDomain.CurrentDomain.BaseDirectory);
             return employee;
         }
 

@@ -65,25 +65,7 @@ namespace tests
             }
 
             /// <summary>An employee on a 09:00-18:00 plan (break 13:00-14:00) for the months of yesterday and today.</summary>
-            public string Employee(int number)
-            {
-                DateTime Time(int hours, int minutes = 0) => SharedUtils.GetMinimunDate().AddHours(hours).AddMinutes(minutes);
-                var schedule = new ScheduleDto { Name = "Day", MinWorkHours = Time(8), EntryHour = Time(9), ExitHour = Time(18), StartEntryHour = Time(2), StopEntryHour = Time(0, 5), StartExitHour = Time(0, 5), StopExitHour = Time(4) };
-                Assert.True(Db.AddScheduleDto(schedule));
-                Assert.True(Db.AddBreakDto(new BreakDto { IdBreaks = Guid.NewGuid(), IdSchedules = schedule.IdSchedules, Duration = Time(1), ExitHour = Time(13), EntryHour = Time(14), StartExitHour = Time(0, 30), StopExitHour = Time(0, 30), StartEntryHour = Time(0, 30), StopEntryHour = Time(0, 30), CountToRemoveLunchHour = true }));
-                var month = new MonthScheduleDto();
-                foreach (var day in typeof(MonthScheduleDto).GetProperties().Where(p => p.Name.StartsWith("Day")))
-                    day.SetValue(month, schedule.IdSchedules);
-                Assert.True(Db.AddMonthScheduleDto(month));
-                var profile = new ProfileDto();
-                Assert.True(Db.AddProfileDto(profile));
-                foreach (DateTime first in new[] { Yesterday, DateTime.Today }.Select(d => new DateTime(d.Year, d.Month, 1)).Distinct())
-                    Assert.True(Db.AddProfileMonthScheduleDto(new ProfileMonthScheduleDto { IdProfile = profile.IdProfile, Year = first.Year, Month = first.Month, IdMonthSchedules = month.IdMonthSchedules }));
-                var employee = new EmployeeDto { IdEmployees = Guid.NewGuid(), Number = number, Name = "Employee " + number, Enable = true, IdProfile = profile.IdProfile };
-                Assert.True(Db.AddEmployeeDto(employee));
-                Assert.True(Db.AddEmployeeProfileDto(new EmployeeProfileDto { IdEmployee = employee.IdEmployees, IdProfile = profile.IdProfile, DataInit = Yesterday.AddYears(-1), DataEnd = Yesterday.AddYears(1) }));
-                return employee.IdEmployees.ToString();
-            }
+            public string Employee(int number) => LogicTests.PlannedEmployee(Db, number, new[] { Yesterday, DateTime.Today }).IdEmployees.ToString();
 
             /// <summary>A daily scheduled task of that type, due now; one cycle, then waits until the task has run and set its next run.</summary>
             public DataRow RunTask(string type)

@@ -89,24 +89,11 @@ namespace tests
 
         void Step(string name) => service.Step(name);
 
-        /// <summary>Employee 7 on a 09:00-18:00 plan every day, who came in at 09:20 on each of the last three days.</summary>
+        /// <summary>Employee 7 on the 09:00-18:00 plan every day, who came in at 09:20 on each of the last three days.</summary>
         string LateEmployee()
         {
             var db = logic.DbMethods;
-            DateTime Time(int hours, int minutes = 0) => SharedUtils.GetMinimunDate().AddHours(hours).AddMinutes(minutes);
-            var schedule = new ScheduleDto { Name = "Day", MinWorkHours = Time(8), EntryHour = Time(9), ExitHour = Time(18), StartEntryHour = Time(2), StopEntryHour = Time(0, 5), StartExitHour = Time(0, 5), StopExitHour = Time(4) };
-            Assert.True(db.AddScheduleDto(schedule));
-            var month = new MonthScheduleDto();
-            foreach (var day in typeof(MonthScheduleDto).GetProperties().Where(p => p.Name.StartsWith("Day")))
-                day.SetValue(month, schedule.IdSchedules);
-            Assert.True(db.AddMonthScheduleDto(month));
-            var profile = new ProfileDto();
-            Assert.True(db.AddProfileDto(profile));
-            foreach (DateTime first in new[] { Yesterday.AddDays(-2), Yesterday }.Select(d => new DateTime(d.Year, d.Month, 1)).Distinct())
-                Assert.True(db.AddProfileMonthScheduleDto(new ProfileMonthScheduleDto { IdProfile = profile.IdProfile, Year = first.Year, Month = first.Month, IdMonthSchedules = month.IdMonthSchedules }));
-            var employee = new EmployeeDto { IdEmployees = Guid.NewGuid(), Number = 7, Name = "Employee 7", Enable = true, IdProfile = profile.IdProfile, CompanyEmail = "employee7@example.com" };
-            Assert.True(db.AddEmployeeDto(employee));
-            Assert.True(db.AddEmployeeProfileDto(new EmployeeProfileDto { IdEmployee = employee.IdEmployees, IdProfile = profile.IdProfile, DataInit = Yesterday.AddYears(-1), DataEnd = Yesterday.AddYears(1) }));
+            EmployeeDto employee = LogicTests.PlannedEmployee(db, 7, new[] { Yesterday.AddDays(-2), Yesterday }, set: e => e.CompanyEmail = "employee7@example.com");
             string id = employee.IdEmployees.ToString();
             for (DateTime day = Yesterday.AddDays(-2); day <= Yesterday; day = day.AddDays(1))
             {
