@@ -317,7 +317,7 @@ namespace time.track
                 }
                 else
                 {
-                    Logic.DbMethods.AddOrUpdateEmployee(number, name, 0, 0, new DateTime(2000, 1, 1), "623e6c22-5f51-469d-851e-818b95d5bf33", "", "", DateTime.Now, "34e64f4f-07a3-4723-a660-27a1eef32f0d", "0", "45eebe60-f844-40e1-92d5-c1cc1527b450", DateTime.Now, "56a231af-85fe-4511-aca6-8a823a0ee22a", "", "", String.Empty, "34e64f4f-07a3-4723-a660-27a1eef32f0d", "45eebe60-f844-40e1-92d5-c1cc1527b450", "", "", "", String.Empty, String.Empty, "0", "defaultMen.gif", string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, active, string.Empty, "0", true, "88ef540a-3a00-4187-9cd8-89bd5877e692", "", "b556dbb3-1c92-41e6-a8b6-3b2ae5a4bc5c", "Full-Time", name, 1, String.Empty, number.ToString(), String.Empty, Convert.ToInt32(Logic.Parameters.ParametersDto.UseHourPackage), 0, "0", "", 0, 4, 0, string.Empty, 0, "1", 0, "", "", "", "34e64f4f-07a3-4723-a660-27a1eef32f0d", Logic.Parameters.ParametersDto.IgnoreHolidays, new DateTime(1900, 1, 1), "", "", Logic.Parameters.ParametersDto.IgnoreExtraHours, false, 0, 0, 0, false, false, "", true, true, "", "623e6c22-5f51-469d-851e-818b95d5bf32", string.Empty, "", "", "", "", new DateTime(1900, 1, 1), new DateTime(1900, 1, 1), new DateTime(2100, 12, 31), new DateTime(2100, 12, 31), false, false, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", false, false, true, "", true, true);
+                    AddImportedEmployee(number, name, active);
                 }
             }
         }
