@@ -49,7 +49,8 @@ namespace tests
         [Fact]
         public void GenericRepositoryKeepsADtoThroughItsLife()
         {
-            var dataLayer = NewDatabase("db" + Guid.NewGuid().ToString("N"), "1.0.0");
+            string name = "db" + Guid.NewGuid().ToString("N");
+            var dataLayer = NewDatabase(name, "1.0.0");
             var holiday = new HolidayDto { Name = "Carnival", Day = 17, Month = 2, Year = 2026, HalfDay = true };
             Assert.True(dataLayer.AddHolidayDto(holiday));
             holiday.Name = "Carnaval";
@@ -60,6 +61,13 @@ namespace tests
             Assert.Single(dataLayer.GetAllHolidayDto(), h => h.IdHolidays == holiday.IdHolidays);
             Assert.True(dataLayer.DeleteHolidayDto(holiday.IdHolidays));
             Assert.Null(dataLayer.GetHolidayDto(holiday.IdHolidays));
+            Assert.Equal(1, Scalar(name, "SELECT COUNT(*) FROM [Holidays] WHERE [deletedAt] IS NOT NULL"));
+
+            // A holiday deleted as the portal deletes it no longer counts.
+            var christmas = new HolidayDto { Name = "Christmas", Day = 25, Month = 12, Fixed = true };
+            Assert.True(dataLayer.AddHolidayDto(christmas));
+            dataLayer.delHolidays(christmas.IdHolidays.ToString());
+            Assert.Empty(dataLayer.GetAllHolidayDto());
         }
 
         [Fact]
@@ -84,6 +92,19 @@ namespace tests
             Assert.True(inactive.GetExpirationDateFromAccountID("none") > DateTime.Now.AddDays(14));
         }
     
+        [Fact]
+        public void ConcurrentInsertIfMissingBatchesWaitForEachOther()
+        {
+            string name = "db" + Guid.NewGuid().ToString("N");
+            var dataLayer = NewDatabase(name, "1.0.0");
+            string Batch(int device, int punch) => $"SET DATEFORMAT ymd IF NOT EXISTS (SELECT * FROM MovimentsFromDevice WHERE dwEnrollNumber = '{device}' AND dwDate = '2026-03-02 09:{punch:00}:00') " +
+                $"INSERT INTO [MovimentsFromDevice] (dwEnrollNumber, dwDate, imported) VALUES ('{device}', '2026-03-02 09:{punch:00}:00', 0);";
+            int[] results = System.Threading.Tasks.Task.WhenAll(Enumerable.Range(1, 4).Select(device => System.Threading.Tasks.Task.Run(() =>
+                Enumerable.Range(0, 15).Select(punch => dataLayer.ExecuteQueries(Batch(device, punch), true)).Min()))).Result;
+            Assert.All(results, r => Assert.True(r >= 0));
+            Assert.Equal(60, Scalar(name, "SELECT COUNT(*) FROM [MovimentsFromDevice]"));
+        }
+
         static EmployeeDto Employee(DataLayer.DataLayer dataLayer, int number)
         {
             var employee = new EmployeeDto { IdEmployees = Guid.NewGuid(), Number = number, Name = "Employee " + number, Enable = true };
@@ -113,7 +134,11 @@ namespace tests
             dataLayer.addMoviment(day.AddDays(1).AddHours(9), id, "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
             var movements = dataLayer.GetLastEmployeeMovimentsFrominterval(id, day, day.GetEndDay());
             Assert.Equal(new[] { day.AddHours(9), day.AddHours(18) }, movements.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToDateTime(r["date"])));
-            Assert.Equal(3, dataLayer.getMovimentsCount());
+            string other = Employee(dataLayer, 8).IdEmployees.ToString();
+            dataLayer.addMoviment(day.AddHours(8), other, "47dbbf47-5a16-4c7b-85eb-f85f88e83cce", Guid.Empty.ToString(), "", "", "", "0", true, true, false, true, 0);
+            Assert.Equal(3, dataLayer.GetEmployeesMovimentsFromInterval($"'{id}','{other}'", day, day.GetEndDay()).Rows.Count);
+            Assert.Empty(dataLayer.GetEmployeesMovimentsFromInterval("", day, day.GetEndDay()).Rows);
+            Assert.Equal(4, dataLayer.getMovimentsCount());
             dataLayer.setMovimentIgnored(entry, true);
             Assert.Single(dataLayer.GetLastEmployeeMovimentsFrominterval(id, day, day.GetEndDay()).Rows);
         }

@@ -198,7 +198,7 @@ namespace tests
             Logic logic = NewLogic();
             EmployeeDto employee = Employee(logic, 11);
             string id = employee.IdEmployees.ToString();
-            logic.Parameters.ParametersDto.VacationsDays = 22;
+            Assert.Equal(0, logic.DbMethods.changeParametroByName("VacationsDays", "22")); // loaded again as the reason is added
             logic.DbMethods.AddVacationsResume(id, 2025, 22, 19, 0, "", "", true);
             ReasonDto nextYear = Reason(logic, "NY", r => r.DiscountFromVacationsNextYear = 1);
             // absences of last year: 6 hours count a day, 2 hours half a day

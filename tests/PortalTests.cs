@@ -117,6 +117,17 @@ namespace tests
         }
 
         [Fact]
+        public void TheApprovalsGridNamesTheMovementsType()
+        {
+            logic.DbMethods.addMoviment(Monday.AddHours(18), Id, "15fdeb65-f005-4af2-bce3-b65007b2044a", Guid.Empty.ToString(), "", "", "", "0", true, true, false, false, 0);
+            var page = Panel();
+
+            page.GetType().GetMethod("LoadInitData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, null);
+
+            Assert.Equal("Saída", ((DataTable)Get(page, "sessionDataTableApprovals")).Rows.Cast<DataRow>().Single()["mtName"]);
+        }
+
+        [Fact]
         public void RejectingPackageHoursMarksThemRejected()
         {
             var page = Panel();

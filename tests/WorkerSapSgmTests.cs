@@ -120,13 +120,19 @@ namespace tests
         {
             using (var sap = new StandIn("SapHr"))
             {
-                EmployeeDto employee = Employee(601);
-                db.addEmployeesDataChanged(employee.IdEmployees.ToString(), "personalEmail", "ana@example.com", true, "", Admin);
+                var employee = new EmployeeDto { IdEmployees = Guid.NewGuid(), Number = 601, Name = "Ana", Enable = true, Address = "Rua Velha 1", PostalCode = "4610-100", DependenceNumber = "2", VigilantNumber = 1 };
+                Assert.True(db.AddEmployeeDto(employee));
+                foreach (var (name, value) in new[] { ("personalEmail", "ana@example.com"), ("address", "Rua Nova 5"), ("maritalStatus", "1") })
+                    db.addEmployeesDataChanged(employee.IdEmployees.ToString(), name, value, true, "", Admin);
                 Cycle(() => true, "NeedToProcessSAPWS", "true", "SapWsUrl", sap.Url);
-                string request = File.ReadAllText(Directory.GetFiles(sap.Folder).Single());
-                Assert.Contains("<ZhrFmUpdateCommData xmlns=\"urn:sap-com:document:sap:rfc:functions\">", request);
-                Assert.Contains("<PPernr xmlns=\"\">601</PPernr>", request);
-                Assert.Contains("<PUsridLong xmlns=\"\">ana@example.com</PUsridLong>", request);
+                string Request(string operation) => File.ReadAllText(Directory.GetFiles(sap.Folder, "*-" + operation + ".xml").Single());
+                Assert.Contains("<PPernr xmlns=\"\">601</PPernr>", Request("ZhrFmUpdateCommData"));
+                Assert.Contains("<PUsridLong xmlns=\"\">ana@example.com</PUsridLong>", Request("ZhrFmUpdateCommData"));
+                Assert.Contains("<PStras xmlns=\"\">Rua Nova 5</PStras>", Request("ZhrFmUpdateAddressData"));
+                Assert.Contains("<PPstlz xmlns=\"\">4610-100</PPstlz>", Request("ZhrFmUpdateAddressData"));
+                Assert.Contains("<PMstat xmlns=\"\">M</PMstat>", Request("ZhrFmUpdateFiscalData"));
+                Assert.Contains("<PNrdep xmlns=\"\">2</PNrdep>", Request("ZhrFmUpdateFiscalData"));
+                Assert.Contains("<PChildNr xmlns=\"\">1</PChildNr>", Request("ZhrFmUpdatePersonalData"));
                 Assert.Empty(db.getEmployeesDataChanged(true, false, "").Rows);
             }
         }

@@ -250,7 +250,7 @@ class Session
         {
             if (kind == 5)
             {
-                Exec("BEGIN");
+                Exec("BEGIN IMMEDIATE"); // the writer lock up front: a second writer waits (busy timeout), as on SQL Server
                 txId = BitConverter.GetBytes(++txCount);
                 EnvBytes(8, txId, new byte[0]);
             }

@@ -290,8 +290,8 @@ namespace Data
                 new { idEmployees, startDate, endDate });
         // idTaskManagement is a quoted id list built by the program.
         public DataSet getTaskManagementProductionByDateAndTaskManagementList(DateTime startDate, DateTime endDate, string idTaskManagement) =>
-            QuerySet($"SELECT * FROM [TaskManagementProduction] WHERE idTaskManagement IN ({idTaskManagement}) AND startDate >= @startDate AND startDate <= @endDate AND deletedAt IS NULL ORDER BY startDate",
-                new { startDate, endDate });
+            QuerySet("SELECT * FROM [TaskManagementProduction] WHERE idTaskManagement IN @ids AND startDate >= @startDate AND startDate <= @endDate AND deletedAt IS NULL ORDER BY startDate",
+                new { startDate, endDate, ids = Ids(idTaskManagement) });
         // Quantity the employee produced on the day of date.
         public double getTaskManagementProductionAccumulatedByDateAndIdEmployees(DateTime date, string idEmployees) =>
             Convert.ToDouble(Scalar("SELECT COALESCE(SUM(quantity), 0) FROM [TaskManagementProduction] WHERE idEmployees = @idEmployees AND startDate >= @start AND startDate < @end AND deletedAt IS NULL",

@@ -73,8 +73,8 @@ namespace Data
         DataTable AllByName(string table) => Query($"SELECT * FROM [{table}] WHERE deletedAt IS NULL ORDER BY [name]");
 
         // list: a quoted id list made by the program ("" for all).
-        DataTable AllInList(string table, string key, string list, string extra = "", object param = null) =>
-            Query($"SELECT * FROM [{table}] WHERE deletedAt IS NULL{(string.IsNullOrEmpty(list) ? "" : $" AND [{key}] IN ({list})")}{extra} ORDER BY [name]", param);
+        DataTable AllInList(string table, string key, string list, bool enabledOnly = false) =>
+            Query($"SELECT * FROM [{table}] WHERE deletedAt IS NULL{(string.IsNullOrEmpty(list) ? "" : $" AND [{key}] IN @ids")}{(enabledOnly ? " AND [enable] = @enable" : "")} ORDER BY [name]", new { ids = Ids(list), enable = true });
 
         public DataTable GetAllAcademicDegree() => AllByName("AcademicDegree");
         public DataTable GetAcademicDegreeById(string idAcademicDegree) => SelectActive("AcademicDegree", "idAcademicDegree", idAcademicDegree);
@@ -135,7 +135,7 @@ namespace Data
         public int DeleteDocumentsType(string id) => MarkDeleted("DocumentsType", "idDocumentsType", id);
 
         public DataTable GetAllMaterialRequestOptions(string listIdMaterialRequestOptions, bool all) =>
-            AllInList("MaterialRequestOptions", "idMaterialRequestOptions", listIdMaterialRequestOptions, all ? "" : " AND [enable] = @enable", new { enable = true });
+            AllInList("MaterialRequestOptions", "idMaterialRequestOptions", listIdMaterialRequestOptions, !all);
         public DataTable GetMaterialRequestOptions(string id) => SelectActive("MaterialRequestOptions", "idMaterialRequestOptions", id);
         public int AddMaterialRequestOptions(string name, bool enable) => Insert("MaterialRequestOptions", new { idMaterialRequestOptions = Guid.NewGuid(), name, enable });
         public int UpdateMaterialRequestOptions(string id, string name, bool enable) => UpdateWhere("MaterialRequestOptions", "idMaterialRequestOptions", new { idMaterialRequestOptions = id, name, enable });
@@ -175,7 +175,7 @@ namespace Data
 
         // filter: the user's departments as a quoted id list ("" for all profiles).
         public DataTable GetAllProfiles(string filter) => Query("SELECT * FROM [Profile] WHERE deletedAt IS NULL" + (string.IsNullOrEmpty(filter) ? "" :
-            $" AND (availableToAllDepartments = @yes OR idProfile IN (SELECT idProfile FROM [ProfileDepartments] WHERE deletedAt IS NULL AND idDepartment IN ({filter})))") + " ORDER BY [name]", new { yes = true });
+            $" AND (availableToAllDepartments = @yes OR idProfile IN (SELECT idProfile FROM [ProfileDepartments] WHERE deletedAt IS NULL AND idDepartment IN @filter))") + " ORDER BY [name]", new { yes = true, filter = Ids(filter) });
         public int UpdateProfileName(string idProfile, string name) => UpdateWhere("Profile", "idProfile", new { idProfile, name });
 
         public DataTable GetAllReasons() => AllByName("Reasons");
@@ -294,8 +294,8 @@ namespace Data
         public DataTable GetSchoolSchedulesScalesByEmployeeAndDate(string idEmployees, DateTime date) =>
             Query("SELECT * FROM [SchoolSchedulesScales] WHERE idEmployees = @idEmployees AND startDate <= @date AND endDate >= @date AND deletedAt IS NULL ORDER BY startDate", new { idEmployees, date });
         public DataTable GetSchoolSchedulesScalesByListEmployeeAndPeriod(string listIdEmployees, DateTime startDate, DateTime endDate) =>
-            Query($"SELECT * FROM [SchoolSchedulesScales] WHERE idEmployees IN ({listIdEmployees}) AND startDate <= @endDate AND endDate >= @startDate AND deletedAt IS NULL ORDER BY startDate",
-                new { startDate, endDate });
+            Query("SELECT * FROM [SchoolSchedulesScales] WHERE idEmployees IN @ids AND startDate <= @endDate AND endDate >= @startDate AND deletedAt IS NULL ORDER BY startDate",
+                new { startDate, endDate, ids = Ids(listIdEmployees) });
 
         #endregion
 
@@ -341,13 +341,13 @@ namespace Data
         // Cancels the bookings whose meal day is still open for cancelling at dateReservation.
         public int DeleteCanteenMenuReservations(string listIds, DateTime dateReservation, bool reservationsNeedToBeInWeekBefore, int dayOfWeekUntilAllowReservation,
             int minNumberOfDaysToCancel, DateTime startTime) =>
-            Execute($@"UPDATE [CanteenMenuReservations] SET canceled = @yes, dateCancel = @dateReservation WHERE id IN ({listIds}) AND canceled = @no AND deletedAt IS NULL
+            Execute(@"UPDATE [CanteenMenuReservations] SET canceled = @yes, dateCancel = @dateReservation WHERE id IN @ids AND canceled = @no AND deletedAt IS NULL
                 AND idCanteenMenuPlates IN (SELECT id FROM [CanteenMenuPlates] WHERE [date] >= @first)",
-                new { yes = true, no = false, dateReservation, first = FirstOpenDay(dateReservation, reservationsNeedToBeInWeekBefore, dayOfWeekUntilAllowReservation, minNumberOfDaysToCancel, startTime) });
+                new { yes = true, no = false, dateReservation, ids = Ids(listIds), first = FirstOpenDay(dateReservation, reservationsNeedToBeInWeekBefore, dayOfWeekUntilAllowReservation, minNumberOfDaysToCancel, startTime) });
 
         // Marks the bookings as served.
         public int ConfirmCanteenMenuReservations(string listIds) =>
-            Execute($"UPDATE [CanteenMenuReservations] SET checkIn = @yes, dateCheckIn = @now WHERE id IN ({listIds}) AND deletedAt IS NULL", new { yes = true, now = DateTime.Now });
+            Execute("UPDATE [CanteenMenuReservations] SET checkIn = @yes, dateCheckIn = @now WHERE id IN @ids AND deletedAt IS NULL", new { yes = true, now = DateTime.Now, ids = Ids(listIds) });
 
         // option 1: served bookings only, 2: not served only, other: all (cancelled ones never).
         static string CheckInFilter(int option) => option == 1 ? " AND r.checkIn = @yes" : option == 2 ? " AND r.checkIn = @no" : "";
@@ -366,11 +366,11 @@ namespace Data
             GROUP BY mp.id, mp.[date], mp.submenuNumber, p.[name] ORDER BY mp.[date], mp.submenuNumber, p.[name]", new { idCanteenMenu, startDate, endDate, yes = true, no = false });
 
         // Bookings not yet sent to PHC.
-        public DataTable GetCanteenMenuReservationsToPhc(string listIdEmployees, DateTime startDate, DateTime endDate) => Query($@"SELECT r.*, mp.[date], mp.submenuNumber,
+        public DataTable GetCanteenMenuReservationsToPhc(string listIdEmployees, DateTime startDate, DateTime endDate) => Query(@"SELECT r.*, mp.[date], mp.submenuNumber,
             p.[name] AS plateName, e.number FROM [CanteenMenuReservations] r INNER JOIN [CanteenMenuPlates] mp ON mp.id = r.idCanteenMenuPlates
             INNER JOIN [CanteenPlates] p ON p.id = mp.idCanteenPlates INNER JOIN [Employees] e ON e.idEmployees = r.idEmployees
-            WHERE r.idEmployees IN ({listIdEmployees}) AND mp.[date] >= @startDate AND mp.[date] <= @endDate AND r.canceled = @no AND r.sendPhc = @no AND r.deletedAt IS NULL
-            ORDER BY mp.[date], e.number", new { startDate, endDate, no = false });
+            WHERE r.idEmployees IN @ids AND mp.[date] >= @startDate AND mp.[date] <= @endDate AND r.canceled = @no AND r.sendPhc = @no AND r.deletedAt IS NULL
+            ORDER BY mp.[date], e.number", new { startDate, endDate, no = false, ids = Ids(listIdEmployees) });
 
         public int UpdateCanteenMenuReservationsSendToPhc(string id) => UpdateWhere("CanteenMenuReservations", "id", new { id, sendPhc = true });
         public DataTable GetCanteenMenuByName(string name) => SelectActive("CanteenMenu", "name", name);
@@ -391,8 +391,8 @@ namespace Data
             WHERE z.deletedAt IS NULL GROUP BY z.idAccessZones, z.[name] ORDER BY z.[name]", new { startDate, endDate });
 
         // The latest count each device sent.
-        public DataTable GetLastCountPeopleRegisterByDevices(string listIdDevices) => Query($@"SELECT c.* FROM [CountPeopleRegister] c WHERE c.idDevices IN ({listIdDevices})
-            AND c.[date] = (SELECT MAX(l.[date]) FROM [CountPeopleRegister] l WHERE l.idDevices = c.idDevices)");
+        public DataTable GetLastCountPeopleRegisterByDevices(string listIdDevices) => Query(@"SELECT c.* FROM [CountPeopleRegister] c WHERE c.idDevices IN @ids
+            AND c.[date] = (SELECT MAX(l.[date]) FROM [CountPeopleRegister] l WHERE l.idDevices = c.idDevices)", new { ids = Ids(listIdDevices) });
 
         public DataSet GetStatisticsFromDate(DateTime date) =>
             QuerySet("SELECT * FROM [Statistics] WHERE [date] >= @start AND [date] < @end AND deletedAt IS NULL", new { start = date.Date, end = date.Date.AddDays(1) });
@@ -401,17 +401,17 @@ namespace Data
         public DataTable GetSystemAuditByDate(DateTime startDate, DateTime endDate, string listEmployees, int numberOfRegisters)
         {
             DataTable table = Query(@"SELECT a.*, u.[name] AS userName FROM [SystemAudit] a LEFT JOIN [Users] u ON u.idUsers = a.idUsers
-                WHERE a.[date] >= @startDate AND a.[date] <= @endDate" + (string.IsNullOrEmpty(listEmployees) ? "" : $" AND u.idEmployees IN ({listEmployees})")
-                + " ORDER BY a.[date] DESC", new { startDate, endDate });
+                WHERE a.[date] >= @startDate AND a.[date] <= @endDate" + (string.IsNullOrEmpty(listEmployees) ? "" : " AND u.idEmployees IN @ids")
+                + " ORDER BY a.[date] DESC", new { startDate, endDate, ids = Ids(listEmployees) });
             while (numberOfRegisters > 0 && table.Rows.Count > numberOfRegisters)
                 table.Rows.RemoveAt(table.Rows.Count - 1);
             return table;
         }
 
-        public DataTable GetEmailsSentByEmployeesAndDate(string listIdEmployees, DateTime startDate, DateTime endDate) => Query($@"SELECT ae.*, ea.idEmployees
+        public DataTable GetEmailsSentByEmployeesAndDate(string listIdEmployees, DateTime startDate, DateTime endDate) => Query(@"SELECT ae.*, ea.idEmployees
             FROM [AlertsEmail] ae INNER JOIN [EmployeesAlerts] ea ON ea.idEmployeesAlerts = ae.idEmployeesAlerts
-            WHERE ea.idEmployees IN ({listIdEmployees}) AND ae.createdAt >= @startDate AND ae.createdAt <= @endDate AND ae.deletedAt IS NULL
-            ORDER BY ae.createdAt", new { startDate, endDate });
+            WHERE ea.idEmployees IN @ids AND ae.createdAt >= @startDate AND ae.createdAt <= @endDate AND ae.deletedAt IS NULL
+            ORDER BY ae.createdAt", new { startDate, endDate, ids = Ids(listIdEmployees) });
 
         #endregion
     }

@@ -23,14 +23,8 @@ namespace Data
         // Employees keeps dates as (possibly encrypted) text.
         static string DateText(DateTime date) => date.DateTimeToString("yyyy-MM-dd HH:mm:ss");
 
-        // A program-made id list ("'id1','id2'") as SQL text: only valid ids pass, NULL when none.
-        static string SafeIds(string list)
-        {
-            var ids = (list ?? "").Split(',').Select(i => Guid.TryParse(i.Trim().Trim('\''), out Guid g) ? "'" + g + "'" : null).Where(i => i != null).ToList();
-            return ids.Count > 0 ? string.Join(",", ids) : "NULL";
-        }
-
-        static string DepartmentFilter(string listDepartments) => string.IsNullOrWhiteSpace(listDepartments) ? "" : $" AND e.idDepartment IN ({SafeIds(listDepartments)})";
+        // The departments as @departments (Ids).
+        static string DepartmentFilter(string listDepartments) => string.IsNullOrWhiteSpace(listDepartments) ? "" : " AND e.idDepartment IN @departments";
 
         static DataTable Decrypt(DataTable table, bool decrypt)
         {
@@ -72,7 +66,7 @@ namespace Data
         public DataTable getAllEmployeesDetailsByCreateUpdateDate(DateTime date) => Query("SELECT e.*, e.idEmployees AS id FROM [Employees] e WHERE e.createdAt >= @date OR e.updatedAt >= @date ORDER BY e.number", new { date });
 
         public DataSet getAllEmployeesDetailsToMobile(DataTable idEmployees) =>
-            QuerySet($"SELECT * FROM [Employees] WHERE deletedAt IS NULL AND idEmployees IN ({SafeIds(string.Join(",", idEmployees.Rows.Cast<DataRow>().Select(r => r[idEmployees.Columns.Contains("idEmployees") ? "idEmployees" : idEmployees.Columns[0].ColumnName].ToString())))}) ORDER BY number");
+            QuerySet("SELECT * FROM [Employees] WHERE deletedAt IS NULL AND idEmployees IN @ids ORDER BY number", new { ids = Ids(idEmployees.Rows.Cast<DataRow>().Select(r => r[idEmployees.Columns.Contains("idEmployees") ? "idEmployees" : idEmployees.Columns[0].ColumnName].ToString())) });
 
         public DataSet getEmployeeByPassword(string password) => QuerySet("SELECT * FROM [Employees] WHERE password = @password AND deletedAt IS NULL AND enable = 1", new { password });
 
@@ -253,7 +247,7 @@ namespace Data
         #region Absences and vacations
 
         public DataSet getEmployeeAbsencesApprovedByListEmployees(string idEmployees) =>
-            QuerySet($"SELECT * FROM [Absences] WHERE deletedAt IS NULL AND approved = 1 AND approvedBySuperior = 1 AND idEmployees IN ({SafeIds(idEmployees)}) ORDER BY idEmployees, startDate");
+            QuerySet("SELECT * FROM [Absences] WHERE deletedAt IS NULL AND approved = 1 AND approvedBySuperior = 1 AND idEmployees IN @ids ORDER BY idEmployees, startDate", new { ids = Ids(idEmployees) });
 
         public int UpdateAbsences(string idAbsence, DateTime start, DateTime end, int numbDays, string reason, string comm, bool approved, int hours, int minutes, bool approvedBySuperior) =>
             UpdateRow("Absences", "idAbsences", new { idAbsences = idAbsence, startDate = start, endDate = end, numberDays = numbDays, reason, comments = comm, approved, hours, minutes, approvedBySuperior, updatedAt = DateTime.Now });
@@ -271,7 +265,7 @@ namespace Data
             QuerySet("SELECT * FROM [Vacations] WHERE idEmployees = @idEmployee AND deletedAt IS NULL AND startDate <= @stop AND endDate >= @start ORDER BY startDate", new { idEmployee, start, stop });
 
         public DataTable getEmployeeVacationsByPeriodAndListEmployees(string listEmployees, DateTime start, DateTime stop) =>
-            Query($"SELECT * FROM [Vacations] WHERE idEmployees IN ({SafeIds(listEmployees)}) AND deletedAt IS NULL AND startDate <= @stop AND endDate >= @start ORDER BY idEmployees, startDate", new { start, stop });
+            Query("SELECT * FROM [Vacations] WHERE idEmployees IN @ids AND deletedAt IS NULL AND startDate <= @stop AND endDate >= @start ORDER BY idEmployees, startDate", new { start, stop, ids = Ids(listEmployees) });
 
         public DataSet getEmployeeVacationsByPeriodToApprove(string idEmployee, DateTime start, DateTime stop) =>
             QuerySet("SELECT * FROM [Vacations] WHERE idEmployees = @idEmployee AND deletedAt IS NULL AND (approved = 0 OR approvedBySuperior = 0) AND startDate <= @stop AND endDate >= @start ORDER BY startDate", new { idEmployee, start, stop });
@@ -280,10 +274,10 @@ namespace Data
             QuerySet("SELECT * FROM [Vacations] WHERE idEmployees = @idEmployee AND deletedAt IS NULL AND approved = 1 AND approvedBySuperior = 1 AND startDate <= @stop AND endDate >= @start ORDER BY startDate", new { idEmployee, start, stop });
 
         public DataTable GetVacationsToApproveAdmin(string idEmployees) =>
-            Query($"SELECT v.*, e.number, e.name FROM [Vacations] v INNER JOIN [Employees] e ON e.idEmployees = v.idEmployees WHERE v.idEmployees IN ({SafeIds(idEmployees)}) AND v.deletedAt IS NULL AND (v.approved = 0 OR v.approvedBySuperior = 0) ORDER BY v.startDate");
+            Query("SELECT v.*, e.number, e.name FROM [Vacations] v INNER JOIN [Employees] e ON e.idEmployees = v.idEmployees WHERE v.idEmployees IN @ids AND v.deletedAt IS NULL AND (v.approved = 0 OR v.approvedBySuperior = 0) ORDER BY v.startDate", new { ids = Ids(idEmployees) });
 
         public DataTable GetVacationsToApproveAdminByDate(string idEmployees, DateTime date) =>
-            Query($"SELECT v.*, e.number, e.name FROM [Vacations] v INNER JOIN [Employees] e ON e.idEmployees = v.idEmployees WHERE v.idEmployees IN ({SafeIds(idEmployees)}) AND v.deletedAt IS NULL AND (v.approved = 0 OR v.approvedBySuperior = 0) AND v.startDate <= @end AND v.endDate >= @start ORDER BY v.startDate", new { start = date.Date, end = date.GetEndDay() });
+            Query("SELECT v.*, e.number, e.name FROM [Vacations] v INNER JOIN [Employees] e ON e.idEmployees = v.idEmployees WHERE v.idEmployees IN @ids AND v.deletedAt IS NULL AND (v.approved = 0 OR v.approvedBySuperior = 0) AND v.startDate <= @end AND v.endDate >= @start ORDER BY v.startDate", new { start = date.Date, end = date.GetEndDay(), ids = Ids(idEmployees) });
 
         public DataSet GetVacationsApproved(string idVacations) => QuerySet("SELECT * FROM [Vacations] WHERE idVacations = @idVacations AND deletedAt IS NULL AND approved = 1 AND approvedBySuperior = 1", new { idVacations });
 
@@ -365,9 +359,14 @@ namespace Data
 
         #region Data changes, complaints, task management index, approvals, cost center allocation
 
-        public DataSet getEmployeesDataChanged(bool approved, bool deleted, string order) =>
-            QuerySet("SELECT d.*, e.number, e.name AS employeeName FROM [EmployeesDataChanged] d INNER JOIN [Employees] e ON e.idEmployees = d.idEmployees WHERE d.approved = @approved AND CASE WHEN d.deletedAt IS NULL THEN 0 ELSE 1 END = @deleted ORDER BY e.number, d.createdAt" +
+        // With the employee's current values of the fields a change may leave out (ProcessSapWS sends them whole).
+        public DataSet getEmployeesDataChanged(bool approved, bool deleted, string order)
+        {
+            DataSet changes = QuerySet("SELECT d.*, e.number, e.name AS employeeName, e.address, e.city, e.postalCode, e.personalMobilePhone, e.personalHousePhone, e.maritalStatus, e.dependenceNumber, e.vigilantNumber, e.identityTicket, e.identityTicketDate, e.identityTicketCity FROM [EmployeesDataChanged] d INNER JOIN [Employees] e ON e.idEmployees = d.idEmployees WHERE d.approved = @approved AND CASE WHEN d.deletedAt IS NULL THEN 0 ELSE 1 END = @deleted ORDER BY e.number, d.createdAt" +
                 ((order ?? "").Trim().Equals("DESC", StringComparison.OrdinalIgnoreCase) ? " DESC" : ""), new { approved, deleted });
+            Decrypt(changes.Tables[0], true);
+            return changes;
+        }
 
         public DataSet getEmployeesDataChangedByName(string name, string idEmployees) =>
             QuerySet("SELECT * FROM [EmployeesDataChanged] WHERE name = @name AND idEmployees = @idEmployees AND deletedAt IS NULL ORDER BY createdAt", new { name, idEmployees });
@@ -513,7 +512,7 @@ namespace Data
                 "AND NOT EXISTS (SELECT 1 FROM [EmployeesProofOfLife] p2 WHERE p2.idEmployees = p.idEmployees AND p2.deletedAt IS NULL AND p2.dateProofOfLife > p.dateProofOfLife)", new { dateNextProofOfLife, idEmployees });
 
         public DataTable GetProofOfLifeReport(DateTime startDate, DateTime endDate, string listDepartments) =>
-            Query(ProofOfLifeSql + DepartmentFilter(listDepartments) + " ORDER BY p.dateProofOfLife, e.number", new { startDate, endDate });
+            Query(ProofOfLifeSql + DepartmentFilter(listDepartments) + " ORDER BY p.dateProofOfLife, e.number", new { startDate, endDate, departments = Ids(listDepartments) });
 
         public DataTable GetEmployeesProofOfLifeTotalByDay(DateTime startDate, DateTime endDate, string listDepartments) =>
             CountBy(GetProofOfLifeReport(startDate, endDate, listDepartments), "day", r => Convert.ToDateTime(r["dateProofOfLife"]).Date);
@@ -529,7 +528,7 @@ namespace Data
             Query("SELECT e.idEmployees, e.number, e.name, e.idDepartment, p.id, p.dateProofOfLife, p.dateNextProofOfLife, p.dateRealProofOfLife, p.notes, p.valid FROM [Employees] e " +
                 "LEFT JOIN [EmployeesProofOfLife] p ON p.idEmployees = e.idEmployees AND p.deletedAt IS NULL AND p.dateProofOfLife >= @startDate AND p.dateProofOfLife <= @endDate WHERE e.deletedAt IS NULL AND e.enable = 1" + DepartmentFilter(listDepartments) +
                 " AND ((p.id IS NULL AND @showNotDone = 1) OR (p.id IS NOT NULL AND (@status = 0 OR (@status = 1 AND p.valid = 1) OR (@status = 2 AND COALESCE(p.valid, 0) = 0)))) ORDER BY e.number, p.dateProofOfLife",
-                new { startDate, endDate, status, showNotDone });
+                new { startDate, endDate, status, showNotDone, departments = Ids(listDepartments) });
 
         #endregion
     }

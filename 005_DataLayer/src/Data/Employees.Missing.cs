@@ -62,7 +62,7 @@ namespace Data
         // Enabled employees that may appear on the sectors movements, limited to the departments or to one employee when given.
         public DataTable GetEmployeesBySectorAvailable(string listDepartments, string idEmployee) => Query(
             "SELECT e.idEmployees, e.number, e.name, e.idDepartment FROM [Employees] e WHERE e.deletedAt IS NULL AND e.enable = 1 AND NOT EXISTS (SELECT 1 FROM [Users] u WHERE u.idEmployees = e.idEmployees AND u.deletedAt IS NULL AND u.notAppearOnSectorsAddMovements = 1)" +
-            DepartmentFilter(listDepartments) + (string.IsNullOrEmpty(idEmployee) ? "" : " AND e.idEmployees = @idEmployee") + " ORDER BY e.number", new { idEmployee });
+            DepartmentFilter(listDepartments) + (string.IsNullOrEmpty(idEmployee) ? "" : " AND e.idEmployees = @idEmployee") + " ORDER BY e.number", new { idEmployee, departments = Ids(listDepartments) });
 
         public DataTable GetEmployeesFromSameDepartment(string idDepartment) =>
             Query("SELECT idEmployees, number, name, idDepartment FROM [Employees] WHERE idDepartment = @idDepartment AND deletedAt IS NULL AND enable = 1 ORDER BY number", new { idDepartment });

@@ -26,7 +26,7 @@ namespace Data
 
         const string ResumeSql = "SELECT *, idVacationResume AS idVacationsResume FROM [VacationsResume] WHERE idEmployee = @idEmployee AND deletedAt IS NULL";
         const string ProfilesSql = "SELECT ep.*, ep.idEmployee AS idEmployees, p.name, p.code FROM [EmployeeProfile] ep LEFT JOIN [Profile] p ON p.idProfile = ep.idProfile WHERE ep.deletedAt IS NULL";
-        const string ByDepartmentsSql = "SELECT * FROM [Employees] WHERE deletedAt IS NULL AND enable = 1 AND idDepartment IN ({0}) ORDER BY number";
+        const string ByDepartmentsSql = "SELECT * FROM [Employees] WHERE deletedAt IS NULL AND enable = 1 AND idDepartment IN @ids ORDER BY number";
         const string AutomaticInsOutsSql = "SELECT a.*, e.number, e.name FROM [EmployeesAutomaticInsOuts] a INNER JOIN [Employees] e ON e.idEmployees = a.idEmployee WHERE a.deletedAt IS NULL AND e.deletedAt IS NULL";
         const string AutomaticInsOutsGroup = "accordingToSchedule, movimentType, [time], active, [repeat], daysToRepeat";
         const string FingerPrintsSql = "SELECT f.*, ef.idEmployeesFingerPrint, ef.idEmployees, e.number, e.name FROM [FingerPrint] f INNER JOIN [EmployeesFingerPrint] ef ON ef.idFingerPrint = f.idFingerPrint AND ef.deletedAt IS NULL INNER JOIN [Employees] e ON e.idEmployees = ef.idEmployees WHERE f.deletedAt IS NULL AND e.deletedAt IS NULL";
@@ -47,7 +47,8 @@ namespace Data
 
         DataTable VacationsTable(string where, object param) => Query(VacationsSql + where + " ORDER BY v.startDate", param);
 
-        static string AbsencesOf(string list) => $" AND a.idEmployees IN ({SafeIds(list)})";
+        // The employees as @employees (Ids).
+        const string AbsencesOf = " AND a.idEmployees IN @employees";
 
         static object OnDay(string idEmployee, DateTime date) => new { idEmployee, startDate = date.Date, endDate = date.GetEndDay() };
 
@@ -78,7 +79,7 @@ namespace Data
         public DataTable GetEmployeeFromNotes(string notes) => Query("SELECT * FROM [Employees] WHERE notes = @notes AND deletedAt IS NULL", new { notes });
 
         public DataTable GetEmployeesCustomExport(string listIdEmployees, bool decrypt) =>
-            Decrypt(Query($"SELECT e.*, d.name AS departmentName FROM [Employees] e LEFT JOIN [Department] d ON d.idDepartment = e.idDepartment WHERE e.deletedAt IS NULL AND e.idEmployees IN ({SafeIds(listIdEmployees)}) ORDER BY e.number"), decrypt);
+            Decrypt(Query("SELECT e.*, d.name AS departmentName FROM [Employees] e LEFT JOIN [Department] d ON d.idDepartment = e.idDepartment WHERE e.deletedAt IS NULL AND e.idEmployees IN @ids ORDER BY e.number", new { ids = Ids(listIdEmployees) }), decrypt);
 
         public int ChangeEmployeeProfile(string idEmployee, string idProfile) => UpdateRow("Employees", "idEmployees", new { idEmployees = idEmployee, idProfile, updatedAt = DateTime.Now });
 
@@ -87,9 +88,9 @@ namespace Data
         public int ChangeEmployeeDeviceParam(string idEmployee, string password, string deviceName, int devicePrivilege) =>
             UpdateRow("Employees", "idEmployees", new { idEmployees = idEmployee, password, deviceName, devicePrivilege, updatedAt = DateTime.Now });
 
-        public DataSet GetEmployeesByDep(string idsDepartment) => QuerySet(string.Format(ByDepartmentsSql, SafeIds(idsDepartment)));
+        public DataSet GetEmployeesByDep(string idsDepartment) => QuerySet(ByDepartmentsSql, new { ids = Ids(idsDepartment) });
 
-        public DataTable GetEmployeesByDepartments(string listDepartaments) => Query(string.Format(ByDepartmentsSql, SafeIds(listDepartaments)));
+        public DataTable GetEmployeesByDepartments(string listDepartaments) => Query(ByDepartmentsSql, new { ids = Ids(listDepartaments) });
 
         public DataTable GetEmployeesByDepArrayList(ArrayList idsDepartments) => GetEmployeesByDepartments(string.Join(",", idsDepartments.Cast<object>()));
 
@@ -100,7 +101,7 @@ namespace Data
 
         public DataTable GetEmployeesContactsByDepartmentsList(string listDepartments) => Decrypt(Query(
             "SELECT e.idEmployees, e.number, e.name, e.idDepartment, e.companyPhone, e.companyMobilePhone, e.companyEmail, e.personalHousePhone, e.personalMobilePhone, e.personalEmail, e.emergencyName1, e.emergencyPhone1, e.emergencyName2, e.emergencyPhone2 " +
-            "FROM [Employees] e WHERE e.deletedAt IS NULL AND e.enable = 1" + DepartmentFilter(listDepartments) + " ORDER BY e.number"), true);
+            "FROM [Employees] e WHERE e.deletedAt IS NULL AND e.enable = 1" + DepartmentFilter(listDepartments) + " ORDER BY e.number", new { departments = Ids(listDepartments) }), true);
 
         // Birth dates may be stored encrypted, so the day is matched after decrypting.
         public DataTable GetEmployeesListOfBirthday(DateTime date)
@@ -122,21 +123,21 @@ namespace Data
         // Employees allowed on the task: assigned to it or allowed on all tasks.
         public DataTable GetEmployeesByTask(string idTaskManagement, string listDepartments, string idEmployees) => Query(
             "SELECT e.idEmployees, e.number, e.name, e.idDepartment FROM [Employees] e WHERE e.deletedAt IS NULL AND e.enable = 1 AND (e.allowAllTasks = 1 OR EXISTS (SELECT 1 FROM [EmployeesTaskManagement] t WHERE t.idEmployees = e.idEmployees AND t.idTaskManagement = @idTaskManagement AND t.deletedAt IS NULL))" +
-            DepartmentFilter(listDepartments) + (string.IsNullOrEmpty(idEmployees) ? "" : $" AND e.idEmployees IN ({SafeIds(idEmployees)})") + " ORDER BY e.number", new { idTaskManagement });
+            DepartmentFilter(listDepartments) + (string.IsNullOrEmpty(idEmployees) ? "" : " AND e.idEmployees IN @ids") + " ORDER BY e.number", new { idTaskManagement, departments = Ids(listDepartments), ids = Ids(idEmployees) });
 
         // The superiors the employee depends on.
         public DataTable GetEmployeesDependencies(string idEmployeesChild) => Query(
             "SELECT s.*, e.number, e.name FROM [EmployeeSuperior] s INNER JOIN [Employees] e ON e.idEmployees = s.idEmployeesSuperior WHERE s.idEmployee = @idEmployeesChild AND s.deletedAt IS NULL AND e.deletedAt IS NULL ORDER BY s.level", new { idEmployeesChild });
 
         public DataTable GetAllChanges(string listIdEmployees, DateTime startDate, DateTime endDate) => Query(
-            $"SELECT d.*, e.number, e.name AS employeeName FROM [EmployeesDataChanged] d INNER JOIN [Employees] e ON e.idEmployees = d.idEmployees WHERE d.deletedAt IS NULL AND d.idEmployees IN ({SafeIds(listIdEmployees)}) AND d.createdAt >= @startDate AND d.createdAt <= @endDate ORDER BY d.createdAt",
-            new { startDate, endDate });
+            "SELECT d.*, e.number, e.name AS employeeName FROM [EmployeesDataChanged] d INNER JOIN [Employees] e ON e.idEmployees = d.idEmployees WHERE d.deletedAt IS NULL AND d.idEmployees IN @ids AND d.createdAt >= @startDate AND d.createdAt <= @endDate ORDER BY d.createdAt",
+            new { startDate, endDate, ids = Ids(listIdEmployees) });
 
         // Movements of the employees with number and name; the employee column is read under both names the callers use.
         public DataTable GetAllEmployeesMovements(string listIdEmployees, DateTime startDate, DateTime endDate) => Query(
             "SELECT COALESCE(m.idEmployees, m.idEmployee) AS idEmployee, COALESCE(m.idEmployees, m.idEmployee) AS idEmployees, m.*, m.manuallyClassified AS manualyClassified, e.number, e.name, d.idCostCenter, d.idCostCenterAffectation " +
             "FROM [Moviments] m INNER JOIN [Employees] e ON e.idEmployees = COALESCE(m.idEmployees, m.idEmployee) LEFT JOIN [Devices] d ON d.idDevices = m.device " +
-            $"WHERE m.deletedAt IS NULL AND COALESCE(m.idEmployees, m.idEmployee) IN ({SafeIds(listIdEmployees)}) AND m.date >= @startDate AND m.date <= @endDate ORDER BY m.date", new { startDate, endDate });
+            "WHERE m.deletedAt IS NULL AND COALESCE(m.idEmployees, m.idEmployee) IN @ids AND m.date >= @startDate AND m.date <= @endDate ORDER BY m.date", new { startDate, endDate, ids = Ids(listIdEmployees) });
 
         #endregion
 
@@ -151,8 +152,8 @@ namespace Data
         public DataTable GetEmployeeAllProfilesSAP(string idEmployee) => Query(ProfilesSql + " AND ep.idEmployee = @idEmployee AND COALESCE(p.code, '') <> '' ORDER BY ep.dataInit", new { idEmployee });
 
         public DataTable GetEmployeesProfilesByDate(string listIdEmployees, string listIdProfiles, DateTime startDate, DateTime endDate) => Query(ProfilesSql + " AND ep.dataInit <= @endDate AND ep.dataEnd >= @startDate" +
-            (string.IsNullOrWhiteSpace(listIdEmployees) ? "" : $" AND ep.idEmployee IN ({SafeIds(listIdEmployees)})") + (string.IsNullOrWhiteSpace(listIdProfiles) ? "" : $" AND ep.idProfile IN ({SafeIds(listIdProfiles)})") +
-            " ORDER BY ep.idEmployee, ep.dataInit", new { startDate = startDate.Date, endDate });
+            (string.IsNullOrWhiteSpace(listIdEmployees) ? "" : " AND ep.idEmployee IN @employees") + (string.IsNullOrWhiteSpace(listIdProfiles) ? "" : " AND ep.idProfile IN @profiles") +
+            " ORDER BY ep.idEmployee, ep.dataInit", new { startDate = startDate.Date, endDate, employees = Ids(listIdEmployees), profiles = Ids(listIdProfiles) });
 
         public DataSet GetAllProfileEmployees(string idProfile, string idUser, DateTime data) => QuerySet(
             "SELECT e.idEmployees, e.number, e.name, ep.idEmployeeProfile, ep.idProfile, ep.dataInit, ep.dataEnd FROM [EmployeeProfile] ep INNER JOIN [Employees] e ON e.idEmployees = ep.idEmployee " +
@@ -185,8 +186,8 @@ namespace Data
         public int DelEmployeeAbsencesRelationFromDate(string idEmployee, DateTime date) => DelAbsencesFromDate(idEmployee, date);
 
         public int DeleteAllEmployeesSystemFaults(string listIdEmployees, DateTime startDate, DateTime endDate) => Execute(
-            $"UPDATE [Absences] SET deletedAt = @now WHERE deletedAt IS NULL AND idEmployees IN ({SafeIds(listIdEmployees)}) AND reason IN ({SystemFaults(false)}) AND COALESCE(comments, '') = '' AND startDate >= @startDate AND startDate <= @endDate",
-            new { startDate, endDate, now = DateTime.Now });
+            $"UPDATE [Absences] SET deletedAt = @now WHERE deletedAt IS NULL AND idEmployees IN @ids AND reason IN ({SystemFaults(false)}) AND COALESCE(comments, '') = '' AND startDate >= @startDate AND startDate <= @endDate",
+            new { startDate, endDate, now = DateTime.Now, ids = Ids(listIdEmployees) });
 
         public DataSet GetEmployeeAbsences(string idEmployee) => AbsencesSet(OfEmployee, new { idEmployee });
 
@@ -251,15 +252,15 @@ namespace Data
             "SELECT a.idEmployees, a.reason, a.idAbsences, a.startDate, a.endDate, e.number, e.name FROM [Absences] a INNER JOIN [Employees] e ON e.idEmployees = a.idEmployees WHERE a.deletedAt IS NULL AND e.deletedAt IS NULL" +
             AbsApproved + Overlaps + UserFilter + " ORDER BY e.number", new { idUser, startDate = date.Date, endDate = date.GetEndDay() });
 
-        public DataTable GetAbsencesToApproveAdmin(string idEmployees) => AbsencesTable(AbsencesOf(idEmployees) + AbsToApprove, null);
+        public DataTable GetAbsencesToApproveAdmin(string idEmployees) => AbsencesTable(AbsencesOf + AbsToApprove, new { employees = Ids(idEmployees) });
 
-        public DataTable GetAbsencesToApproveAdminByDate(string idEmployees, DateTime startTime, DateTime endTime) => AbsencesTable(AbsencesOf(idEmployees) + Overlaps + AbsToApprove, new { startDate = startTime, endDate = endTime });
+        public DataTable GetAbsencesToApproveAdminByDate(string idEmployees, DateTime startTime, DateTime endTime) => AbsencesTable(AbsencesOf + Overlaps + AbsToApprove, new { startDate = startTime, endDate = endTime, employees = Ids(idEmployees) });
 
         public DataTable GetEmployeesAbsencesByList(string listEmployees, DateTime startDate, DateTime endDate, bool onlyToExport) =>
-            AbsencesTable(AbsencesOf(listEmployees) + Overlaps + AbsApproved + (onlyToExport ? " AND r.isExported = 1" : ""), new { startDate, endDate });
+            AbsencesTable(AbsencesOf + Overlaps + AbsApproved + (onlyToExport ? " AND r.isExported = 1" : ""), new { startDate, endDate, employees = Ids(listEmployees) });
 
         public DataTable GetAllEmployeesAbsences(string listIdEmployees, DateTime startDate, DateTime endDate, bool onlyApproved) =>
-            AbsencesTable(AbsencesOf(listIdEmployees) + Overlaps + (onlyApproved ? AbsApproved : ""), new { startDate, endDate });
+            AbsencesTable(AbsencesOf + Overlaps + (onlyApproved ? AbsApproved : ""), new { startDate, endDate, employees = Ids(listIdEmployees) });
 
         #endregion
 
@@ -303,7 +304,7 @@ namespace Data
             VacationsTable(VacOfEmployee + VacOverlaps + " AND COALESCE(v.updatedAt, v.createdAt) >= @updatedAt", new { idEmployee, startDate = new DateTime(year, 1, 1), endDate = new DateTime(year, 12, 31).GetEndDay(), updatedAt });
 
         public DataTable GetAllEmployeesVacations(string listIdEmployees, DateTime startDate, DateTime endDate) =>
-            VacationsTable($" AND v.idEmployees IN ({SafeIds(listIdEmployees)})" + VacOverlaps + VacApproved, new { startDate, endDate });
+            VacationsTable(" AND v.idEmployees IN @ids" + VacOverlaps + VacApproved, new { startDate, endDate, ids = Ids(listIdEmployees) });
 
         // The first column is the employee id.
         public DataSet GetEmployeesOnVacationsFromDate(DateTime date, string idUser) => QuerySet(
@@ -432,7 +433,7 @@ namespace Data
 
         public DataTable GetEmployeeDocuments(string idEmployee, string listIdDocumentsType) => Query(
             "SELECT d.*, t.name AS documentsTypeName FROM [EmployeesDocuments] d LEFT JOIN [DocumentsType] t ON t.idDocumentsType = d.idDocumentsType WHERE d.idEmployee = @idEmployee AND d.deletedAt IS NULL" +
-            (string.IsNullOrWhiteSpace(listIdDocumentsType) ? "" : $" AND d.idDocumentsType IN ({SafeIds(listIdDocumentsType)})") + " ORDER BY d.name", new { idEmployee });
+            (string.IsNullOrWhiteSpace(listIdDocumentsType) ? "" : " AND d.idDocumentsType IN @ids") + " ORDER BY d.name", new { idEmployee, ids = Ids(listIdDocumentsType) });
 
         public DataTable GetEmployeeDocumentsById(string idDocuments) => Query("SELECT * FROM [EmployeesDocuments] WHERE idEmployeesDocuments = @idDocuments AND deletedAt IS NULL", new { idDocuments });
 
@@ -509,7 +510,7 @@ namespace Data
         public int DeleteEmployeesCostCenterAllocation(string id) => SoftDelete("EmployeesCostCenterAllocation", "id", id);
 
         public DataTable GetEmployeesCostCenterAllocation(string listIdEmployees, DateTime startDate, DateTime endDate) =>
-            Query(CostCenterAllocationSql + $" AND a.idEmployees IN ({SafeIds(listIdEmployees)}) AND a.startDate <= @endDate AND a.endDate >= @startDate ORDER BY a.startDate", new { startDate, endDate });
+            Query(CostCenterAllocationSql + " AND a.idEmployees IN @ids AND a.startDate <= @endDate AND a.endDate >= @startDate ORDER BY a.startDate", new { startDate, endDate, ids = Ids(listIdEmployees) });
 
         public string AddEmployeesDocumentsType(string idEmployees, string idDocumentsType)
         {
@@ -531,7 +532,7 @@ namespace Data
 
         // status: 0 all, 1 valid, 2 not valid.
         public DataTable GetEmployeesProofOfLife(int status, DateTime startDate, DateTime endDate, string listDepartments) =>
-            Query(ProofOfLifeSql + DepartmentFilter(listDepartments) + " AND (@status = 0 OR (@status = 1 AND p.valid = 1) OR (@status = 2 AND COALESCE(p.valid, 0) = 0)) ORDER BY p.dateProofOfLife, e.number", new { startDate, endDate, status });
+            Query(ProofOfLifeSql + DepartmentFilter(listDepartments) + " AND (@status = 0 OR (@status = 1 AND p.valid = 1) OR (@status = 2 AND COALESCE(p.valid, 0) = 0)) ORDER BY p.dateProofOfLife, e.number", new { startDate, endDate, status, departments = Ids(listDepartments) });
 
         #endregion
     }

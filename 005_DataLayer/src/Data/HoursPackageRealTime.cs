@@ -145,8 +145,8 @@ namespace Data
 
         /// <summary>idEmployees is a quoted id list.</summary>
         public DataTable GetAllHoursPackageFiltrerByAllEmployeesMonth(string idEmployees, DateTime startDate, DateTime endDate) =>
-            Query($"SELECT h.*, e.number, e.name FROM [HoursPackage] h INNER JOIN [Employees] e ON e.idEmployees = h.idEmployee WHERE h.idEmployee IN ({idEmployees}) AND h.[date] >= @startDate AND h.[date] <= @endDate AND h.deletedAt IS NULL ORDER BY e.number, h.[year], h.[month]",
-                new { startDate, endDate });
+            Query("SELECT h.*, e.number, e.name FROM [HoursPackage] h INNER JOIN [Employees] e ON e.idEmployees = h.idEmployee WHERE h.idEmployee IN @ids AND h.[date] >= @startDate AND h.[date] <= @endDate AND h.deletedAt IS NULL ORDER BY e.number, h.[year], h.[month]",
+                new { startDate, endDate, ids = Ids(idEmployees) });
 
         /// <summary>Newest balance of the months before the month of date.</summary>
         public DataTable GetAllHoursPackageFiltrerByIdEmployeeAndBeforeDate(string idEmployee, DateTime date) =>

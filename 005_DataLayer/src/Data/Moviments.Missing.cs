@@ -20,8 +20,8 @@ namespace Data
             => Query("SELECT m.[idMoviments], m.[idEmployees] AS idEmployee, m.[date], m.[workCode], e.[number], e.[name] FROM [Moviments] m INNER JOIN [Employees] e ON e.[idEmployees] = m.[idEmployees] " +
                 $"WHERE m.[deletedAt] IS NULL AND COALESCE(m.[ignored], 0) = 0 AND m.[movimentType] = @taskEnd AND m.[{(byCreated ? "createdAt" : "date")}] >= @startDate AND m.[{(byCreated ? "createdAt" : "date")}] <= @endDate " +
                 "AND (@onlyNotSent = 0 OR COALESCE(m.[sentToEticadata], 0) = 0)" + (string.IsNullOrEmpty(workCode) ? "" : " AND m.[workCode] = @workCode") +
-                (string.IsNullOrEmpty(workCodes) ? "" : $" AND m.[workCode] IN ({workCodes})") + " ORDER BY m.[date]",
-                new { taskEnd = TaskEnd, startDate, endDate, onlyNotSent, workCode });
+                (string.IsNullOrEmpty(workCodes) ? "" : " AND m.[workCode] IN @workCodes") + " ORDER BY m.[date]",
+                new { taskEnd = TaskEnd, startDate, endDate, onlyNotSent, workCode, workCodes = Ids(workCodes) });
 
         // Clockings read from the device, oldest first; onlyNotImported leaves out those already turned into movements.
         public DataTable GetMovimentsFromDevice(string idDevices, bool onlyNotImported, bool byDate, DateTime startDate, DateTime endDate)

@@ -11,7 +11,6 @@ namespace Data
         string Add(string table, object values) => Insert(table, values) > 0 ? SchedulesMovimentsSql.FirstValue(values) : "-1";
         static string Id() => Guid.NewGuid().ToString();
         static object Id(string id) => SchedulesMovimentsSql.Id(id);
-        static string In(string ids) => SchedulesMovimentsSql.In(ids);
         static DateTime Now => DateTime.Now;
 
         static DataTable Take(DataTable table, int count)
@@ -22,8 +21,8 @@ namespace Data
         }
 
         #region Movements: reading
-        const string MovColumns = "m.*, m.[manuallyClassified] AS manualyClassified, e.[number], e.[name], e.[differentParameters], d.[name] AS deviceName, d.[idCostCenterAffectation]";
-        const string MovFrom = " FROM [Moviments] m LEFT JOIN [Employees] e ON e.[idEmployees] = m.[idEmployees] LEFT JOIN [Devices] d ON d.[idDevices] = m.[device]";
+        const string MovColumns = "m.*, m.[manuallyClassified] AS manualyClassified, e.[number], e.[name], e.[differentParameters], d.[name] AS deviceName, d.[idCostCenterAffectation], mt.[name] AS mtName";
+        const string MovFrom = " FROM [Moviments] m LEFT JOIN [Employees] e ON e.[idEmployees] = m.[idEmployees] LEFT JOIN [Devices] d ON d.[idDevices] = m.[device] LEFT JOIN [MovimentsType] mt ON mt.[idMovimentsType] = m.[movimentType]";
         const string Emp = "AND m.[idEmployees] = @idEmployee ";
         const string Range = "AND m.[date] >= @start AND m.[date] <= @end ";
         const string Valid = "AND COALESCE(m.[ignored], 0) = 0 ";
@@ -34,8 +33,8 @@ namespace Data
 
         static string MovSql(string where, string order) => "SELECT " + MovColumns + MovFrom + " WHERE m.[deletedAt] IS NULL " + where + " ORDER BY " + order;
         DataTable Movs(string where, object param, string order = "m.[date]") => Query(MovSql(where, order), param);
-        static string EmployeesIn(string listIdEmployees) => $"AND m.[idEmployees] IN ({In(listIdEmployees)}) ";
-        static string Who(string idEmployee, string listIdEmployees) => string.IsNullOrWhiteSpace(listIdEmployees) ? Emp : EmployeesIn(listIdEmployees);
+        const string EmployeesIn = "AND m.[idEmployees] IN @ids "; // the employees as @ids (Ids)
+        static string Who(string listIdEmployees) => string.IsNullOrWhiteSpace(listIdEmployees) ? Emp : EmployeesIn;
 
         // Employees of the user's departments; a user without departments sees everyone.
         const string UserFilter = "AND (e.[idDepartment] IN (SELECT [idDepartment] FROM [UsersDepartment] WHERE [idUsers] = @idUser AND [deletedAt] IS NULL) OR NOT EXISTS (SELECT 1 FROM [UsersDepartment] WHERE [idUsers] = @idUser AND [deletedAt] IS NULL)) ";
@@ -51,7 +50,7 @@ namespace Data
         public int getMovimentsCount() => Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [Moviments] WHERE [deletedAt] IS NULL"));
 
         public DataTable GetEmployeeAllMovimentsFrominterval(string idEmployee, DateTime start, DateTime end) => Movs(Emp + Range, new { idEmployee, start, end });
-        public DataTable GetEmployeeAllMovimentsByListIdEmployeesAndInterval(string listIdEmployees, DateTime start, DateTime end) => Movs(EmployeesIn(listIdEmployees) + Range, new { start, end }, "e.[number], m.[date]");
+        public DataTable GetEmployeeAllMovimentsByListIdEmployeesAndInterval(string listIdEmployees, DateTime start, DateTime end) => Movs(EmployeesIn + Range, new { start, end, ids = Ids(listIdEmployees) }, "e.[number], m.[date]");
         public DataTable GetAllLastEmployeeMovimentsFrominterval(string idEmployee, DateTime start, DateTime end) => Movs(Emp + Range + Valid + Time, new { idEmployee, start, end });
 
         public DataTable GetLastEmployeeMovimentsFrominterval(string idEmployee, DateTime start, DateTime end, bool onlyApproved)
@@ -61,8 +60,8 @@ namespace Data
             => QuerySet(MovSql(Emp + Range + Valid + (excludeOwnDate ? "AND m.[date] <> @date " : ""), "m.[date]"), new { idEmployee, start, end, date });
 
         public DataTable GetLastEmployeeMovimentsFromCreatedAt(string idEmployee, DateTime date) => Movs(Emp + Valid + "AND m.[createdAt] >= @date", new { idEmployee, date });
-        public DataTable GetLastEmployeeMovimentsFromintervalToApprove(string idEmployee, DateTime start, DateTime end, string listIdEmployees) => Movs(Who(idEmployee, listIdEmployees) + Range + Valid + "AND m.[approved] = 0", new { idEmployee, start, end }, "e.[number], m.[date]");
-        public DataTable GetLastEmployeeMovimentsFromintervalToApproveAdmin(string idEmployee, DateTime start, DateTime end, string listIdEmployees) => Movs(Who(idEmployee, listIdEmployees) + Range + Valid + "AND m.[approvedBySuperior] = 0", new { idEmployee, start, end }, "e.[number], m.[date]");
+        public DataTable GetLastEmployeeMovimentsFromintervalToApprove(string idEmployee, DateTime start, DateTime end, string listIdEmployees) => Movs(Who(listIdEmployees) + Range + Valid + "AND m.[approved] = 0", new { idEmployee, start, end, ids = Ids(listIdEmployees) }, "e.[number], m.[date]");
+        public DataTable GetLastEmployeeMovimentsFromintervalToApproveAdmin(string idEmployee, DateTime start, DateTime end, string listIdEmployees) => Movs(Who(listIdEmployees) + Range + Valid + "AND m.[approvedBySuperior] = 0", new { idEmployee, start, end, ids = Ids(listIdEmployees) }, "e.[number], m.[date]");
         public DataTable GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(string idEmployee, DateTime start, DateTime end, bool accessMoviments) => Movs(Emp + Range + Valid + NoWorkCode + (accessMoviments ? "" : Time), new { idEmployee, start, end });
         public DataTable GetLastEmployeeMovimentsWorkCodeFrominterval(string idEmployee, DateTime start, DateTime end) => Movs(Emp + Range + Valid + WithWorkCode, new { idEmployee, start, end });
         public DataTable GetLastEmployeeMovimentsFromintervalWithWorkCode(string idEmployee, DateTime start, DateTime end, string code) => Movs(Emp + Range + Valid + "AND m.[workCode] = @code", new { idEmployee, start, end, code });
@@ -70,17 +69,17 @@ namespace Data
         public DataTable GetEmployeeWithWorkCode(string code, DateTime start, DateTime end)
             => Query("SELECT DISTINCT e.[idEmployees], e.[number], e.[name] FROM [Moviments] m INNER JOIN [Employees] e ON e.[idEmployees] = m.[idEmployees] WHERE m.[deletedAt] IS NULL AND m.[workCode] = @code " + Range + Valid + "ORDER BY e.[number]", new { code, start, end });
 
-        public DataTable GetAccessMovimentsFrominterval(string listIdEmployees, DateTime start, DateTime end) => Movs(EmployeesIn(listIdEmployees) + Range + Valid + "AND m.[isAccessMoviment] = 1", new { start, end });
-        public DataTable GetEmployeesMovimentsFromInterval(string listIdEmployees, DateTime start, DateTime end) => Movs(EmployeesIn(listIdEmployees) + Range + Valid, new { start, end }, "e.[number], m.[date]");
-        public DataTable GetDriveMovements(string listIdEmployees, DateTime startDate, DateTime endDate) => Movs(EmployeesIn(listIdEmployees) + Range + Valid + "AND m.[driveMovement] = 1", new { start = startDate, end = endDate });
-        public DataTable GetTaskManagementMovements(string listIdEmployees, DateTime startDate, DateTime endDate) => Movs(EmployeesIn(listIdEmployees) + Range + Valid + "AND m.[idTaskManagement] IS NOT NULL", new { start = startDate, end = endDate });
-        public DataTable GetDeviceMovementsLocation(string idEmployees, DateTime startDate, DateTime endDate) => Movs(EmployeesIn(idEmployees) + Range + Valid, new { start = startDate, end = endDate });
-        public DataTable GetMovementsNotExported(string listIdEmployees) => Movs(EmployeesIn(listIdEmployees) + Valid + "AND COALESCE(m.[exported], 0) = 0", null);
+        public DataTable GetAccessMovimentsFrominterval(string listIdEmployees, DateTime start, DateTime end) => Movs(EmployeesIn + Range + Valid + "AND m.[isAccessMoviment] = 1", new { start, end, ids = Ids(listIdEmployees) });
+        public DataTable GetEmployeesMovimentsFromInterval(string listIdEmployees, DateTime start, DateTime end) => Movs(EmployeesIn + Range + Valid, new { start, end, ids = Ids(listIdEmployees) }, "e.[number], m.[date]");
+        public DataTable GetDriveMovements(string listIdEmployees, DateTime startDate, DateTime endDate) => Movs(EmployeesIn + Range + Valid + "AND m.[driveMovement] = 1", new { start = startDate, end = endDate, ids = Ids(listIdEmployees) });
+        public DataTable GetTaskManagementMovements(string listIdEmployees, DateTime startDate, DateTime endDate) => Movs(EmployeesIn + Range + Valid + "AND m.[idTaskManagement] IS NOT NULL", new { start = startDate, end = endDate, ids = Ids(listIdEmployees) });
+        public DataTable GetDeviceMovementsLocation(string idEmployees, DateTime startDate, DateTime endDate) => Movs(EmployeesIn + Range + Valid, new { start = startDate, end = endDate, ids = Ids(idEmployees) });
+        public DataTable GetMovementsNotExported(string listIdEmployees) => Movs(EmployeesIn + Valid + "AND COALESCE(m.[exported], 0) = 0", new { ids = Ids(listIdEmployees) });
         public DataTable GetTaskMovementsNotSentToEticadata() => Movs(Valid + WithWorkCode + "AND COALESCE(m.[sentToEticadata], 0) = 0", null);
         public DataTable GetMovimentsByIdDeviceAndDate(string idDevice, DateTime start, DateTime end) => Movs("AND m.[device] = @idDevice " + Range + Valid, new { idDevice, start, end });
         public DataTable GetMovimentsFromIntervalByDep(string idDep, DateTime start, DateTime end) => Movs("AND e.[idDepartment] = @idDep " + Range + Valid, new { idDep, start, end }, "e.[number], m.[date]");
-        public DataTable GetMovimentsFromIntervalByDepList(List<string> idDep, DateTime start, DateTime end) => Movs($"AND e.[idDepartment] IN ({SchedulesMovimentsSql.In(idDep)}) " + Range + Valid, new { start, end }, "e.[number], m.[date]");
-        public DataTable GetMovimentsFromIntervalByEmpl(List<string> idEmpl, DateTime start, DateTime end) => Movs($"AND m.[idEmployees] IN ({SchedulesMovimentsSql.In(idEmpl)}) " + Range + Valid, new { start, end }, "e.[number], m.[date]");
+        public DataTable GetMovimentsFromIntervalByDepList(List<string> idDep, DateTime start, DateTime end) => Movs("AND e.[idDepartment] IN @ids " + Range + Valid, new { start, end, ids = Ids(idDep) }, "e.[number], m.[date]");
+        public DataTable GetMovimentsFromIntervalByEmpl(List<string> idEmpl, DateTime start, DateTime end) => Movs(EmployeesIn + Range + Valid, new { start, end, ids = Ids(idEmpl) }, "e.[number], m.[date]");
         public DataTable GetMovimentsFromMobile() => Movs("AND m.[fromMobile] = 1 AND COALESCE(m.[trated], 0) = 0", null);
         public DataTable GetMovimentsNotTrated() => Movs("AND m.[trated] = 0", null);
 
@@ -99,7 +98,7 @@ namespace Data
 
         // The facade always passes false, 0 and "" for arg5, arg6 and arg8.
         public DataTable GetLastMoviments(int numberOfMovs, string idUser, DateTime startDate, DateTime endDate, bool arg5, int arg6, string idDevices, string arg8)
-            => Take(Movs(Range + Valid + UserFilter + (string.IsNullOrWhiteSpace(idDevices) ? "" : $"AND m.[device] IN ({In(idDevices)}) "), new { start = startDate, end = endDate, idUser = Id(idUser) }, Desc), numberOfMovs);
+            => Take(Movs(Range + Valid + UserFilter + (string.IsNullOrWhiteSpace(idDevices) ? "" : "AND m.[device] IN @ids "), new { start = startDate, end = endDate, idUser = Id(idUser), ids = Ids(idDevices) }, Desc), numberOfMovs);
 
         public DataTable GetLastMovimentsTasks(int numberOfMovs, string idUser) => Take(Movs(Valid + WithWorkCode + UserFilter, new { idUser = Id(idUser) }, Desc), numberOfMovs);
         public DataTable GetMovimentsTypeToMobile() => Query("SELECT * FROM [MovimentsType] WHERE [deletedAt] IS NULL ORDER BY [name]");
@@ -139,9 +138,9 @@ namespace Data
             => Execute("UPDATE [Moviments] SET [insertType] = @insertType, [isTimeMoviment] = @isTimeMoviment, [isAccessMoviment] = @isAccessMoviment, [movimentType] = COALESCE(@movimentType, [movimentType]), [updatedAt] = @now WHERE [idMoviments] = @idMoviment",
                 new { insertType, isTimeMoviment, isAccessMoviment, movimentType = Id(movimentType), now = Now, idMoviment });
 
-        public int UpdateMovementsZones(string idMoviments, string idZones) => Execute($"UPDATE [Moviments] SET [idZones] = @idZones, [updatedAt] = @now WHERE [idMoviments] IN ({In(idMoviments)})", new { idZones = Id(idZones), now = Now });
-        public int UpdateMovimentsExported(string listIdMoviments) => Execute($"UPDATE [Moviments] SET [exported] = 1, [updatedAt] = @now WHERE [idMoviments] IN ({In(listIdMoviments)})", new { now = Now });
-        public int UpdateMovimentsSentToEticadata(string listIdMoviments) => Execute($"UPDATE [Moviments] SET [sentToEticadata] = 1, [updatedAt] = @now WHERE [idMoviments] IN ({In(listIdMoviments)})", new { now = Now });
+        public int UpdateMovementsZones(string idMoviments, string idZones) => Execute("UPDATE [Moviments] SET [idZones] = @idZones, [updatedAt] = @now WHERE [idMoviments] IN @ids", new { idZones = Id(idZones), now = Now, ids = Ids(idMoviments) });
+        public int UpdateMovimentsExported(string listIdMoviments) => Execute("UPDATE [Moviments] SET [exported] = 1, [updatedAt] = @now WHERE [idMoviments] IN @ids", new { now = Now, ids = Ids(listIdMoviments) });
+        public int UpdateMovimentsSentToEticadata(string listIdMoviments) => Execute("UPDATE [Moviments] SET [sentToEticadata] = 1, [updatedAt] = @now WHERE [idMoviments] IN @ids", new { now = Now, ids = Ids(listIdMoviments) });
         #endregion
 
         #region Movement logs, GPRS and suggested movements
@@ -187,7 +186,7 @@ namespace Data
         public int setExceptionIgnored(string idException, bool ignored) => Update("Exceptions", new { idException, ignored, updatedAt = Now });
 
         public int DeleteExceptions(string listIdEmployees, DateTime startDate, DateTime endDate)
-            => Execute($"UPDATE [Exceptions] SET [deletedAt] = @now WHERE [deletedAt] IS NULL AND [idEmployee] IN ({In(listIdEmployees)}) AND [date] >= @startDate AND [date] <= @endDate", new { now = Now, startDate, endDate });
+            => Execute("UPDATE [Exceptions] SET [deletedAt] = @now WHERE [deletedAt] IS NULL AND [idEmployee] IN @ids AND [date] >= @startDate AND [date] <= @endDate", new { now = Now, startDate, endDate, ids = Ids(listIdEmployees) });
 
         public DataSet GetEmployeeExceptionFromDate(string idEmployee, DateTime date) => GetEmployeeExceptionFromDateInterval(idEmployee, date.Date, date.Date.AddDays(1).AddSeconds(-1));
         public DataSet GetEmployeeExceptionFromDateInterval(string idEmployee, DateTime start, DateTime stop) => QuerySet(Exceptions + "AND x.[idEmployee] = @idEmployee AND x.[date] >= @start AND x.[date] <= @stop ORDER BY x.[date]", new { idEmployee, start, stop });

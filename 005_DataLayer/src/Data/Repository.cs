@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace Data
 {
@@ -81,12 +82,27 @@ namespace Data
             }
         }
 
+        // A caller-given id list ("'id1','id2'", or the ids) as a parameter value: see CreateCommand.
+        protected static List<string> Ids(string list) => Ids((list ?? "").Split(','));
+
+        protected static List<string> Ids(IEnumerable<string> list) => (list ?? Enumerable.Empty<string>()).Select(id => id.Trim().Trim('\'')).Where(id => id != "").ToList();
+
+        // A list value (Ids) turns "IN @name" into "IN (@name0, @name1, ...)", one parameter per item; "IN (NULL)" when empty.
         static SqlCommand CreateCommand(SqlConnection connection, string sql, object param)
         {
             var command = new SqlCommand(sql, connection);
             if (param != null)
                 foreach (var property in param.GetType().GetProperties())
-                    command.Parameters.AddWithValue("@" + property.Name, property.GetValue(param) ?? DBNull.Value);
+                {
+                    if (property.GetValue(param) is List<string> list)
+                    {
+                        command.CommandText = Regex.Replace(command.CommandText, "@" + property.Name + @"\b", "(" + (list.Count == 0 ? "NULL" : string.Join(", ", list.Select((id, i) => "@" + property.Name + i))) + ")");
+                        for (int i = 0; i < list.Count; i++)
+                            command.Parameters.AddWithValue("@" + property.Name + i, list[i]);
+                    }
+                    else
+                        command.Parameters.AddWithValue("@" + property.Name, property.GetValue(param) ?? DBNull.Value);
+                }
             return command;
         }
     }

@@ -12,9 +12,9 @@ namespace Data
         public DataTable GetWorkResume(DateTime startDate, DateTime endDate, string idEmployee, string listIdEmployees, bool onlyLate, bool onlyFault, bool onlyExceptions, bool onlyExtraHours, bool onlyAbsences, bool onlyVacations)
         {
             DataTable table = Query("SELECT w.*, e.[number], e.[name], e.[name] AS emplName, s.[weekSchedule], s.[monthIsento] FROM [WorkResume] w LEFT JOIN [Employees] e ON e.[idEmployees] = w.[idEmployee] LEFT JOIN [Schedules] s ON s.[idSchedules] = w.[idSchedule] " +
-                $"WHERE w.[deletedAt] IS NULL AND w.[date] >= @startDate AND w.[date] <= @endDate AND w.[idEmployee] {(string.IsNullOrEmpty(idEmployee) ? $"IN ({In(listIdEmployees)})" : "= @idEmployee")} " +
+                $"WHERE w.[deletedAt] IS NULL AND w.[date] >= @startDate AND w.[date] <= @endDate AND w.[idEmployee] {(string.IsNullOrEmpty(idEmployee) ? "IN @ids" : "= @idEmployee")} " +
                 "AND (@onlyLate = 0 OR w.[late] = 1) AND (@onlyFault = 0 OR w.[fault] = 1) AND (@onlyExceptions = 0 OR w.[notTratedExceptions] = 1) AND (@onlyAbsences = 0 OR w.[isOnAbsences] = 1) AND (@onlyVacations = 0 OR w.[isOnVacancies] = 1) ORDER BY e.[number], w.[date]",
-                new { startDate, endDate, idEmployee, onlyLate, onlyFault, onlyExceptions, onlyAbsences, onlyVacations });
+                new { startDate, endDate, idEmployee, onlyLate, onlyFault, onlyExceptions, onlyAbsences, onlyVacations, ids = Ids(listIdEmployees) });
             foreach (var (column, source) in new[] { ("HoursExtra", "extraHours"), ("HoursExpectedWork", "minWorkHours"), ("HoursEfectiveWork", "efectiveWorkHours") })
             {
                 table.Columns.Add(column, typeof(int));

@@ -13,7 +13,6 @@ namespace Data
         int SoftDelete(string table, string where, object param) => Execute($"UPDATE [{table}] SET [deletedAt] = @now WHERE [deletedAt] IS NULL AND {where}", param);
         static string Id() => Guid.NewGuid().ToString();
         static object Id(string id) => SchedulesMovimentsSql.Id(id);
-        static string In(string ids) => SchedulesMovimentsSql.In(ids);
         static DateTime Now => DateTime.Now;
 
         #region Schedules and breaks
@@ -153,7 +152,7 @@ namespace Data
             => Query(ScaleSelect + "AND sc.[idEmployees] = @idEmp AND sc.[date] >= @init AND sc.[date] <= @end ORDER BY sc.[date]", new { idEmp, init, end });
 
         public DataTable GetEmployeesServiceScale(string listIdEmployees, DateTime startDate, DateTime endDate)
-            => Query(ScaleSelect + $"AND sc.[idEmployees] IN ({In(listIdEmployees)}) AND sc.[date] >= @startDate AND sc.[date] <= @endDate ORDER BY sc.[idEmployees], sc.[date]", new { startDate, endDate });
+            => Query(ScaleSelect + "AND sc.[idEmployees] IN @ids AND sc.[date] >= @startDate AND sc.[date] <= @endDate ORDER BY sc.[idEmployees], sc.[date]", new { startDate, endDate, ids = Ids(listIdEmployees) });
 
         public int SetScaleFromEmployeeDate(string idEmp, string idShift, string idScalesServices, DateTime day)
         {
@@ -184,8 +183,8 @@ namespace Data
 
         // status < 0 gives every status.
         public DataTable GetSchedulesChanges(string listIdEmployees, DateTime startDate, DateTime endDate, int status)
-            => Query($"SELECT sc.*, e.[number], e.[name] FROM [SchedulesChanges] sc INNER JOIN [Employees] e ON e.[idEmployees] = sc.[idEmployee] WHERE sc.[deletedAt] IS NULL AND sc.[idEmployee] IN ({In(listIdEmployees)}) AND sc.[date] >= @startDate AND sc.[date] <= @endDate AND (@status < 0 OR sc.[status] = @status) ORDER BY e.[number], sc.[date]",
-                new { startDate, endDate, status });
+            => Query("SELECT sc.*, e.[number], e.[name] FROM [SchedulesChanges] sc INNER JOIN [Employees] e ON e.[idEmployees] = sc.[idEmployee] WHERE sc.[deletedAt] IS NULL AND sc.[idEmployee] IN @ids AND sc.[date] >= @startDate AND sc.[date] <= @endDate AND (@status < 0 OR sc.[status] = @status) ORDER BY e.[number], sc.[date]",
+                new { startDate, endDate, status, ids = Ids(listIdEmployees) });
 
         public int AddSchedulesChangesRequest(string idEmployeesRequest, string idEmployeesTarget1, string idEmployeesTarget2, string idSchedulesEmployee1, string idSchedulesEmployee2, DateTime date, int status, int statusSuperior)
             => Insert("SchedulesChangesRequest", new { idSchedulesChangesRequest = Id(), idEmployeesRequest, idEmployeesTarget1 = Id(idEmployeesTarget1), idEmployeesTarget2 = Id(idEmployeesTarget2), idSchedulesEmployee1 = Id(idSchedulesEmployee1), idSchedulesEmployee2 = Id(idSchedulesEmployee2), date, status, statusSuperior, createdAt = Now });
@@ -197,11 +196,8 @@ namespace Data
         public int UpdateSchedulesChangesRequestStatusSuperior(string idSchedulesChangesRequest, int statusSuperior) => Update("SchedulesChangesRequest", new { idSchedulesChangesRequest, statusSuperior, updatedAt = Now });
 
         public DataTable GetSchedulesChangesRequests(string listIdEmployees, DateTime startDate, DateTime endDate, int status, int statusSuperior)
-        {
-            string ids = In(listIdEmployees);
-            return Query($"SELECT r.*, e.[number], e.[name] FROM [SchedulesChangesRequest] r INNER JOIN [Employees] e ON e.[idEmployees] = r.[idEmployeesRequest] WHERE r.[deletedAt] IS NULL AND (r.[idEmployeesRequest] IN ({ids}) OR r.[idEmployeesTarget1] IN ({ids}) OR r.[idEmployeesTarget2] IN ({ids})) AND r.[date] >= @startDate AND r.[date] <= @endDate AND (@status < 0 OR r.[status] = @status) AND (@statusSuperior < 0 OR r.[statusSuperior] = @statusSuperior) ORDER BY r.[date]",
-                new { startDate, endDate, status, statusSuperior });
-        }
+            => Query("SELECT r.*, e.[number], e.[name] FROM [SchedulesChangesRequest] r INNER JOIN [Employees] e ON e.[idEmployees] = r.[idEmployeesRequest] WHERE r.[deletedAt] IS NULL AND (r.[idEmployeesRequest] IN @ids OR r.[idEmployeesTarget1] IN @ids OR r.[idEmployeesTarget2] IN @ids) AND r.[date] >= @startDate AND r.[date] <= @endDate AND (@status < 0 OR r.[status] = @status) AND (@statusSuperior < 0 OR r.[statusSuperior] = @statusSuperior) ORDER BY r.[date]",
+                new { startDate, endDate, status, statusSuperior, ids = Ids(listIdEmployees) });
         #endregion
 
         #region Schedule sequences
@@ -262,7 +258,7 @@ namespace Data
         public int ChangeWorkResumeValidatedForExport(string idWorkResume, bool validatedForExport) => Update("WorkResume", new { idWorkResume, validatedForExport });
 
         public int UpdateWorkResumeClosedToEmployeesStateByDate(string idEmployees, bool closedState, DateTime startDate, DateTime endDate)
-            => Execute($"UPDATE [WorkResume] SET [closedToEmployees] = @closedState WHERE [deletedAt] IS NULL AND [idEmployee] IN ({In(idEmployees)}) AND [date] >= @startDate AND [date] <= @endDate", new { closedState, startDate, endDate });
+            => Execute("UPDATE [WorkResume] SET [closedToEmployees] = @closedState WHERE [deletedAt] IS NULL AND [idEmployee] IN @ids AND [date] >= @startDate AND [date] <= @endDate", new { closedState, startDate, endDate, ids = Ids(idEmployees) });
 
         bool DayHas(string flag, string idEmployees, DateTime date)
             => Convert.ToInt32(Scalar($"SELECT COUNT(*) FROM [WorkResume] WHERE [idEmployee] = @idEmployees AND [year] = @year AND [month] = @month AND [day] = @day AND [{flag}] = 1 AND [deletedAt] IS NULL", new { idEmployees, year = date.Year, month = date.Month, day = date.Day })) > 0;
@@ -272,28 +268,20 @@ namespace Data
 
         // Total extra time of the period, in minutes.
         public int GetTotalWorkResumeExtraHours(string listIdEmployees, DateTime startDate, DateTime endDate)
-            => (int)Query($"SELECT [extraHours] FROM [WorkResume] WHERE [deletedAt] IS NULL AND [idEmployee] IN ({In(listIdEmployees)}) AND [date] >= @startDate AND [date] <= @endDate AND [extraHours] IS NOT NULL", new { startDate, endDate })
+            => (int)Query("SELECT [extraHours] FROM [WorkResume] WHERE [deletedAt] IS NULL AND [idEmployee] IN @ids AND [date] >= @startDate AND [date] <= @endDate AND [extraHours] IS NOT NULL", new { startDate, endDate, ids = Ids(listIdEmployees) })
                 .Rows.Cast<DataRow>().Sum(r => Convert.ToDateTime(r["extraHours"]).TimeOfDay.TotalMinutes);
 
         public DataTable GetWorkResumeMealAllowanceTotal(string listIdEmployees, DateTime startDate, DateTime endDate)
-            => Query($"SELECT w.[idEmployee], e.[number], e.[name], SUM(COALESCE(w.[meal], 0)) AS total FROM [WorkResume] w INNER JOIN [Employees] e ON e.[idEmployees] = w.[idEmployee] WHERE w.[deletedAt] IS NULL AND w.[idEmployee] IN ({In(listIdEmployees)}) AND w.[date] >= @startDate AND w.[date] <= @endDate GROUP BY w.[idEmployee], e.[number], e.[name] ORDER BY e.[number]",
-                new { startDate, endDate });
+            => Query("SELECT w.[idEmployee], e.[number], e.[name], SUM(COALESCE(w.[meal], 0)) AS total FROM [WorkResume] w INNER JOIN [Employees] e ON e.[idEmployees] = w.[idEmployee] WHERE w.[deletedAt] IS NULL AND w.[idEmployee] IN @ids AND w.[date] >= @startDate AND w.[date] <= @endDate GROUP BY w.[idEmployee], e.[number], e.[name] ORDER BY e.[number]",
+                new { startDate, endDate, ids = Ids(listIdEmployees) });
         #endregion
     }
 
-    /// <summary>SQL text shared by Schedules and Moviments: INSERT/UPDATE from an object's properties (the first one is the key) and quoted id lists.</summary>
+    /// <summary>What Schedules and Moviments share: the key of an INSERT from an object's properties (the first one) and optional ids.</summary>
     internal static class SchedulesMovimentsSql
     {
         public static string FirstValue(object values) => values.GetType().GetProperties()[0].GetValue(values).ToString();
 
         public static object Id(string id) => string.IsNullOrWhiteSpace(id) ? null : id;
-
-        public static string In(IEnumerable<string> ids)
-        {
-            var list = (ids ?? Enumerable.Empty<string>()).Select(id => id.Trim().Trim('\'').Replace("'", "")).Where(id => id != "").ToList();
-            return list.Count == 0 ? "NULL" : "'" + string.Join("', '", list) + "'";
-        }
-
-        public static string In(string ids) => In((ids ?? "").Split(','));
     }
 }

@@ -42,8 +42,8 @@ namespace Data
         public DataTable GetSectorsTasksAndMovements(string listIdSectors, DateTime startDate, DateTime endDate, bool showAllTasks, string idEmployees) =>
             Query("SELECT s.idSectors, s.name AS sectorName, t.idTaskManagement, t.name AS taskName, m.* FROM [TaskManagementSectors] ts INNER JOIN [Sectors] s ON s.idSectors = ts.idSectors INNER JOIN [TaskManagement] t ON t.idTaskManagement = ts.idTaskManagement " +
                 "LEFT JOIN [TaskManagementEmployeesOrMachinesMovements] m ON m.idTaskManagement = t.idTaskManagement AND m.idSectors = s.idSectors AND m.deletedAt IS NULL AND m.startDate >= @startDate AND m.startDate <= @endDate" + (string.IsNullOrEmpty(idEmployees) ? "" : " AND m.idEmployees = @idEmployees") +
-                $" WHERE ts.idSectors IN ({listIdSectors}) AND ts.deletedAt IS NULL AND t.deletedAt IS NULL AND (@showAllTasks = 1 OR m.idTaskManagementEmployeesOrMachinesMovements IS NOT NULL) ORDER BY s.name, t.name, m.startDate",
-                new { startDate, endDate, showAllTasks, idEmployees });
+                " WHERE ts.idSectors IN @ids AND ts.deletedAt IS NULL AND t.deletedAt IS NULL AND (@showAllTasks = 1 OR m.idTaskManagementEmployeesOrMachinesMovements IS NOT NULL) ORDER BY s.name, t.name, m.startDate",
+                new { startDate, endDate, showAllTasks, idEmployees, ids = Ids(listIdSectors) });
 
         public DataTable GetTaskManagementSectorsValidation(bool showApproved, bool showAll) =>
             Query("SELECT DISTINCT s.idSectors, s.name FROM [Sectors] s INNER JOIN [TaskManagementEmployeesOrMachinesMovements] m ON m.idSectors = s.idSectors WHERE m.deletedAt IS NULL AND s.deletedAt IS NULL AND (@showAll = 1 OR m.approved = @showApproved) ORDER BY s.name",
@@ -82,7 +82,7 @@ namespace Data
 
         /// <summary>idTaskManagementList is a quoted id list.</summary>
         public DataTable GetTaskManagementEmployeesOrMachinesMovements(string idTaskManagementList, DateTime startDate, DateTime endDate) =>
-            Query(MovSql + $" AND m.idTaskManagement IN ({idTaskManagementList}) AND m.startDate >= @startDate AND m.startDate <= @endDate ORDER BY m.startDate", new { startDate, endDate });
+            Query(MovSql + " AND m.idTaskManagement IN @ids AND m.startDate >= @startDate AND m.startDate <= @endDate ORDER BY m.startDate", new { startDate, endDate, ids = Ids(idTaskManagementList) });
 
         /// <summary>showAll: approved or not; otherwise those whose approved equals showApproved.</summary>
         public DataTable GetTaskManagementEmployeesOrMachinesMovements(string idTaskManagement, bool showApproved, bool showAll, DateTime startDate, DateTime endDate) =>

@@ -32,7 +32,7 @@ namespace Data
 
         /// <summary>Both lists are quoted id lists; the dates bound the warnings' publish date.</summary>
         public DataTable GetWarningsDocumentsEmployeesByWarnings(string listIdWarnings, string listIdEmployees, DateTime startDate, DateTime endDate) =>
-            Query(DocumentsSql + $" AND wd.idWarnings IN ({listIdWarnings}) AND wde.idEmployees IN ({listIdEmployees}) AND w.publishDate >= @startDate AND w.publishDate <= @endDate ORDER BY e.number, w.publishDate", new { startDate, endDate });
+            Query(DocumentsSql + " AND wd.idWarnings IN @warnings AND wde.idEmployees IN @employees AND w.publishDate >= @startDate AND w.publishDate <= @endDate ORDER BY e.number, w.publishDate", new { startDate, endDate, warnings = Ids(listIdWarnings), employees = Ids(listIdEmployees) });
 
         public int UpdateWarningsDocumentsEmployeesDownload(string id) => Execute("UPDATE [WarningsDocumentsEmployees] SET download = 1, dateDownload = @now, updatedAt = @now WHERE id = @id", new { id, now = DateTime.Now });
 

@@ -21,6 +21,7 @@ namespace DataLayer.Repositories
             public string Table;
             public string Key;
             public string[] Columns;
+            public string DeletedAt; // the soft-delete column, where the table has one
         }
 
         private static readonly ConcurrentDictionary<Type, TableMap> Maps = new ConcurrentDictionary<Type, TableMap>();
@@ -33,13 +34,14 @@ namespace DataLayer.Repositories
 
         public IEnumerable<T> GetAll<T>()
         {
-            return QueryCustom<T>($"SELECT * FROM [{Map<T>().Table}]");
+            TableMap map = Map<T>();
+            return QueryCustom<T>($"SELECT * FROM [{map.Table}]" + (map.DeletedAt == null ? "" : $" WHERE [{map.DeletedAt}] IS NULL"));
         }
 
         public T Get<T>(Guid id)
         {
             TableMap map = Map<T>();
-            return QueryCustom<T>($"SELECT * FROM [{map.Table}] WHERE [{map.Key}] = @id", new { id }).FirstOrDefault();
+            return QueryCustom<T>($"SELECT * FROM [{map.Table}] WHERE [{map.Key}] = @id" + (map.DeletedAt == null ? "" : $" AND [{map.DeletedAt}] IS NULL"), new { id }).FirstOrDefault();
         }
 
         public bool Insert<T>(T dto)
@@ -58,7 +60,8 @@ namespace DataLayer.Repositories
         public bool Delete<T>(Guid id)
         {
             TableMap map = Map<T>();
-            return Execute($"DELETE FROM [{map.Table}] WHERE [{map.Key}] = @id", new { id });
+            return map.DeletedAt == null ? Execute($"DELETE FROM [{map.Table}] WHERE [{map.Key}] = @id", new { id })
+                : Execute($"UPDATE [{map.Table}] SET [{map.DeletedAt}] = @now WHERE [{map.Key}] = @id AND [{map.DeletedAt}] IS NULL", new { id, now = DateTime.Now });
         }
 
         public IEnumerable<T> QueryCustom<T>(string sql, object param = null)
@@ -95,7 +98,8 @@ namespace DataLayer.Repositories
                 {
                     Table = type.GetCustomAttribute<TableNameAttribute>().Name,
                     Key = properties.First(p => p.GetCustomAttribute<KeyAttribute>() != null).Name,
-                    Columns = properties.Select(p => p.Name).ToArray()
+                    Columns = properties.Select(p => p.Name).ToArray(),
+                    DeletedAt = properties.Select(p => p.Name).FirstOrDefault(n => n.Equals("DeletedAt", StringComparison.OrdinalIgnoreCase))
                 };
             });
         }
