@@ -13,7 +13,7 @@ SQL_PORT=${1:-${SQL_PORT:-14331}}
 TERMINAL_PORT=${2:-${TERMINAL_PORT:-4370}}
 mkdir -p "$RUN/db"
 PIDS=()
-trap '[ -f "$RUN/service.lock" ] && kill "$(cat "$RUN/service.lock")" 2>/dev/null; kill "${PIDS[@]}" 2>/dev/null; wait' EXIT
+trap 'set +e; [ -f "$RUN/service.lock" ] && kill "$(cat "$RUN/service.lock")" 2>/dev/null; kill "${PIDS[@]}" 2>/dev/null; wait' EXIT
 trap 'exit 0' INT TERM
 
 flock /tmp/build.lock dotnet build 007_timetrack/timetrack.csproj -nologo -v q
@@ -29,7 +29,7 @@ dotnet stubs/SmtpSink/bin/Debug/net10.0/SmtpSink.dll 2525 "$RUN/mail" > "$RUN/sm
 PIDS+=($!)
 dotnet stubs/SmsGateway/bin/Debug/net10.0/SmsGateway.dll 2580 "$RUN/sms" > "$RUN/sms.log" 2>&1 &
 PIDS+=($!)
-until grep -q listening "$RUN/sqlserver.log" && grep -q listening "$RUN/terminal.log"; do sleep 0.2; done
+until grep -q listening "$RUN/sqlserver.log" && grep -q listening "$RUN/terminal.log"; do kill -0 "${PIDS[@]}" || exit 1; sleep 0.2; done
 
 # The program's settings file, in its own format: AppSettings.txt = site database|(unused)|accounts database|cloud,
 # encoded by Globals.Encode with a new key file BrandingItens.dll.

@@ -106,12 +106,20 @@ namespace tests
             }
 
             /// <summary>A daily scheduled task of that type, due now, whose row names an API, login/pass and a file; one cycle, until the task has run.</summary>
-            public void RunTask(string type, string apiUrl = "", string fileName = "", bool onlyFromLastExport = false)
+            public void RunTask(string type, string apiUrl = "", string fileName = "", bool onlyFromLastExport = false) => Run(Due(type, apiUrl, fileName, onlyFromLastExport));
+
+            public string Due(string type, string apiUrl = "", string fileName = "", bool onlyFromLastExport = false)
             {
                 string id = Db.AddOrUpdateService("", type, type, "00:00", DateTime.Today, true, true, "1234567", 2, false, "", "", true, "", onlyFromLastExport, fileName, "", "", "login", "pass", apiUrl, false, 1);
                 Db.UpdateServiceNextRun(id, DateTime.Now.AddMinutes(-1));
+                return id;
+            }
+
+            /// <summary>One cycle, until each of the due tasks has run.</summary>
+            public void Run(params string[] ids)
+            {
                 Cycle();
-                for (int i = 0; i < 600 && !(Db.getServiceByID(id).Rows[0]["nextRun"] is DateTime next && next > DateTime.Now); i++)
+                for (int i = 0; i < 600 && !ids.All(id => Db.getServiceByID(id).Rows[0]["nextRun"] is DateTime next && next > DateTime.Now); i++)
                     Thread.Sleep(100);
             }
 
@@ -126,23 +134,14 @@ namespace tests
         static JObject Erp(string key, object answer) => new JObject { [key] = JToken.FromObject(answer) };
 
         [Fact]
-        public void SyncDevicesTimeSetsTheTerminalsClock()
+        public void SyncDevicesTimeAndDeleteDeviceMovementsDueTogetherBothReachTheTerminal()
         {
             using (var site = new Site(server))
             {
                 site.Terminal("TIME 2001-01-01T00:00:00");
-                site.RunTask("f596eae8-9ebd-40fe-b2e3-6cb2762b0a9a");
-                Assert.InRange((DateTime)JObject.Parse(site.Terminal("TIME"))["time"], DateTime.Now.AddMinutes(-1), DateTime.Now);
-            }
-        }
-
-        [Fact]
-        public void DeleteDeviceMovementsClearsTheTerminalsLog()
-        {
-            using (var site = new Site(server))
-            {
                 site.Terminal($"ADDLOG 5 {Yesterday.AddHours(9):s}");
-                site.RunTask("23b969b5-500c-4d36-9922-059586f2e306");
+                site.Run(site.Due("f596eae8-9ebd-40fe-b2e3-6cb2762b0a9a"), site.Due("23b969b5-500c-4d36-9922-059586f2e306"));
+                Assert.InRange((DateTime)JObject.Parse(site.Terminal("TIME"))["time"], DateTime.Now.AddMinutes(-1), DateTime.Now);
                 Assert.Equal(0, (int)JObject.Parse(site.Terminal("STATUS 6"))["value"]);
             }
         }

@@ -145,8 +145,6 @@ namespace tests
             using (var site = new Site(server))
             {
                 string employee = site.Employee(8);
-                // the recalculation reads punches again without the terminal's direction, so this site analyses them by the schedule
-                site.Db.ExecuteQueries("INSERT INTO [Parameters] ([idParameters], [name], [value]) VALUES (NEWID(), 'AutomaticAnalyseMovs', 'True')", false);
                 site.Terminal($"ADDLOG 8 {Yesterday.AddHours(9):s}");
                 site.Terminal($"ADDLOG 8 {Yesterday.AddHours(18):s} 1");
                 site.RunTask(ImportMovements);

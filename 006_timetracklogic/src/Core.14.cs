@@ -207,7 +207,7 @@ namespace time.track.logic
                         int verifyMethod = 0;
                         DateTime date = Convert.ToDateTime(moviment["date"]);
                         int enrollNumber = Convert.ToInt32(moviment["number"]);
-                        int attState = 0;
+                        int attState = time.track.logic.Enums.MovimentTypesDto.AttState(moviment["movimentType"].ToString());
                         string workCode = moviment["workCode"].ToString();
 
                         if (!Convert.ToBoolean(moviment["manualyClassified"]))

@@ -249,7 +249,7 @@ namespace time.track
                             int verifyMode = 0;
                             DateTime date = Convert.ToDateTime(drMov["date"]);
                             int enrollNumber = Convert.ToInt32(drMov["number"]);
-                            int attState = 0;
+                            int attState = time.track.logic.Enums.MovimentTypesDto.AttState(drMov["movimentType"].ToString());
                             string workCode = drMov["workCode"].ToString();
 
                             if (!Convert.ToBoolean(drMov["manualyClassified"]))
@@ -301,7 +301,7 @@ namespace time.track
                     try
                     {
                         Shared.Log.Debug((UseCloud ? ClientId : "") + " _logic.Parameters.AllDevices [" + i + "]");
-                        this.VerifyNewMovsDevice((DeviceConnections.DeviceConnection)Logic.Parameters.AllDevices[i], daysBack);
+                        lock (Logic.Parameters.AllDevices[i]) this.VerifyNewMovsDevice((DeviceConnections.DeviceConnection)Logic.Parameters.AllDevices[i], daysBack);
                         Shared.Log.Debug(string.Format("{0} FormMain: after VerifyNewMovsDevice({1} )", UseCloud ? ClientId : "", i));
                     }
                     catch (Exception exInt)

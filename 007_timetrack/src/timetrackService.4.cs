@@ -24,8 +24,6 @@ namespace time.track
     {
         private void CheckExportTaksSGM()
         {
-            try
-            {
             Shared.Log.Debug(string.Format("{0} URLSgmApi: {1} ",(UseCloud ? ClientId : ""), URLSgmApi));
             if (!string.IsNullOrEmpty(URLSgmApi) && DateTime.Now > new DateTime(2023,6,1))
             {
@@ -109,11 +107,6 @@ namespace time.track
                 }
 
                 Shared.Log.Debug(string.Format("{0} Finish import SGM employees {1}", (UseCloud ? ClientId : ""), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
-            }
-            }
-            catch (Exception e)
-            {
-                Shared.Log.Error((UseCloud ? ClientId : "") + " Error exporting SGM tasks or importing SGM employees", e);
             }
         }
 

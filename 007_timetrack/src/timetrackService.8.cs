@@ -279,24 +279,28 @@ namespace time.track
         {
             foreach (DeviceConnection device in Logic.Parameters.AllDevices.Cast<DeviceConnection>().Where(d => d.Enable))
             {
-                try
+                // Due tasks run on threads of their own and share the device's connection: one connect…disconnect at a time.
+                lock (device)
                 {
-                    if (device.ConnectEthernet())
+                    try
                     {
-                        action(device);
+                        if (device.ConnectEthernet())
+                        {
+                            action(device);
+                        }
+                        else
+                        {
+                            Shared.Log.Info((UseCloud ? ClientId : "") + " The device " + device.Name + " is not connected");
+                        }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        Shared.Log.Info((UseCloud ? ClientId : "") + " The device " + device.Name + " is not connected");
+                        Shared.Log.Error((UseCloud ? ClientId : "") + " Error on device " + device.Name + ": " + ex.Message, ex);
                     }
-                }
-                catch (Exception ex)
-                {
-                    Shared.Log.Error((UseCloud ? ClientId : "") + " Error on device " + device.Name + ": " + ex.Message, ex);
-                }
-                finally
-                {
-                    device.Disconnect();
+                    finally
+                    {
+                        device.Disconnect();
+                    }
                 }
             }
         }
