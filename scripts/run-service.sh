@@ -13,7 +13,7 @@ SQL_PORT=${1:-${SQL_PORT:-14331}}
 TERMINAL_PORT=${2:-${TERMINAL_PORT:-4370}}
 mkdir -p "$RUN/db"
 PIDS=()
-trap 'set +e; [ -f "$RUN/service.lock" ] && kill "$(cat "$RUN/service.lock")" 2>/dev/null; kill "${PIDS[@]}" 2>/dev/null; wait' EXIT
+trap 'set +e; [ -n "${OWN_LOCK:-}" ] && [ -f "$RUN/service.lock" ] && kill "$(cat "$RUN/service.lock")" 2>/dev/null; kill "${PIDS[@]}" 2>/dev/null; wait' EXIT
 trap 'exit 0' INT TERM
 
 flock /tmp/build.lock dotnet build 007_timetrack/timetrack.csproj -nologo -v q
@@ -29,7 +29,7 @@ dotnet stubs/SmtpSink/bin/Debug/net10.0/SmtpSink.dll 2525 "$RUN/mail" > "$RUN/sm
 PIDS+=($!)
 dotnet stubs/SmsGateway/bin/Debug/net10.0/SmsGateway.dll 2580 "$RUN/sms" > "$RUN/sms.log" 2>&1 &
 PIDS+=($!)
-until grep -q listening "$RUN/sqlserver.log" && grep -q listening "$RUN/terminal.log"; do kill -0 "${PIDS[@]}" || exit 1; sleep 0.2; done
+until grep -q listening "$RUN/sqlserver.log" && grep -q listening "$RUN/terminal.log"; do for p in "${PIDS[@]}"; do kill -0 "$p" || exit 1; done; sleep 0.2; done
 
 # The program's settings file, in its own format: AppSettings.txt = site database|(unused)|accounts database|cloud,
 # encoded by Globals.Encode with a new key file BrandingItens.dll.
@@ -37,6 +37,7 @@ until grep -q listening "$RUN/sqlserver.log" && grep -q listening "$RUN/terminal
 System.IO.File.WriteAllBytes(\"BrandingItens.dll\", time.track.logic.EncryptDecryptFiles.Keys);
 System.IO.File.WriteAllText(\"AppSettings.txt\", time.track.logic.Globals.Encode(\"Server=127.0.0.1,$SQL_PORT;Database=timetrack;User Id=sa;Password=sa;|||False\", \".\"));" > /dev/null)
 
+OWN_LOCK=1
 rm -f "$RUN/service.lock"
 MONO_IOMAP=all mono-service -l:"$RUN/service.lock" -d:"$BIN" "$BIN/timetrack.exe"
 for i in $(seq 50); do [ -s "$RUN/service.lock" ] && break; sleep 0.2; done
