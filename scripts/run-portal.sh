@@ -2,6 +2,8 @@
 # Serves the portal (003) on http://127.0.0.1:WEB_PORT/ : builds it into 003_time/web/bin, starts the SQL Server
 # stand-in (unless SQL_PORT names one already listening), fastcgi-mono-server4 and nginx in front of it.
 # Usage: scripts/run-portal.sh [WEB_PORT (8080)] [SQL_PORT of a running SQL Server stand-in]
+# Cloud mode: CLOUD=A1 scripts/run-portal.sh ... serves account A1 (UseCloud, ClientId) through the accounts database
+# "accounts" of that server, which it creates with the accounts A1 and A2 if missing (as run-service.sh does).
 # Runs until stopped (Ctrl-C / SIGTERM), then stops what it started. Logs and data in /tmp/timetrack-portal.
 set -euo pipefail
 cd "$(dirname "$0")/.."
@@ -26,9 +28,17 @@ if [ -z "$SQL_PORT" ]; then
     PIDS+=($!)
     until grep -q listening "$RUN/sqlserver.log"; do kill -0 "${PIDS[-1]}" || exit 1; sleep 0.2; done
 fi
+DATABASE=timetrack
+if [ -n "${CLOUD:-}" ]; then
+    mcs -out:"$RUN/accounts.exe" -r:System.Data scripts/accounts.cs
+    mono "$RUN/accounts.exe" "Server=127.0.0.1,$SQL_PORT;User Id=sa;Password=sa;" 003_time/bin/Debug/net48/Scripts A1 A2
+    DATABASE=accounts
+fi
 cat > "$WEB/portal.local.config" <<CFG
 <appSettings>
-  <add key="ConnectionString" value="Server=127.0.0.1,$SQL_PORT;Database=timetrack;User Id=sa;Password=sa;" />
+  <add key="ConnectionString" value="Server=127.0.0.1,$SQL_PORT;Database=$DATABASE;User Id=sa;Password=sa;" />
+  <add key="UseCloud" value="$([ -n "${CLOUD:-}" ] && echo true || echo false)" />
+  <add key="ClientId" value="${CLOUD:-}" />
   <add key="TempPath" value="$RUN/temp" />
   <add key="PicturesPath" value="$RUN/pictures" />
 </appSettings>

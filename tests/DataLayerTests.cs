@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Linq;
 using time.track.logic.Dtos;
 using Xunit;
@@ -22,15 +21,7 @@ namespace tests
             return dataLayer;
         }
 
-        object Scalar(string database, string sql)
-        {
-            using (var connection = new SqlConnection(server.ConnectionString(database)))
-            using (var command = new SqlCommand(sql, connection))
-            {
-                connection.Open();
-                return command.ExecuteScalar();
-            }
-        }
+        object Scalar(string database, string sql) => server.Scalar(database, sql);
 
         [Fact]
         public void DatabaseIsCreatedStampedAndUpgradedOnlyByANewerVersion()
@@ -73,22 +64,18 @@ namespace tests
         [Fact]
         public void CloudAccountsResolveTheTenantOrGiveTheDefaults()
         {
-            string accounts = "acc" + Guid.NewGuid().ToString("N");
-            Scalar("master", $"CREATE DATABASE [{accounts}]");
-            Scalar(accounts, "CREATE TABLE Accounts (Account_id nvarchar(50), state int, ConnectionString nvarchar(max), NumberOfUsers int, ExpirationDate datetime, AccountType_id nvarchar(50), ModuleService bit)");
             string tenant = server.ConnectionString("tenant");
-            Scalar(accounts, $"INSERT INTO Accounts VALUES ('A1', 1, '{tenant}', 40, '2030-01-31 00:00:00', 'TIMETRACK_CLOUD', 1)");
-            Scalar(accounts, $"INSERT INTO Accounts VALUES ('A2', 0, '{tenant}', 50, '2030-01-31 00:00:00', 'TIMETRACK_CLOUD', 1)");
+            string accounts = server.Accounts(("A1", 1, tenant, 40, new DateTime(2030, 1, 31)), ("A2", 0, tenant, 50, new DateTime(2030, 1, 31)));
 
-            var active = new DataLayer.DataLayer("A1", "", server.ConnectionString(accounts), true);
+            var active = new DataLayer.DataLayer("A1", "", accounts, true);
             Assert.Equal(tenant, active.ConnectionString);
             Assert.Equal(40, active.GetNumberOfUsersFromAccountID("A1"));
             Assert.Equal(new DateTime(2030, 1, 31), active.GetExpirationDateFromAccountID("A1"));
 
-            var inactive = new DataLayer.DataLayer("A2", "", server.ConnectionString(accounts), true);
+            var inactive = new DataLayer.DataLayer("A2", "", accounts, true);
             Assert.Equal("", inactive.ConnectionString);
             Assert.Equal(15, inactive.GetNumberOfUsersFromAccountID("A2"));
-            Assert.Equal("", new DataLayer.DataLayer("none", "", server.ConnectionString(accounts), true).ConnectionString);
+            Assert.Equal("", new DataLayer.DataLayer("none", "", accounts, true).ConnectionString);
             Assert.True(inactive.GetExpirationDateFromAccountID("none") > DateTime.Now.AddDays(14));
         }
     

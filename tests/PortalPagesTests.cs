@@ -19,7 +19,7 @@ namespace tests
     /// The portal served as scripts/run-portal.sh serves it (a copy of 003_time/web with the built bin, fastcgi-mono-server4 behind nginx)
     /// against its own SQL Server stand-in, with two holidays and a device added after the first sign-in created the database.
     /// </summary>
-    public sealed class PortalHostFixture : IDisposable
+    public class PortalHostFixture : IDisposable
     {
         readonly SqlServerFixture sql = new SqlServerFixture();
         readonly List<Process> processes = new List<Process>();
@@ -27,12 +27,17 @@ namespace tests
         readonly string web = Path.Combine(Path.GetTempPath(), "tt-web-" + Guid.NewGuid().ToString("N"));
         public string ConnectionString => sql.ConnectionString("timetrack");
 
-        public PortalHostFixture()
+        public PortalHostFixture() : this(null) { }
+
+        /// <summary>In cloud mode for the account given: the portal reaches the site database through an accounts database.</summary>
+        protected PortalHostFixture(string account)
         {
             string root = SqlServerFixture.RepositoryRoot;
             Copy(Path.Combine(root, "003_time", "web"), web);
             Copy(Path.Combine(root, "003_time", "bin", "Debug", "net48"), Path.Combine(web, "bin"));
-            File.WriteAllText(Path.Combine(web, "portal.local.config"), $"<appSettings><add key=\"ConnectionString\" value=\"{ConnectionString}\" /><add key=\"TempPath\" value=\"{web}/temp\" /><add key=\"PicturesPath\" value=\"{web}/pictures\" /></appSettings>");
+            string connectionString = account == null ? ConnectionString : sql.Accounts((account, 1, ConnectionString, 50, DateTime.Today.AddYears(1)));
+            File.WriteAllText(Path.Combine(web, "portal.local.config"), $"<appSettings><add key=\"ConnectionString\" value=\"{connectionString}\" /><add key=\"UseCloud\" value=\"{(account != null ? "true" : "false")}\" /><add key=\"ClientId\" value=\"{account}\" />" +
+                $"<add key=\"TempPath\" value=\"{web}/temp\" /><add key=\"PicturesPath\" value=\"{web}/pictures\" /></appSettings>");
             int port = SqlServerFixture.FreePort(), fcgi = SqlServerFixture.FreePort();
             Start("fastcgi-mono-server4", $"--applications=/:{web} --socket=tcp:127.0.0.1:{fcgi}");
             File.WriteAllText(Path.Combine(web, "nginx.conf"), $@"pid {web}/nginx.pid; error_log {web}/nginx-error.log;{(Environment.UserName == "root" ? " user root;" : "")}
@@ -124,7 +129,20 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
         }
 
         /// <summary>Posts the form: fields named by the end of their name; a null value drops the field.</summary>
-        public string Post(params (string name, string value)[] changes)
+        public string Post(params (string name, string value)[] changes) =>
+            Read(http.PostAsync(url, new FormUrlEncodedContent(Form(changes).Select(f => new KeyValuePair<string, string>(f.name, f.value)))).Result);
+
+        /// <summary>Posts the form as multipart, with the file in the file input named, as the button given sends it.</summary>
+        public string Upload(string input, string file, byte[] content, string button)
+        {
+            var form = new MultipartFormDataContent();
+            foreach (var field in Form(new[] { (button, "Load") }))
+                form.Add(new StringContent(field.value), field.name);
+            form.Add(new ByteArrayContent(content), Names().First(n => n.EndsWith("$" + input)), file);
+            return Read(http.PostAsync(url, form).Result);
+        }
+
+        List<(string name, string value)> Form((string name, string value)[] changes)
         {
             var fields = Regex.Matches(Html, "<input [^>]*>").Cast<Match>().Select(m => m.Value)
                 .Where(i => Attr(i, "type") != "submit" && Attr(i, "type") != "image" && ((Attr(i, "type") != "checkbox" && Attr(i, "type") != "radio") || i.Contains(" checked")))
@@ -138,7 +156,7 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
                 if (change.value != null)
                     fields.Add((name, change.value));
             }
-            return Read(http.PostAsync(url, new FormUrlEncodedContent(fields.Select(f => new KeyValuePair<string, string>(f.name, f.value)))).Result);
+            return fields;
         }
 
         /// <summary>Clicks the image button with that alternate text, in the grid row showing the text given.</summary>
@@ -242,6 +260,16 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
         }
 
         [Fact]
+        public void TheExcelImportsNeedTheExportLicenceOutsideCloudMode()
+        {
+            foreach (string page in new[] { "ImportExport/IntegrationMovementsExcel.aspx", "ImportExport/IntegrationExcelReasons.aspx" })
+            {
+                browser.Get(page);
+                Assert.Contains("This module was not purchased.", browser.Alerts);
+            }
+        }
+
+        [Fact]
         public void ProfilesAreListed()
         {
             browser.Get("Users/ListProfile.aspx");
@@ -300,6 +328,47 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
             Assert.Contains("Monthly plan successfully changed.", browser.Alerts);
             Assert.Equal(id, host.Scalar("SELECT idProfile FROM [Profile] WHERE name = @v", name + "b").ToString());
             Assert.Equal(0, Convert.ToInt32(host.Scalar("SELECT COUNT(*) FROM [ProfileDepartments] WHERE deletedAt IS NULL AND idProfile = @v", id)));
+        }
+    }
+
+    public sealed class CloudPortalHostFixture : PortalHostFixture
+    {
+        public CloudPortalHostFixture() : base("A1") { }
+    }
+
+    /// <summary>The portal in cloud mode (account A1): its Excel imports, which a site without the export licence can't open.</summary>
+    public class PortalCloudTests : IClassFixture<CloudPortalHostFixture>
+    {
+        readonly CloudPortalHostFixture host;
+
+        public PortalCloudTests(CloudPortalHostFixture host)
+        {
+            this.host = host;
+        }
+
+        [Fact]
+        public void PunchesOfTwoEmployeesAreImportedFromAnXlsxIntoTheAccountsSite()
+        {
+            var site = new DataLayer.DataLayer("", "", host.ConnectionString, false);
+            foreach (int number in new[] { 7, 8 })
+                Assert.True(site.AddEmployeeDto(new time.track.logic.Dtos.EmployeeDto { IdEmployees = Guid.NewGuid(), Number = number, Name = "Employee " + number, Enable = true }));
+            var browser = new Browser(host.Url).SignIn();
+            object[] header = { "Código da tarefa", "Nº Funcionário", "Data - Hora", "Entrada/Saída" };
+            void Import(params object[][] rows)
+            {
+                browser.Get("ImportExport/IntegrationMovementsExcel.aspx");
+                browser.Upload("FileUploadDocument", "punches.xlsx", PortalTests.Xlsx(new[] { header }.Concat(rows).ToArray()), "ButtonUploadDocument");
+                browser.Post(("ButtonImport", "Import"));
+            }
+
+            Import(new object[] { 0, 7, "2026-03-02 09:00", 0 }, new object[] { 0, 7, "2026-03-02 18:00", 1 }, new object[] { 0, 8, "2026-03-02 08:30", 0 });
+
+            Assert.Contains("Import process completed.", browser.Alerts);
+            Assert.Equal(3, Convert.ToInt32(host.Scalar("SELECT COUNT(*) FROM [Moviments] WHERE [justification] = @v", "Importação de movimento através do excel de tarefas")));
+
+            Import(new object[] { 0, 99, "2026-03-03 09:00", 0 });
+
+            Assert.Contains("Linhas com funcionário não encontrado: 1", browser.Alerts);
         }
     }
 }

@@ -177,8 +177,8 @@ namespace tests
             Assert.Equal("Changed: Break changed: Start time: 16:00 -> 16:30; End time: 16:15 -> 16:45; ", LastAudit());
         }
 
-        /// <summary>An .xlsx written with ClosedXML, read back as the pages' upload reads it.</summary>
-        static DataTable Sheet(params object[][] rows)
+        /// <summary>An .xlsx written with ClosedXML.</summary>
+        internal static byte[] Xlsx(params object[][] rows)
         {
             using (var book = new XLWorkbook())
             using (var stream = new MemoryStream())
@@ -188,10 +188,15 @@ namespace tests
                     for (int c = 0; c < rows[r].Length; c++)
                         sheet.Cell(r + 1, c + 1).Value = XLCellValue.FromObject(rows[r][c]);
                 book.SaveAs(stream);
-                stream.Position = 0;
-                using (var reader = ExcelReaderFactory.CreateReader(stream))
-                    return reader.AsDataSet().Tables[0];
+                return stream.ToArray();
             }
+        }
+
+        /// <summary>The .xlsx read back as the pages' upload reads it.</summary>
+        static DataTable Sheet(params object[][] rows)
+        {
+            using (var reader = ExcelReaderFactory.CreateReader(new MemoryStream(Xlsx(rows))))
+                return reader.AsDataSet().Tables[0];
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -172,16 +171,8 @@ namespace tests
         [Fact]
         public void ACloudDemoAccountOverTheCapImportsNothing()
         {
-            string accounts = "acc" + Guid.NewGuid().ToString("N"), tenant = server.ConnectionString("tenant" + Guid.NewGuid().ToString("N"));
-            foreach (string sql in new[] { $"CREATE DATABASE [{accounts}]", "CREATE TABLE Accounts (Account_id nvarchar(50), state int, ConnectionString nvarchar(max), NumberOfUsers int, ExpirationDate datetime, AccountType_id nvarchar(50), ModuleService bit)",
-                $"INSERT INTO Accounts VALUES ('A1', 1, '{tenant}', 40, '2099-01-31 00:00:00', 'TIMETRACK_CLOUD', 1)" })
-                using (var connection = new SqlConnection(server.ConnectionString(sql.StartsWith("CREATE DATABASE") ? "master" : accounts)))
-                using (var command = new SqlCommand(sql, connection))
-                {
-                    connection.Open();
-                    command.ExecuteNonQuery();
-                }
-            using (var site = new Site(server, "A1", server.ConnectionString(accounts)))
+            string tenant = server.ConnectionString("tenant" + Guid.NewGuid().ToString("N")), accounts = server.Accounts(("A1", 1, tenant, 40, new DateTime(2099, 1, 31)));
+            using (var site = new Site(server, "A1", accounts))
             {
                 Assert.Equal(tenant, site.Service.SqlConnectionString);
                 string employee = site.Employee(9);
@@ -191,6 +182,34 @@ namespace tests
                 site.RunTask(ImportMovements);
                 Assert.Equal(101, site.Db.getMovimentsCount());
                 Assert.Empty(site.Db.GetMovimentsFromDevice(site.IdDevice, false, false, Yesterday, Yesterday).Rows);
+            }
+        }
+
+        [Fact]
+        public void TheServiceStartedInCloudModeRunsTheDueTasksOfEachAccount()
+        {
+            string path = AppDomain.CurrentDomain.BaseDirectory, dir = WorkerSapSgmTests.CopyBinaries();
+            string accounts = server.Accounts(("A1", 1, server.ConnectionString("cloud" + Guid.NewGuid().ToString("N")), 50, DateTime.Today.AddYears(1)),
+                ("A2", 1, server.ConnectionString("cloud" + Guid.NewGuid().ToString("N")), 50, DateTime.Today.AddYears(1)));
+            // each account's site database, made as the program makes it, with a task due now
+            var tasks = new[] { "A1", "A2" }.Select(account => new Logic(account, path, accounts, true, path, "EN", "1.0.0").DbMethods)
+                .Select(db => (db, id: db.AddOrUpdateService("", NoAction, NoAction, "00:00", DateTime.Today, true, true, "1234567", 1, false, "", "", true, "", false, "", "", "", "", "", "", false, 1))).ToList();
+            tasks.ForEach(task => task.db.UpdateServiceNextRun(task.id, DateTime.Now.AddMinutes(-1)));
+            new EncryptDecryptFiles();
+            File.WriteAllBytes(Path.Combine(dir, "BrandingItens.dll"), EncryptDecryptFiles.Keys);
+            File.WriteAllText(Path.Combine(dir, "AppSettings.txt"), Globals.Encode("||" + accounts + "|True", dir));
+            var start = new ProcessStartInfo("mono-service", $"-l:{dir}/service.lock -d:{dir} {dir}/timetrack.exe") { UseShellExecute = false };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            Process.Start(start).WaitForExit();
+            try
+            {
+                for (int i = 0; i < 1500 && !tasks.All(task => task.db.getServiceByID(task.id).Rows[0]["nextRun"] is DateTime next && next > DateTime.Now); i++)
+                    Thread.Sleep(100);
+                Assert.All(tasks, task => Assert.Equal(DateTime.Today.AddDays(1), task.db.getServiceByID(task.id).Rows[0]["nextRun"]));
+            }
+            finally
+            {
+                Process.GetProcessById(int.Parse(File.ReadAllText(Path.Combine(dir, "service.lock")))).Kill();
             }
         }
     }

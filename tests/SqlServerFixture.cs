@@ -1,4 +1,5 @@
 using System;
+using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -52,6 +53,31 @@ namespace tests
         public string ConnectionString(string database)
         {
             return $"Server=127.0.0.1,{Port};Database={database};User Id=sa;Password=sa;";
+        }
+
+        /// <summary>Runs the SQL on the database, the values as @p0, @p1, ...; answers the first column of the first row.</summary>
+        public object Scalar(string database, string sql, params object[] values)
+        {
+            using (var connection = new SqlConnection(ConnectionString(database)))
+            using (var command = new SqlCommand(sql, connection))
+            {
+                for (int i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("@p" + i, values[i]);
+                connection.Open();
+                return command.ExecuteScalar();
+            }
+        }
+
+        /// <summary>A new accounts database of cloud mode, made by the shipped Scripts/Accounts.sql, holding the TIMETRACK_CLOUD accounts given; answers its connection string.</summary>
+        public string Accounts(params (string id, int state, string site, int users, DateTime expiration)[] accounts)
+        {
+            string name = "acc" + Guid.NewGuid().ToString("N");
+            Scalar("master", $"CREATE DATABASE [{name}]");
+            Scalar(name, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scripts", "Accounts.sql")));
+            foreach (var account in accounts)
+                Scalar(name, "INSERT INTO [Accounts] ([Account_id], [AccountType_id], [state], [ConnectionString], [NumberOfUsers], [ExpirationDate], [ModuleService]) VALUES (@p0, 'TIMETRACK_CLOUD', @p1, @p2, @p3, @p4, 1)",
+                    account.id, account.state, account.site, account.users, account.expiration);
+            return ConnectionString(name);
         }
 
         public void Dispose()

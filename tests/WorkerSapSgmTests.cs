@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -33,7 +32,7 @@ namespace tests
         }
 
         /// <summary>The program's files in a folder of their own, so that the service takes its database from its configuration file.</summary>
-        static string CopyBinaries()
+        internal static string CopyBinaries()
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory, dir = NewFolder("tt-service-");
             foreach (string file in Directory.GetFiles(bin).Where(f => !f.EndsWith("AppSettings.txt") && !f.EndsWith("BrandingItens.dll")))
@@ -157,26 +156,14 @@ namespace tests
         public void SgmEmployeesAreImported()
         {
             string hydra = "hydra" + Guid.NewGuid().ToString("N");
-            Execute("master", $"CREATE DATABASE [{hydra}]");
-            Execute(hydra, "CREATE TABLE Employee (Code int, Active bit, FirstName nvarchar(100), LastName nvarchar(100))");
-            Execute(hydra, "INSERT INTO Employee (Code, Active, FirstName, LastName) VALUES (@p0, @p1, @p2, @p3)", 801, true, "Joana", "Reis");
-            Execute(hydra, "INSERT INTO Employee (Code, Active, FirstName, LastName) VALUES (@p0, @p1, @p2, @p3)", 802, false, "Pedro", "Lopes-2");
+            server.Scalar("master", $"CREATE DATABASE [{hydra}]");
+            server.Scalar(hydra, "CREATE TABLE Employee (Code int, Active bit, FirstName nvarchar(100), LastName nvarchar(100))");
+            server.Scalar(hydra, "INSERT INTO Employee (Code, Active, FirstName, LastName) VALUES (@p0, @p1, @p2, @p3)", 801, true, "Joana", "Reis");
+            server.Scalar(hydra, "INSERT INTO Employee (Code, Active, FirstName, LastName) VALUES (@p0, @p1, @p2, @p3)", 802, false, "Pedro", "Lopes-2");
             Employee(802, "Old name");
             Cycle(() => true, "HydraSgmServer", "127.0.0.1," + server.Port, "HydraSgmDatabase", hydra, "HydraSgmLogin", "sa", "HydraSgmPassword", "sa");
             var employees = db.GetAllEmployeeDto().Where(e => e.Number > 800).OrderBy(e => e.Number);
             Assert.Equal(new[] { (801, "Joana Reis", true), (802, "Pedro Lopes", false) }, employees.Select(e => (e.Number, e.Name, e.Enable)));
-        }
-
-        void Execute(string database, string sql, params object[] values)
-        {
-            using (var sqlConnection = new SqlConnection(server.ConnectionString(database)))
-            using (var command = new SqlCommand(sql, sqlConnection))
-            {
-                for (int i = 0; i < values.Length; i++)
-                    command.Parameters.AddWithValue("@p" + i, values[i]);
-                sqlConnection.Open();
-                command.ExecuteNonQuery();
-            }
         }
     }
 }

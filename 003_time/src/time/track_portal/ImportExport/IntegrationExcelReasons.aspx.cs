@@ -153,7 +153,7 @@ namespace time.track_portal.ImportExport
 
         private bool IsInTempFolder(string path)
         {
-            string baseDir = Path.GetFullPath(tempPath + @"\").TrimEnd('\\');
+            string baseDir = Path.GetFullPath(tempPath + @"\").TrimEnd('\\', '/');
             string fileDir = Path.GetDirectoryName(Path.GetFullPath(path)) ?? "";
             return string.Equals(fileDir.TrimEnd('\\'), baseDir, StringComparison.OrdinalIgnoreCase);
         }
