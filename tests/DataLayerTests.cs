@@ -21,20 +21,18 @@ namespace tests
             return dataLayer;
         }
 
-        object Scalar(string database, string sql) => server.Scalar(database, sql);
-
         [Fact]
         public void DatabaseIsCreatedStampedAndUpgradedOnlyByANewerVersion()
         {
             string name = "db" + Guid.NewGuid().ToString("N");
             var dataLayer = NewDatabase(name, "2.1.0");
-            Assert.Equal("2.1.0", Scalar(name, "SELECT [version] FROM [DatabaseVersion]"));
+            Assert.Equal("2.1.0", server.Scalar(name, "SELECT [version] FROM [DatabaseVersion]"));
             Assert.Contains(dataLayer.GetAllReasonDto(), r => r.IdReasons == time.track.logic.Oids.idReasonsFault);
 
             dataLayer.CheckDatabaseVersion(AppDomain.CurrentDomain.BaseDirectory, "EN", "2.0.9");
-            Assert.Equal("2.1.0", Scalar(name, "SELECT [version] FROM [DatabaseVersion]"));
+            Assert.Equal("2.1.0", server.Scalar(name, "SELECT [version] FROM [DatabaseVersion]"));
             dataLayer.CheckDatabaseVersion(AppDomain.CurrentDomain.BaseDirectory, "EN", "2.10.0");
-            Assert.Equal("2.10.0", Scalar(name, "SELECT [version] FROM [DatabaseVersion]"));
+            Assert.Equal("2.10.0", server.Scalar(name, "SELECT [version] FROM [DatabaseVersion]"));
         }
 
         [Fact]
@@ -52,7 +50,7 @@ namespace tests
             Assert.Single(dataLayer.GetAllHolidayDto(), h => h.IdHolidays == holiday.IdHolidays);
             Assert.True(dataLayer.DeleteHolidayDto(holiday.IdHolidays));
             Assert.Null(dataLayer.GetHolidayDto(holiday.IdHolidays));
-            Assert.Equal(1, Scalar(name, "SELECT COUNT(*) FROM [Holidays] WHERE [deletedAt] IS NOT NULL"));
+            Assert.Equal(1, server.Scalar(name, "SELECT COUNT(*) FROM [Holidays] WHERE [deletedAt] IS NOT NULL"));
 
             // A holiday deleted as the portal deletes it no longer counts.
             var christmas = new HolidayDto { Name = "Christmas", Day = 25, Month = 12, Fixed = true };
@@ -89,7 +87,7 @@ namespace tests
             int[] results = System.Threading.Tasks.Task.WhenAll(Enumerable.Range(1, 4).Select(device => System.Threading.Tasks.Task.Run(() =>
                 Enumerable.Range(0, 15).Select(punch => dataLayer.ExecuteQueries(Batch(device, punch), true)).Min()))).Result;
             Assert.All(results, r => Assert.True(r >= 0));
-            Assert.Equal(60, Scalar(name, "SELECT COUNT(*) FROM [MovimentsFromDevice]"));
+            Assert.Equal(60, server.Scalar(name, "SELECT COUNT(*) FROM [MovimentsFromDevice]"));
         }
 
         static EmployeeDto Employee(DataLayer.DataLayer dataLayer, int number)

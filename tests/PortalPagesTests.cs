@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -48,29 +47,11 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
             Start("nginx", $"-c {web}/nginx.conf -g \"daemon off;\"");
             Url = $"http://127.0.0.1:{port}/";
             new Browser(Url).SignIn();
-            using (var connection = new SqlConnection(ConnectionString))
-            {
-                connection.Open();
-                var command = new SqlCommand("INSERT INTO [Holidays] (idHolidays, name, day, month, year, fixed, halfDay) VALUES (@a, 'Carnival 2025', 4, 3, 2025, 0, 0), (@b, 'Christmas', 25, 12, 2025, 1, 0), (@d, 'Easter 2025', 20, 4, 2025, 0, 0);"
-                    + " INSERT INTO [Devices] (idDevices, name, ipAddress, serialNumber, enable) VALUES (@c, 'Door A', '10.0.0.5', 'SN-A', 1);", connection);
-                command.Parameters.AddWithValue("@a", Guid.NewGuid());
-                command.Parameters.AddWithValue("@b", Guid.NewGuid());
-                command.Parameters.AddWithValue("@c", Guid.NewGuid());
-                command.Parameters.AddWithValue("@d", Guid.NewGuid());
-                command.ExecuteNonQuery();
-            }
+            sql.Scalar("timetrack", "INSERT INTO [Holidays] (idHolidays, name, day, month, year, fixed, halfDay) VALUES (@p0, 'Carnival 2025', 4, 3, 2025, 0, 0), (@p1, 'Christmas', 25, 12, 2025, 1, 0), (@p3, 'Easter 2025', 20, 4, 2025, 0, 0);"
+                + " INSERT INTO [Devices] (idDevices, name, ipAddress, serialNumber, enable) VALUES (@p2, 'Door A', '10.0.0.5', 'SN-A', 1);", Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
         }
 
-        public object Scalar(string query, string value)
-        {
-            using (var connection = new SqlConnection(ConnectionString))
-            {
-                connection.Open();
-                var command = new SqlCommand(query, connection);
-                command.Parameters.AddWithValue("@v", value);
-                return command.ExecuteScalar();
-            }
-        }
+        public object Scalar(string query, string value) => sql.Scalar("timetrack", query, value);
 
         void Start(string file, string args)
         {
@@ -232,7 +213,7 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
             browser.Click("Delete", "Easter 2025", ("confirm_value", answer(true)));
             Assert.Contains("Holiday successfully deleted.", browser.Alerts);
             Assert.DoesNotContain("Easter 2025", browser.Html);
-            Assert.IsType<DateTime>(host.Scalar("SELECT deletedAt FROM [Holidays] WHERE name = @v", "Easter 2025"));
+            Assert.IsType<DateTime>(host.Scalar("SELECT deletedAt FROM [Holidays] WHERE name = @p0", "Easter 2025"));
         }
 
         [Fact]
@@ -256,7 +237,7 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
             browser.Click("Restart", "Door A");
 
             Assert.Contains("Information saved in the database.", browser.Alerts);
-            Assert.Equal("19023c07-3c3b-4a30-b17f-63a8ed6d419e", host.Scalar("SELECT idCommandsDevicesType FROM [CommandsDevices] WHERE description = @v", "Restart Door A").ToString());
+            Assert.Equal("19023c07-3c3b-4a30-b17f-63a8ed6d419e", host.Scalar("SELECT idCommandsDevicesType FROM [CommandsDevices] WHERE description = @p0", "Restart Door A").ToString());
         }
 
         [Fact]
@@ -288,15 +269,15 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
             browser.Post(("ASPxTextBox1", a), ("ButtonSave", "Save"));
             browser.Get(page);
             browser.Post(("ASPxTextBox1", b), browser.Node(a), ("ButtonSave", "Save"));
-            string id = host.Scalar($"SELECT id{table} FROM [{table}] WHERE name = @v", b).ToString();
-            Assert.Equal(host.Scalar($"SELECT id{table} FROM [{table}] WHERE name = @v", a), host.Scalar($"SELECT {parent} FROM [{table}] WHERE name = @v", b));
+            string id = host.Scalar($"SELECT id{table} FROM [{table}] WHERE name = @p0", b).ToString();
+            Assert.Equal(host.Scalar($"SELECT id{table} FROM [{table}] WHERE name = @p0", a), host.Scalar($"SELECT {parent} FROM [{table}] WHERE name = @p0", b));
 
             browser.Get(page + "?" + query + "=" + id);
             Assert.Contains("value=\"" + b + "\"", browser.Html);
             browser.Post(("ASPxTextBox1", b + "2"), ("ButtonSave", "Save"));
 
             Assert.Contains(changed, browser.Alerts);
-            Assert.Equal(id, host.Scalar($"SELECT id{table} FROM [{table}] WHERE name = @v", b + "2").ToString());
+            Assert.Equal(id, host.Scalar($"SELECT id{table} FROM [{table}] WHERE name = @p0", b + "2").ToString());
         }
 
         [Fact]
@@ -318,16 +299,16 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
             browser.Get("Schedules/AddMonthScale.aspx");
             browser.Post(("ASPxTextBox1", name), ("ASPxCheckBoxAtive", "on"), browser.Node("All"), ("ButtonSave", "Save"));
             Assert.Contains("Monthly plan successfully added.", browser.Alerts);
-            string id = host.Scalar("SELECT idProfile FROM [Profile] WHERE name = @v", name).ToString();
-            Assert.Equal(1, Convert.ToInt32(host.Scalar("SELECT COUNT(*) FROM [ProfileDepartments] WHERE deletedAt IS NULL AND idProfile = @v", id)));
+            string id = host.Scalar("SELECT idProfile FROM [Profile] WHERE name = @p0", name).ToString();
+            Assert.Equal(1, Convert.ToInt32(host.Scalar("SELECT COUNT(*) FROM [ProfileDepartments] WHERE deletedAt IS NULL AND idProfile = @p0", id)));
 
             browser.Get("Schedules/AddMonthScale.aspx?idScalesEdit=" + id);
             Assert.Contains("value=\"" + name + "\"", browser.Html);
             browser.Post(("ASPxTextBox1", name + "b"), (browser.Node("All").Item1, null), ("ButtonSave", "Save"));
 
             Assert.Contains("Monthly plan successfully changed.", browser.Alerts);
-            Assert.Equal(id, host.Scalar("SELECT idProfile FROM [Profile] WHERE name = @v", name + "b").ToString());
-            Assert.Equal(0, Convert.ToInt32(host.Scalar("SELECT COUNT(*) FROM [ProfileDepartments] WHERE deletedAt IS NULL AND idProfile = @v", id)));
+            Assert.Equal(id, host.Scalar("SELECT idProfile FROM [Profile] WHERE name = @p0", name + "b").ToString());
+            Assert.Equal(0, Convert.ToInt32(host.Scalar("SELECT COUNT(*) FROM [ProfileDepartments] WHERE deletedAt IS NULL AND idProfile = @p0", id)));
         }
     }
 
@@ -364,7 +345,7 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
             Import(new object[] { 0, 7, "2026-03-02 09:00", 0 }, new object[] { 0, 7, "2026-03-02 18:00", 1 }, new object[] { 0, 8, "2026-03-02 08:30", 0 });
 
             Assert.Contains("Import process completed.", browser.Alerts);
-            Assert.Equal(3, Convert.ToInt32(host.Scalar("SELECT COUNT(*) FROM [Moviments] WHERE [justification] = @v", "Importação de movimento através do excel de tarefas")));
+            Assert.Equal(3, Convert.ToInt32(host.Scalar("SELECT COUNT(*) FROM [Moviments] WHERE [justification] = @p0", "Importação de movimento através do excel de tarefas")));
 
             Import(new object[] { 0, 99, "2026-03-03 09:00", 0 });
 

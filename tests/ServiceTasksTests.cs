@@ -54,9 +54,7 @@ namespace tests
             public Site(SqlServerFixture server, JObject erpData = null)
             {
                 string dir = Path.GetDirectoryName(typeof(time.track.timetrackService).Assembly.Location);
-                new EncryptDecryptFiles();
-                File.WriteAllBytes(Path.Combine(dir, "BrandingItens.dll"), EncryptDecryptFiles.Keys);
-                File.WriteAllText(Path.Combine(dir, "AppSettings.txt"), Globals.Encode(server.ConnectionString("tasks" + Guid.NewGuid().ToString("N")) + "|||False", dir));
+                ServiceTests.WriteSettings(dir, server.ConnectionString("tasks" + Guid.NewGuid().ToString("N")) + "|||False");
                 Service = new time.track.timetrackService("");
                 terminal = Start("Terminal", $"0 \"{Temp("terminal")}.json\"", out string listening);
                 port = int.Parse(listening.Split(':', ',')[1]);

@@ -31,6 +31,19 @@ namespace tests
         /// The program's settings file beside the program (site database, accounts database) as scripts/run-service.sh writes it,
         /// the service Program builds for that site or cloud account, and a terminal stand-in that a ZK Devices row points at.
         /// </summary>
+        /// <summary>
+        /// The program's settings file in dir as scripts/run-service.sh writes it: AppSettings.txt (site database|(unused)|accounts
+        /// database|cloud) encoded by Globals.Encode with the key file BrandingItens.dll; one key for the test run, as a service's
+        /// domain reads the key file once.
+        /// </summary>
+        internal static void WriteSettings(string dir, string settings)
+        {
+            if (EncryptDecryptFiles.Keys == null)
+                new EncryptDecryptFiles();
+            File.WriteAllBytes(Path.Combine(dir, "BrandingItens.dll"), EncryptDecryptFiles.Keys);
+            File.WriteAllText(Path.Combine(dir, "AppSettings.txt"), Globals.Encode(settings, dir));
+        }
+
         sealed class Site : IDisposable
         {
             public time.track.timetrackService Service;
@@ -43,9 +56,7 @@ namespace tests
             public Site(SqlServerFixture server, string account = "", string accounts = "")
             {
                 string dir = Path.GetDirectoryName(typeof(time.track.timetrackService).Assembly.Location);
-                new EncryptDecryptFiles();
-                File.WriteAllBytes(Path.Combine(dir, "BrandingItens.dll"), EncryptDecryptFiles.Keys);
-                File.WriteAllText(Path.Combine(dir, "AppSettings.txt"), Globals.Encode(server.ConnectionString("site" + Guid.NewGuid().ToString("N")) + "||" + accounts + "|" + (account != ""), dir));
+                WriteSettings(dir, server.ConnectionString("site" + Guid.NewGuid().ToString("N")) + "||" + accounts + "|" + (account != ""));
                 Service = new time.track.timetrackService(account);
                 terminal = Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.Combine(SqlServerFixture.RepositoryRoot, "stubs", "Terminal", "bin", "Debug", "net10.0", "Terminal.dll")}\" 0 \"{file}\"") { UseShellExecute = false, RedirectStandardOutput = true });
                 Port = int.Parse(terminal.StandardOutput.ReadLine().Split(':', ',')[1]);
@@ -195,9 +206,7 @@ namespace tests
             var tasks = new[] { "A1", "A2" }.Select(account => new Logic(account, path, accounts, true, path, "EN", "1.0.0").DbMethods)
                 .Select(db => (db, id: db.AddOrUpdateService("", NoAction, NoAction, "00:00", DateTime.Today, true, true, "1234567", 1, false, "", "", true, "", false, "", "", "", "", "", "", false, 1))).ToList();
             tasks.ForEach(task => task.db.UpdateServiceNextRun(task.id, DateTime.Now.AddMinutes(-1)));
-            new EncryptDecryptFiles();
-            File.WriteAllBytes(Path.Combine(dir, "BrandingItens.dll"), EncryptDecryptFiles.Keys);
-            File.WriteAllText(Path.Combine(dir, "AppSettings.txt"), Globals.Encode("||" + accounts + "|True", dir));
+            WriteSettings(dir, "||" + accounts + "|True");
             var start = new ProcessStartInfo("mono-service", $"-l:{dir}/service.lock -d:{dir} {dir}/timetrack.exe") { UseShellExecute = false };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             Process.Start(start).WaitForExit();

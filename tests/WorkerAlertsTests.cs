@@ -77,11 +77,7 @@ namespace tests
         {
             this.servers = servers;
             string dir = Path.GetDirectoryName(typeof(time.track.timetrackService).Assembly.Location), connection = server.ConnectionString("alerts" + Guid.NewGuid().ToString("N"));
-            // one key for the whole class: the service's domain reads the key file once
-            if (EncryptDecryptFiles.Keys == null)
-                new EncryptDecryptFiles();
-            File.WriteAllBytes(Path.Combine(dir, "BrandingItens.dll"), EncryptDecryptFiles.Keys);
-            File.WriteAllText(Path.Combine(dir, "AppSettings.txt"), Globals.Encode(connection + "|||False", dir));
+            ServiceTests.WriteSettings(dir, connection + "|||False");
             logic = new Logic("", dir, connection, false, dir, "EN", "1.0.0");
             service = (ServiceInDomain)servers.Domain.CreateInstanceAndUnwrap(typeof(ServiceInDomain).Assembly.FullName, typeof(ServiceInDomain).FullName);
             service.Start();

@@ -94,14 +94,15 @@ namespace Data
             if (param != null)
                 foreach (var property in param.GetType().GetProperties())
                 {
-                    if (property.GetValue(param) is List<string> list)
+                    object value = property.GetValue(param);
+                    if (value is List<string> list)
                     {
                         command.CommandText = Regex.Replace(command.CommandText, "@" + property.Name + @"\b", "(" + (list.Count == 0 ? "NULL" : string.Join(", ", list.Select((id, i) => "@" + property.Name + i))) + ")");
                         for (int i = 0; i < list.Count; i++)
                             command.Parameters.AddWithValue("@" + property.Name + i, list[i]);
                     }
                     else
-                        command.Parameters.AddWithValue("@" + property.Name, property.GetValue(param) ?? DBNull.Value);
+                        command.Parameters.AddWithValue("@" + property.Name, value ?? DBNull.Value);
                 }
             return command;
         }
