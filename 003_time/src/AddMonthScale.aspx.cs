@@ -127,6 +127,13 @@ public partial class Schedules_AddMonthScale : BasePageExtended
 
     protected void ButtonAdd_Click(object sender, EventArgs e)
     {
+        if ((!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalScalesCreate) && idScalesEdit == "-1") ||
+            (!TimeTrackLogic.Logic.FunctionExists(Oids.idFunctionstimetrackPortalScalesUpdate) && idScalesEdit != "-1"))
+        {
+            ShowAlertBox(Resx.YouAreNotAllowedToAccessThisPage, "Warning", TimeTrackLogic.Logic.EmployeeDetails.HomeUrl);
+            return;
+        }
+
         if (ASPxTextBox1.Text.CompareTo(string.Empty) == 0)
         {
             ShowAlertBox(Resx.PleaseFillOutTheFieldOfAssignmentName, "Warning", "");
@@ -141,29 +148,29 @@ public partial class Schedules_AddMonthScale : BasePageExtended
             {
                 if (ASPxCheckBoxAvailable.Checked && ASPxCheckBoxAtive.Checked)
                 {
-                    string descPT1 = string.Format(Rm_GetString("AddedMonthlyScale", "PT") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "PT") + " ; " + Rm_GetString("ActiveM", "PT")),
-                           descEN1 = string.Format(Rm_GetString("AddedMonthlyScale", "EN") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "EN") + " ; " + Rm_GetString("ActiveM", "EN")),
-                           descFR1 = string.Format(Rm_GetString("AddedMonthlyScale", "FR") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "FR") + " ; " + Rm_GetString("ActiveM", "FR")),
-                           descES1 = string.Format(Rm_GetString("AddedMonthlyScale", "ES") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "ES") + " ; " + Rm_GetString("ActiveM", "ES"));
+                    string descPT1 = Rm_GetString("AddedMonthlyScale", "PT") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "PT") + " ; " + Rm_GetString("ActiveM", "PT"),
+                           descEN1 = Rm_GetString("AddedMonthlyScale", "EN") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "EN") + " ; " + Rm_GetString("ActiveM", "EN"),
+                           descFR1 = Rm_GetString("AddedMonthlyScale", "FR") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "FR") + " ; " + Rm_GetString("ActiveM", "FR"),
+                           descES1 = Rm_GetString("AddedMonthlyScale", "ES") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "ES") + " ; " + Rm_GetString("ActiveM", "ES");
 
 
                     TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", descPT1, descEN1, descFR1, descES1, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
                 }
                 else if (ASPxCheckBoxAvailable.Checked && !ASPxCheckBoxAtive.Checked)
                 {
-                    string descPT1 = string.Format(Rm_GetString("AddedMonthlyScale", "PT") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "PT")),
-                           descEN1 = string.Format(Rm_GetString("AddedMonthlyScale", "EN") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "EN")),
-                           descFR1 = string.Format(Rm_GetString("AddedMonthlyScale", "FR") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "FR")),
-                           descES1 = string.Format(Rm_GetString("AddedMonthlyScale", "ES") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "ES"));
+                    string descPT1 = Rm_GetString("AddedMonthlyScale", "PT") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "PT"),
+                           descEN1 = Rm_GetString("AddedMonthlyScale", "EN") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "EN"),
+                           descFR1 = Rm_GetString("AddedMonthlyScale", "FR") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "FR"),
+                           descES1 = Rm_GetString("AddedMonthlyScale", "ES") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("availableToAllDepartments", "ES");
 
                     TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", descPT1, descEN1, descFR1, descES1, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
                 }
                 else if (!ASPxCheckBoxAvailable.Checked && ASPxCheckBoxAtive.Checked)
                 {
-                    string descPT1 = string.Format(Rm_GetString("AddedMonthlyScale", "PT") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("ActiveM", "PT")),
-                           descEN1 = string.Format(Rm_GetString("AddedMonthlyScale", "EN") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("ActiveM", "EN")),
-                           descFR1 = string.Format(Rm_GetString("AddedMonthlyScale", "FR") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("ActiveM", "FR")),
-                           descES1 = string.Format(Rm_GetString("AddedMonthlyScale", "ES") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("ActiveM", "ES"));
+                    string descPT1 = Rm_GetString("AddedMonthlyScale", "PT") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("ActiveM", "PT"),
+                           descEN1 = Rm_GetString("AddedMonthlyScale", "EN") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("ActiveM", "EN"),
+                           descFR1 = Rm_GetString("AddedMonthlyScale", "FR") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("ActiveM", "FR"),
+                           descES1 = Rm_GetString("AddedMonthlyScale", "ES") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text + " ; " + Rm_GetString("ActiveM", "ES");
 
 
                     TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", descPT1, descEN1, descFR1, descES1, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
@@ -171,10 +178,10 @@ public partial class Schedules_AddMonthScale : BasePageExtended
                 }
                 else
                 {
-                    string descPT1 = string.Format(Rm_GetString("AddedMonthlyScale", "PT") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text),
-                           descEN1 = string.Format(Rm_GetString("AddedMonthlyScale", "EN") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text),
-                           descFR1 = string.Format(Rm_GetString("AddedMonthlyScale", "FR") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text),
-                           descES1 = string.Format(Rm_GetString("AddedMonthlyScale", "ES") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text);
+                    string descPT1 = Rm_GetString("AddedMonthlyScale", "PT") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text,
+                           descEN1 = Rm_GetString("AddedMonthlyScale", "EN") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text,
+                           descFR1 = Rm_GetString("AddedMonthlyScale", "FR") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text,
+                           descES1 = Rm_GetString("AddedMonthlyScale", "ES") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBox3.Text + " ; " + SelectionTree.DdNodes.Text;
 
                     TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", descPT1, descEN1, descFR1, descES1, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
                 }
@@ -227,7 +234,7 @@ public partial class Schedules_AddMonthScale : BasePageExtended
                 }
 
 
-                string descPT1 = string.Format(Rm_GetString("MonthlyScaleChanged", lang) + " " + descPT);
+                string descPT1 = Rm_GetString("MonthlyScaleChanged", lang) + " " + descPT;
                 lang = "EN";
 
                 if (dtProfile[0]["name"].ToString() != ASPxTextBox1.Text)
@@ -253,7 +260,7 @@ public partial class Schedules_AddMonthScale : BasePageExtended
                     descEN += string.Format(Rm_GetString("ChangedField", lang), Rm_GetString("ActiveM", lang), dtProfile[0]["enabled"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
                 }
 
-                string descEN1 = string.Format(Rm_GetString("MonthlyScaleChanged", lang) + " " + descEN);
+                string descEN1 = Rm_GetString("MonthlyScaleChanged", lang) + " " + descEN;
 
                 lang = "FR";
 
@@ -282,7 +289,7 @@ public partial class Schedules_AddMonthScale : BasePageExtended
                     descFR += string.Format(Rm_GetString("ChangedField", lang), Rm_GetString("ActiveM", lang), dtProfile[0]["enabled"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
                 }
 
-                string descFR1 = string.Format(Rm_GetString("MonthlyScaleChanged", lang) + " " + descFR);
+                string descFR1 = Rm_GetString("MonthlyScaleChanged", lang) + " " + descFR;
                 lang = "ES";
 
                 if (dtProfile[0]["name"].ToString() != ASPxTextBox1.Text)
@@ -310,7 +317,7 @@ public partial class Schedules_AddMonthScale : BasePageExtended
                     descES += string.Format(Rm_GetString("ChangedField", lang), Rm_GetString("ActiveM", lang), dtProfile[0]["enabled"].ToString(), ASPxCheckBoxAtive.Checked.ToString());
                 }
 
-                string descES1 = string.Format(Rm_GetString("MonthlyScaleChanged", lang) + " " + descES);
+                string descES1 = Rm_GetString("MonthlyScaleChanged", lang) + " " + descES;
 
 
                 TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", descPT1, descEN1, descFR1, descES1, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
