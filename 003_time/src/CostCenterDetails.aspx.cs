@@ -159,10 +159,10 @@ public partial class AuxiliaryTables_CostCenterDetails : BasePageExtended
         {
             if (TimeTrackLogic.Logic.DbMethods.AddCentrosCusto(idCostCenterParente, ASPxTextBox1.Text, ASPxTextBox2.Text, ASPxTextBoxCode.Text) != "-1")
             {
-                string msgPT = string.Format(Shared.Rm_GetString("NewCostCenter", "PT") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBoxCode.Text + " ; " + SelectionTree.DdNodes.Text);
-                string msgEN = string.Format(Shared.Rm_GetString("NewCostCenter", "EN") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBoxCode.Text + " ; " + SelectionTree.DdNodes.Text);
-                string msgFR = string.Format(Shared.Rm_GetString("NewCostCenter", "FR") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBoxCode.Text + " ; " + SelectionTree.DdNodes.Text);
-                string msgES = string.Format(Shared.Rm_GetString("NewCostCenter", "ES") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBoxCode.Text + " ; " + SelectionTree.DdNodes.Text);
+                string msgPT = string.Format(Shared.Rm_GetString("NewCostCenter", "PT") + " {0} ; {1} ; {2} ; {3}", ASPxTextBox1.Text, ASPxTextBox2.Text, ASPxTextBoxCode.Text, SelectionTree.DdNodes.Text);
+                string msgEN = string.Format(Shared.Rm_GetString("NewCostCenter", "EN") + " {0} ; {1} ; {2} ; {3}", ASPxTextBox1.Text, ASPxTextBox2.Text, ASPxTextBoxCode.Text, SelectionTree.DdNodes.Text);
+                string msgFR = string.Format(Shared.Rm_GetString("NewCostCenter", "FR") + " {0} ; {1} ; {2} ; {3}", ASPxTextBox1.Text, ASPxTextBox2.Text, ASPxTextBoxCode.Text, SelectionTree.DdNodes.Text);
+                string msgES = string.Format(Shared.Rm_GetString("NewCostCenter", "ES") + " {0} ; {1} ; {2} ; {3}", ASPxTextBox1.Text, ASPxTextBox2.Text, ASPxTextBoxCode.Text, SelectionTree.DdNodes.Text);
                 TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855", msgPT, msgEN, msgFR, msgES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
                 RefreshCostCenterTasksData(false, true);
@@ -193,28 +193,28 @@ public partial class AuxiliaryTables_CostCenterDetails : BasePageExtended
                 if (dtCostCenterDetails.Rows[0]["name"].ToString() != ASPxTextBox1.Text) { auxPT = auxPT + string.Format(Shared.Rm_GetString("ChangedField", lang), Shared.Rm_GetString("Name", lang), dtCostCenterDetails.Rows[0]["name"].ToString(), ASPxTextBox1.Text); }
                 if (dtCostCenterDetails.Rows[0]["description"].ToString() != ASPxTextBox2.Text) { auxPT = auxPT + string.Format(Shared.Rm_GetString("ChangedField", lang), Shared.Rm_GetString("Description", lang), dtCostCenterDetails.Rows[0]["description"].ToString(), ASPxTextBox2.Text); }
                 if (dtCostCenterDetails.Rows[0]["code"].ToString() != ASPxTextBoxCode.Text) { auxPT = auxPT + string.Format(Shared.Rm_GetString("ChangedField", lang), Shared.Rm_GetString("Code", lang), dtCostCenterDetails.Rows[0]["code"].ToString(), ASPxTextBoxCode.Text); }
-                string msgPT = string.Format(Shared.Rm_GetString("ChangeCostCenter", lang) + " " + auxPT);
+                string msgPT = string.Format(Shared.Rm_GetString("ChangeCostCenter", lang) + " {0}", auxPT);
 
                 string auxEN = "";
                 lang = "EN";
                 if (dtCostCenterDetails.Rows[0]["name"].ToString() != ASPxTextBox1.Text) { auxEN = auxEN + string.Format(Shared.Rm_GetString("ChangedField", lang), Shared.Rm_GetString("Name", lang), dtCostCenterDetails.Rows[0]["name"].ToString(), ASPxTextBox1.Text); }
                 if (dtCostCenterDetails.Rows[0]["description"].ToString() != ASPxTextBox2.Text) { auxEN = auxEN + string.Format(Shared.Rm_GetString("ChangedField", lang), Shared.Rm_GetString("Description", lang), dtCostCenterDetails.Rows[0]["description"].ToString(), ASPxTextBox2.Text); }
                 if (dtCostCenterDetails.Rows[0]["code"].ToString() != ASPxTextBoxCode.Text) { auxEN = auxEN + string.Format(Shared.Rm_GetString("ChangedField", lang), Shared.Rm_GetString("Code", lang), dtCostCenterDetails.Rows[0]["code"].ToString(), ASPxTextBoxCode.Text); }
-                string msgEN = string.Format(Shared.Rm_GetString("ChangeCostCenter", lang) + " " + auxEN);
+                string msgEN = string.Format(Shared.Rm_GetString("ChangeCostCenter", lang) + " {0}", auxEN);
 
                 string auxFR = "";
                 lang = "FR";
                 if (dtCostCenterDetails.Rows[0]["name"].ToString() != ASPxTextBox1.Text) { auxFR = auxFR + string.Format(Shared.Rm_GetString("ChangedField", lang), Shared.Rm_GetString("Name", lang), dtCostCenterDetails.Rows[0]["name"].ToString(), ASPxTextBox1.Text); }
                 if (dtCostCenterDetails.Rows[0]["description"].ToString() != ASPxTextBox2.Text) { auxFR = auxFR + string.Format(Shared.Rm_GetString("ChangedField", lang), Shared.Rm_GetString("Description", lang), dtCostCenterDetails.Rows[0]["description"].ToString(), ASPxTextBox2.Text); }
                 if (dtCostCenterDetails.Rows[0]["code"].ToString() != ASPxTextBoxCode.Text) { auxFR = auxFR + string.Format(Shared.Rm_GetString("ChangedField", lang), Shared.Rm_GetString("Code", lang), dtCostCenterDetails.Rows[0]["code"].ToString(), ASPxTextBoxCode.Text); }
-                string msgFR = string.Format(Shared.Rm_GetString("ChangeCostCenter", lang) + " " + auxFR);
+                string msgFR = string.Format(Shared.Rm_GetString("ChangeCostCenter", lang) + " {0}", auxFR);
 
                 string auxES = "";
                 lang = "ES";
                 if (dtCostCenterDetails.Rows[0]["name"].ToString() != ASPxTextBox1.Text) { auxES = auxES + string.Format(Shared.Rm_GetString("ChangedField", lang), Shared.Rm_GetString("Name", lang), dtCostCenterDetails.Rows[0]["name"].ToString(), ASPxTextBox1.Text); }
                 if (dtCostCenterDetails.Rows[0]["description"].ToString() != ASPxTextBox2.Text) { auxES = auxES + string.Format(Shared.Rm_GetString("ChangedField", lang), Shared.Rm_GetString("Description", lang), dtCostCenterDetails.Rows[0]["description"].ToString(), ASPxTextBox2.Text); }
                 if (dtCostCenterDetails.Rows[0]["code"].ToString() != ASPxTextBoxCode.Text) { auxES = auxES + string.Format(Shared.Rm_GetString("ChangedField", lang), Shared.Rm_GetString("Code", lang), dtCostCenterDetails.Rows[0]["code"].ToString(), ASPxTextBoxCode.Text); }
-                string msgES = string.Format(Shared.Rm_GetString("ChangeCostCenter", lang) + " " + auxES);
+                string msgES = string.Format(Shared.Rm_GetString("ChangeCostCenter", lang) + " {0}", auxES);
 
                 TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857", msgPT, msgEN, msgFR, msgES, TimeTrackLogic.Logic.EmployeeDetails.User.IdUsers.ToString(), "Portal");
 
