@@ -183,8 +183,9 @@ public partial class Configurations_EditHoliday : BasePageExtended
             ASPxGridView1.DataSource = _dtHolidaysYear;
             ASPxGridView1.DataBind();
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            time.track.utils.Shared.Log.Error("Error loading holidays for year " + year + ": " + ex.Message, ex);
         }
     }
 
