@@ -164,10 +164,10 @@ namespace IRIS_TimetrackPortal.Configurations
                 if (TimeTrackLogic.Logic.DbMethods.addDepartment(idFather, ASPxTextBox1.Text, ASPxTextBox2.Text, ASPxTextBoxCode.Text, ASPxTextBoxCss.Text) != "-1")
                 {
                     #region WriteSystemAudit
-                    string AuditActionPT = string.Format(Shared.Rm_GetString("NewDepartment", "PT") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBoxCode.Text + " ; " + ASPxTextBoxCss.Text + " ; " + SelectionTree.DdNodes.Text);
-                    string AuditActionEN = string.Format(Shared.Rm_GetString("NewDepartment", "EN") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBoxCode.Text + " ; " + ASPxTextBoxCss.Text + " ; " + SelectionTree.DdNodes.Text);
-                    string AuditActionFR = string.Format(Shared.Rm_GetString("NewDepartment", "FR") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBoxCode.Text + " ; " + ASPxTextBoxCss.Text + " ; " + SelectionTree.DdNodes.Text);
-                    string AuditActionES = string.Format(Shared.Rm_GetString("NewDepartment", "ES") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBoxCode.Text + " ; " + ASPxTextBoxCss.Text + " ; " + SelectionTree.DdNodes.Text);
+                    string AuditActionPT = Shared.Rm_GetString("NewDepartment", "PT") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBoxCode.Text + " ; " + ASPxTextBoxCss.Text + " ; " + SelectionTree.DdNodes.Text;
+                    string AuditActionEN = Shared.Rm_GetString("NewDepartment", "EN") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBoxCode.Text + " ; " + ASPxTextBoxCss.Text + " ; " + SelectionTree.DdNodes.Text;
+                    string AuditActionFR = Shared.Rm_GetString("NewDepartment", "FR") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBoxCode.Text + " ; " + ASPxTextBoxCss.Text + " ; " + SelectionTree.DdNodes.Text;
+                    string AuditActionES = Shared.Rm_GetString("NewDepartment", "ES") + " " + ASPxTextBox1.Text + " ; " + ASPxTextBox2.Text + " ; " + ASPxTextBoxCode.Text + " ; " + ASPxTextBoxCss.Text + " ; " + SelectionTree.DdNodes.Text;
 
                     TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b855",
                                   AuditActionPT,
@@ -233,7 +233,7 @@ namespace IRIS_TimetrackPortal.Configurations
                         partialAuditActionPT += string.Format(Shared.Rm_GetString("ChangedField", Language), Shared.Rm_GetString("Department", Language), originalName, SelectionTree.DdNodes.Text);
                     }
 
-                    string AuditActionPT = string.Format(Shared.Rm_GetString("ChangeDepartment", Language) + " " + partialAuditActionPT);
+                    string AuditActionPT = Shared.Rm_GetString("ChangeDepartment", Language) + " " + partialAuditActionPT;
 
                     string AuditActionEN = "";
                     Language = "EN";
@@ -268,7 +268,7 @@ namespace IRIS_TimetrackPortal.Configurations
 
                         AuditActionEN += string.Format(Shared.Rm_GetString("ChangedField", Language), Shared.Rm_GetString("Department", Language), originalName, SelectionTree.DdNodes.Text);
                     }
-                    AuditActionEN = string.Format(Shared.Rm_GetString("ChangeDepartment", Language) + " " + AuditActionEN);
+                    AuditActionEN = Shared.Rm_GetString("ChangeDepartment", Language) + " " + AuditActionEN;
 
                     string AuditActionFR = "";
                     Language = "FR";
@@ -303,7 +303,7 @@ namespace IRIS_TimetrackPortal.Configurations
 
                         AuditActionFR += string.Format(Shared.Rm_GetString("ChangedField", Language), Shared.Rm_GetString("Department", Language), originalName, SelectionTree.DdNodes.Text);
                     }
-                    AuditActionFR = string.Format(Shared.Rm_GetString("ChangeDepartment", Language) + " " + AuditActionFR);
+                    AuditActionFR = Shared.Rm_GetString("ChangeDepartment", Language) + " " + AuditActionFR;
 
                     string AuditActionES = "";
                     Language = "ES";
@@ -338,7 +338,7 @@ namespace IRIS_TimetrackPortal.Configurations
 
                         AuditActionES += string.Format(Shared.Rm_GetString("ChangedField", Language), Shared.Rm_GetString("Department", Language), originalName, SelectionTree.DdNodes.Text);
                     }
-                    AuditActionES = string.Format(Shared.Rm_GetString("ChangeDepartment", Language) + " " + AuditActionES);                   
+                    AuditActionES = Shared.Rm_GetString("ChangeDepartment", Language) + " " + AuditActionES;                   
 
                     TimeTrackLogic.Logic.Core.addSystemAudit("4a6e396f-1d89-4f5d-b315-097aa408b857",
                                   AuditActionPT,
