@@ -233,7 +233,7 @@ namespace time.track_portal.ImportExport
 
                 Log.Debug("Process file: " + file);
 
-                if (file.Contains(".xls"))
+                if (file.IndexOf(".xls", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     using (var stream = File.Open(path, FileMode.Open, FileAccess.ReadWrite))
                     {
@@ -265,6 +265,10 @@ namespace time.track_portal.ImportExport
             catch (Exception ex)
             {
                 Log.Error("Error open: " + ex.Message, ex);
+
+                dtExcel = null;
+                ButtonImport.Enabled = false;
+                ShowAlertBox(time.track.logic.Resources.Localization.Resx.AnErrorOccurredImportProcessMakeSure, "Error", "");
             }
 
         }
