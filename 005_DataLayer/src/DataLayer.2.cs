@@ -527,10 +527,11 @@ namespace DataLayer
 
                 // build the new picture path
                 string picturePath = GetPicturePath(strFileName);
-                System.Drawing.Image image = Bytes2Bitmap(picture);
-
-                // save the picture
-                image.Save(picturePath);
+                using (System.Drawing.Image image = Bytes2Bitmap(picture))
+                {
+                    // save the picture
+                    image.Save(picturePath);
+                }
 
                 // 0 means the file was written; -1 means any failure, already logged.
                 return 0;
@@ -553,10 +554,11 @@ namespace DataLayer
 
                 // build the new picture path
                 string picturePath = GetPicturePath(strFileName);
-                System.Drawing.Image image = Bytes2Bitmap(picture);
-
-                // save the picture
-                image.Save(picturePath);
+                using (System.Drawing.Image image = Bytes2Bitmap(picture))
+                {
+                    // save the picture
+                    image.Save(picturePath);
+                }
 
                 // The file is written before the database row. If the database call throws, the
                 // file stays on disk and -1 is returned. The database gets the original bytes, not
@@ -590,9 +592,12 @@ namespace DataLayer
                 {
                     // Null is returned when the file is missing, is not a Bitmap, or cannot be
                     // read. A rejected file name also comes back as null.
-                    if (System.Drawing.Image.FromFile(picturePath) is System.Drawing.Bitmap image)
+                    using (System.Drawing.Image fileImage = System.Drawing.Image.FromFile(picturePath))
                     {
-                        return Bitmap2Bytes(image);
+                        if (fileImage is System.Drawing.Bitmap image)
+                        {
+                            return Bitmap2Bytes(image);
+                        }
                     }
                 }
 
@@ -637,9 +642,12 @@ namespace DataLayer
 
                 string picturePath = GetPicturePath(strFileName);
                 
-                if (System.Drawing.Image.FromFile(picturePath) is System.Drawing.Bitmap image)
+                using (System.Drawing.Image fileImage = System.Drawing.Image.FromFile(picturePath))
                 {
-                    return Bitmap2Bytes(image);
+                    if (fileImage is System.Drawing.Bitmap image)
+                    {
+                        return Bitmap2Bytes(image);
+                    }
                 }
 
                 return null;
@@ -737,7 +745,8 @@ namespace DataLayer
                     {
                         if (System.IO.File.Exists(filePath))
                         {
-                            System.IO.FileStream fs = new System.IO.FileStream(filePath, System.IO.FileMode.Open);
+                            System.IO.FileStream fs = new System.IO.FileStream(filePath, System.IO.FileMode.Open,
+                                System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
                             byte[] bytes = new byte[fs.Length];
                             fs.Read(bytes, 0, (int) fs.Length);
                             fs.Close();
@@ -757,6 +766,9 @@ namespace DataLayer
                 }
             }
             
+            if (idAbsence == "-1")
+                return -1;
+
             // The employee link is made whatever happened to the attachments, and its result is
             // what the caller gets. The new absence id reaches the caller only through idAbsence.
             return dbEmployees.AddEmployeeAbsences(idEmployees, idAbsence);
