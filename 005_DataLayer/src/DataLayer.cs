@@ -305,10 +305,8 @@ namespace DataLayer
         {
             DataTable dtAux = new DataTable();
             string sql = "select * from Accounts where Account_id in (@accountId) and state > 0 ";// getting all the active rows from Accounts table for the account
-            // A null CloudConnectionString passes this test, so the app-setting branch runs only
-            // when the property was set to an empty string. With null, opening the connection
-            // fails, is logged, and the empty table is returned.
-            if (CloudConnectionString != "")
+            // A null or empty CloudConnectionString takes the app-setting branch below.
+            if (!string.IsNullOrEmpty(CloudConnectionString))
             {
                 try
                 {
@@ -326,23 +324,24 @@ namespace DataLayer
             {
                 try
                 {
-                    SqlConnection con = new SqlConnection
+                    using (SqlConnection con = new SqlConnection
                     {
                         ConnectionString =
                              System.Configuration.ConfigurationManager.AppSettings["CloudDbConnSQLServer"].ToString()
-                    };
-
-                    // A new connection is always closed, so this always opens it. It stays open
-                    // across the query and is closed below.
-                    if (con.State != ConnectionState.Open)
-                        con.Open();
-
-                    DataSet ds = SqlHelper.ExecuteDataset(con, CommandType.Text, sql, new SqlParameter("@accountId", (object)pAccountID ?? DBNull.Value));
-                    if (ds.Tables.Count > 0)
+                    })
                     {
-                        dtAux = ds.Tables[0];
+                        // A new connection is always closed, so this always opens it. It stays open
+                        // across the query and is closed below.
+                        if (con.State != ConnectionState.Open)
+                            con.Open();
+
+                        DataSet ds = SqlHelper.ExecuteDataset(con, CommandType.Text, sql, new SqlParameter("@accountId", (object)pAccountID ?? DBNull.Value));
+                        if (ds.Tables.Count > 0)
+                        {
+                            dtAux = ds.Tables[0];
+                        }
+                        con.Close();
                     }
-                    con.Close();
                 }
                 catch (Exception ex)
                 {
@@ -359,7 +358,7 @@ namespace DataLayer
             // null (Convert.ToInt32 throws on DBNull), or on any error.
             int numUsers = 15;// a licençe might hold only 15 users by defult        
             string sql = "select * from Accounts where Account_id in (@accountId) and state > 0 ";// getting all the active rows from Accounts table for the account
-            // As in GetAccountDetails, a null CloudConnectionString takes this branch, so its
+            // A null CloudConnectionString takes this branch, so its
             // failure falls back to the default below.
             if (CloudConnectionString != "")
             {
@@ -417,7 +416,7 @@ namespace DataLayer
             // ExpirationDate throws in Convert and also yields this fallback.
             DateTime dateTime = DateTime.Now.AddDays(15);// by default the licence expires in 15 days
             string sql = "select * from Accounts where Account_id in (@accountId) and state > 0 ";// getting all the active rows from Accounts table for the account
-            // As in GetAccountDetails, a null CloudConnectionString takes this branch and ends in
+            // A null CloudConnectionString takes this branch and ends in
             // the fallback date.
             if (CloudConnectionString != "")
             {
@@ -479,7 +478,7 @@ namespace DataLayer
             // The current time is embedded as a text literal in yyyy-MM-dd HH:mm:ss form, so the
             // comparison relies on the server reading that format as a date.
             string sql = "SELECT * FROM Accounts WHERE AccountType_id = 'TIMETRACK_CLOUD' AND state > 0 AND ExpirationDate >= '" + SharedUtils.DateTimeNowToString("yyyy-MM-dd HH:mm:ss", true) + "'";
-            // As in GetAccountDetails, a null CloudConnectionString takes this branch, and the
+            // A null CloudConnectionString takes this branch, and the
             // count then stays 0.
             if (this.CloudConnectionString != "")
             {
