@@ -241,7 +241,7 @@ namespace time.track.logic
 
                     if (manualyClassified)
                     {
-                        total2 = Convert.ToInt32(dtResume.Rows[0]["total"]);
+                        total2 = SharedUtils.GetDouble(dtResume.Rows[0]["total"], 0);
                     }
                 }
 
@@ -597,7 +597,7 @@ namespace time.track.logic
 
                                     if (dtEmployeesContigenValues.Select(string.Format("startDate >= '{0}' AND startDate <= '{1}'", min, dateCalc)).Length > 0)
                                     {
-                                        return;
+                                        continue;
                                     }
 
                                     //GET LAST LOCATION
