@@ -552,7 +552,7 @@ namespace time.track.logic
                     numberOfApprovals = Convert.ToInt32(row["numberOfApprovals"]);
                     levelOfApproval = Convert.ToInt32(row["levelOfApproval"]);
 
-                    if (listIdEmployees.Contains(idEmployeeMakesRequest))
+                    if (listIdEmployees.Split(';').Contains(idEmployeeMakesRequest))
                     {
                         return -2;
                     }
@@ -567,7 +567,6 @@ namespace time.track.logic
                 {
                     if (isToApprove)
                     {
-                        listIdEmployees = idEmployeeMakesRequest;
                         UpdateApproval(ref listIdEmployees, idEmployeeMakesRequest, ref numberOfApprovals, ref levelOfApproval, type, idEmployeeForWichIsRequest, approved, idGeneral);
                     }
                     else
