@@ -312,8 +312,8 @@ namespace time.track.logic
                 if (lastMoviment != null)
                     if (lastMoviment.Rows.Count != 0)
                     {
-                        string type = lastMoviment.Rows[0]["movimentType"].ToString();
-                        DateTime timeOfMoviment = Convert.ToDateTime(lastMoviment.Rows[0]["date"]);
+                        string type = lastMoviment.Rows[lastMoviment.Rows.Count - 1]["movimentType"].ToString();
+                        DateTime timeOfMoviment = Convert.ToDateTime(lastMoviment.Rows[lastMoviment.Rows.Count - 1]["date"]);
 
                         if (timeOfMoviment < DateTime.Now.Date.AddDays(-1))
                         {
@@ -454,6 +454,10 @@ namespace time.track.logic
 
             DateTime forCalcExitHour = new DateTime(1, 1, 1, exitHour.Hour, exitHour.Minute, 0);
             DateTime forcalcEntryHour = new DateTime(1, 1, 1, entryHour.Hour, entryHour.Minute, 0);
+            if (forCalcExitHour < forcalcEntryHour)
+            {
+                forCalcExitHour = forCalcExitHour.AddDays(1);
+            }
 
             DataTable schBreaks = _logic.DbMethods.getSchedulesBreaks(idSchedule);
             //HORARIO DE TRABALHO
