@@ -397,13 +397,13 @@ namespace time.track.logic
                             {
                                 vacationHour = new TimeSpan(expectedWorkHours.Ticks / 2);
                             }
-                            else if (schedule.BreaksList.Count > 1)
+                            else if (schedule.BreaksList.Count > 0)
                             {
                                 foreach (BreakDto brk in schedule.BreaksList)
                                 {
-                                    if (brk.ExitHour < endVacationHour)
+                                    if (startVacationHour <= brk.EntryHourDate && brk.ExitHourDate <= endVacationHour)
                                     {
-                                        vacationHour = vacationHour - (brk.ExitHour - brk.EntryHour);
+                                        vacationHour = vacationHour - (brk.ExitHourDate - brk.EntryHourDate);
                                     }
                                 }
                             }
