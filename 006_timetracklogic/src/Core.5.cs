@@ -367,14 +367,18 @@ namespace time.track.logic
                 return tsExtraHours;
 
             if (schedule.EmployeeHasSchedule && tsExtraHours.TotalSeconds > 0) {
+                bool entryToleranceRemoved = false;
+                bool exitToleranceRemoved = false;
                 foreach (DataRow row in todayMoviments.Rows) {
                     var movement = row["date"].GetDateTime(_logic.Parameters.ParametersDto.IgnoreSecondsOfMovements);
-                    if (movement <= schedule.StartEntryHourDate) {
+                    if (!entryToleranceRemoved && movement <= schedule.StartEntryHourDate) {
                         tsExtraHours -= schedule.EntryHourDate - schedule.StartEntryHourDate;
+                        entryToleranceRemoved = true;
                     }
 
-                    if (movement >= schedule.StopExitHourDate) {
+                    if (!exitToleranceRemoved && movement >= schedule.StopExitHourDate) {
                         tsExtraHours -= schedule.StopExitHourDate - schedule.ExitHourDate;
+                        exitToleranceRemoved = true;
                     }
                 }
                 
@@ -398,7 +402,7 @@ namespace time.track.logic
                 return;
 
             if (_logic.Parameters.ParametersDto.AddFullDayAbsenceOnMaxLate) {
-                if (totalLateMinutes - lateTime.TotalMinutes < _logic.Parameters.ParametersDto.MaxLateMonth) {
+                if (totalLateMinutes - lateTime.TotalMinutes <= _logic.Parameters.ParametersDto.MaxLateMonth) {
                     addFaultToAbsences(idEmployees, date, true, schedule.TsExpectedWorkHours, todayMoviments, schedule, ref listAbsencesOfDay, ref tsTotalAbsences);
                 }
             } else {
@@ -424,7 +428,7 @@ namespace time.track.logic
             if (!schedule.EmployeeHasSchedule)
                 return;
 
-            if (isHoliday && (!_logic.Parameters.ParametersDto.HolidayAsNormalDayIfEmployeeHasSchedule || !schedule.EmployeeHasSchedule))
+            if (isHoliday && !halfHoliday && (!_logic.Parameters.ParametersDto.HolidayAsNormalDayIfEmployeeHasSchedule || !schedule.EmployeeHasSchedule))
                 return;
 
             if (schedule.Isento || onVacancies || todayMoviments.Rows.Count <= 0)
