@@ -459,7 +459,7 @@ namespace time.track.logic
 
                 if (extraWeek + tsExtraHours.TotalMinutes > maxExtrasWeekInMinutes)
                 {
-                    int resultHourWeek = maxExtrasWeekInMinutes - extraWeek;
+                    int resultHourWeek = Math.Max(0, maxExtrasWeekInMinutes - extraWeek);
                     tsExtraHours = TimeSpan.FromMinutes(resultHourWeek);
                 }
             }
@@ -490,7 +490,7 @@ namespace time.track.logic
 
                 if (extraMonth + tsExtraHours.TotalMinutes > maxExtrasMonthInMinutes)
                 {
-                    resultHourMonth = maxExtrasMonthInMinutes - extraMonth;
+                    resultHourMonth = Math.Max(0, maxExtrasMonthInMinutes - extraMonth);
                     tsExtraHours = TimeSpan.FromMinutes(resultHourMonth);
                 }
             }
@@ -521,7 +521,7 @@ namespace time.track.logic
 
                 if (extraYear + tsExtraHours.TotalMinutes > maxExtrasYearInMinutes)
                 {
-                    resultHourYear = maxExtrasYearInMinutes - extraYear;
+                    resultHourYear = Math.Max(0, maxExtrasYearInMinutes - extraYear);
                     tsExtraHours = TimeSpan.FromMinutes(resultHourYear);
                 }
             }
