@@ -55,7 +55,7 @@ namespace time.track.logic
                 var tsToleranceIsento = schedule.ToleranceWeekIsento.TimeOfDay;
                 var tsDayTime = tsTotalTime.TotalHours / 5;
 
-                if (weekStartDate.Month < date.Month)
+                if (weekStartDate.Month != date.Month)
                 {
                     while (!HasEmployeeSchedule(employeesWorkResumeInformation.Employee.IdEmployees.ToString(), weekStartDate, out var dtScheduleWeekStart, out var changedScheduleWeekStart, out var schoolScheduleWeekStart) && weekStartDate < date)
                     {
@@ -151,7 +151,7 @@ namespace time.track.logic
                     {
                         minutes *= -1;
 
-                        var mins = (int)tsDayTime * 60;
+                        var mins = (int)(tsDayTime * 60);
 
                         var tmpActualDate = endDay.Date;
 
@@ -666,7 +666,7 @@ namespace time.track.logic
                         {
                             if (listAbsencesOfDay.Count > 0)
                             {
-                                foreach (var item in listAbsencesOfDay)
+                                foreach (var item in listAbsencesOfDay.ToList())
                                 {
                                     var tmpAbsStart = item.Absence.StartDate;
                                     if (tmpAbsStart > schedule.EntryHourDate)
@@ -688,7 +688,7 @@ namespace time.track.logic
                                 if (timeAbsence.TotalMinutes > 0)
                                 {
                                     employeeEndAbsenceDate = schedule.ExitHourDate;
-                                    employeeStartAbsenceDate = employeeEndAbsenceDate.AddMinutes(-ts.TotalMinutes);
+                                    employeeStartAbsenceDate = employeeEndAbsenceDate.AddMinutes(-timeAbsence.TotalMinutes);
                                 }
                                 else
                                 {
