@@ -46,7 +46,7 @@ namespace time.track.logic
                 //horas em que foi trabalhar antes do horario de trabalho
                 if (firstMovementDateTime < date.Date && firstMovementDateTime < schedule.StartEntryHourDate)
                 {
-                    if (schedule.EmployeeHasSchedule == false)
+                    if (!HasEmployeeSchedule(idEmployee, date.AddDays(-1), out DataTable _, out bool _, out bool _))
                     {
                         for (int i = 0; i < todayMoviments.Rows.Count; i++)
                         {
@@ -87,7 +87,7 @@ namespace time.track.logic
                 {
                     DateTime dateSchedule = date.AddDays(1);
 
-                    if (!schedule.EmployeeHasSchedule)
+                    if (!HasEmployeeSchedule(idEmployee, dateSchedule, out DataTable _, out bool _, out bool _))
                     {
                         for (int i = todayMoviments.Rows.Count - 1; i >= 0; i--)
                         {
@@ -153,7 +153,7 @@ namespace time.track.logic
                 if (previousDayHoliday && firstMovementDateTime < date.Date && firstMovementDateTime < schedule.StartEntryHourDate)
                 {
                     DateTime dateHolidaySchedule = date.AddDays(-1);
-                    if (schedule.EmployeeHasSchedule == false)
+                    if (!HasEmployeeSchedule(idEmployee, dateHolidaySchedule, out DataTable _, out bool _, out bool _))
                     {
                         for (int i = 0; i < todayMoviments.Rows.Count; i++)
                         {
@@ -759,7 +759,7 @@ namespace time.track.logic
             }
             else if (absenceStopAux > endScheduleAux && absenceStartAux > startScheduleAux)
             {
-                return endScheduleAux.Subtract(absenceStartAux);
+                return durationSchedule;
             }
 
             return durationSchedule;
