@@ -90,7 +90,7 @@ namespace time.track.logic
                         }
                         else if (breakDto.EntryHour < startTime && breakDto.ExitHour > startTime)
                         {
-                            var d = breakDto.ExitHour;
+                            var d = breakDto.ExitHour > stopTime ? stopTime : breakDto.ExitHour;
                             var totalTimeBreakInAbsence = d.Subtract(startTime);
                             totalBreaksTime = totalBreaksTime.Add(totalTimeBreakInAbsence);
                         }
@@ -302,7 +302,7 @@ namespace time.track.logic
                     dtHolidayAux = Convert.ToDateTime(rsAuxClk[0]["date"].ToString());
                 }
 
-                bool isHoliday = GetHolidayFromWorkResume(rsAuxClk != null && rsAuxClk.Length > 0 ? rsAuxClk[0] : null, startDate.Date, idEmployee);
+                bool isHoliday = GetHolidayFromWorkResume(rsAuxClk != null && rsAuxClk.Length > 0 ? rsAuxClk[0] : null, dtHolidayAux.Date, idEmployee);
 
                 Schedules schedules = new Schedules(_logic, idEmployee, dtHolidayAux, true, true, false, false);
 
