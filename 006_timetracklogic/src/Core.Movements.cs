@@ -970,13 +970,13 @@ namespace time.track.logic
                             else if (lastMovType == MovimentTypesDto.ScheduleExit || lastMovType == MovimentTypesDto.BreakOut || lastMovType == MovimentTypesDto.ExtraHoursOut)
                             {
                                 // The previous outward record fell inside the exit window. With
-                                // ScheduleEntryAndExitHourFixed on, this punch starts extra hours.
-                                // With it off, the punch is logged and dropped, and false is
+                                // ScheduleEntryAndExitHourFixed off, this punch starts extra hours.
+                                // With it on, the punch is logged and dropped, and false is
                                 // returned. An earlier outward record, before the exit window,
                                 // leads to extra hours in whatever the parameter.
                                 if (schedule.StartExitHourDate <= lastMovDate && lastMovDate <= schedule.StopExitHourDate)
                                 {
-                                    if (this._logic.Parameters.ParametersDto.ScheduleEntryAndExitHourFixed)
+                                    if (!this._logic.Parameters.ParametersDto.ScheduleEntryAndExitHourFixed)
                                     {
                                         if (update)
                                         {
@@ -1743,10 +1743,7 @@ namespace time.track.logic
                                         else
                                         {
                                             Shared.Log.Debug((this._logic.DbMethods.ClientId != "" ? this._logic.DbMethods.ClientId + " " : "") + "scheduleOUT");
-                                            // The add call stamps schedule.ExitHourDate even
-                                            // though ScheduleEntryAndExitHourFixed is off in this
-                                            // branch. The update call above passes movementDate.
-                                            this.AddMovement(schedule.ExitHourDate, idEmployees, nameEmployee, schedule.IdSchedules.ToString(), MovimentTypesDto.ScheduleExit, idDevice, String.Empty, "Employee -" + nameEmployee + " schedule OUT on date: " + schedule.ExitHourDate.ToString(), workCode, tnaEvent, dtReason, "");
+                                            this.AddMovement(movementDate, idEmployees, nameEmployee, schedule.IdSchedules.ToString(), MovimentTypesDto.ScheduleExit, idDevice, String.Empty, "Employee -" + nameEmployee + " schedule OUT on date: " + movementDate.ToString(), workCode, tnaEvent, dtReason, "");
                                         }
                                         return true;
                                     }
@@ -1919,10 +1916,10 @@ namespace time.track.logic
             // here, because that branch always returns.
             if (lastMovement.Rows.Count == 0)
             {
-                // With no previous record, only attState 0 and 1 are handled here. 2 and 3 fall
-                // through to the closing debug line and return false, although the scheduled block
-                // treats them like 0 and 1.
-                if (attState == 0)
+                // With no previous record, attState 0 and 2 are handled as inward and 1 and 3 as
+                // outward, as in the scheduled block. Any other value falls through to the closing
+                // debug line and returns false.
+                if (attState == 0 || attState == 2)
                 {
                     if (update)
                     {
@@ -1938,7 +1935,7 @@ namespace time.track.logic
                     }
                     return true;
                 }
-                else if (attState == 1)
+                else if (attState == 1 || attState == 3)
                 {
                     if (update)
                     {
@@ -2073,7 +2070,7 @@ namespace time.track.logic
                 this.AddLogInformation("ERROR FINDING MOVIMENT TYPE... " + attState.ToString() + " OR LAST moviment type " + lastMovType, 1);
                 return false;
             }
-            // Only reached with an empty lastMovement and an attState other than 0 or 1. The
+            // Only reached with an empty lastMovement and an attState outside 0 to 3. The
             // non-empty case above always returns. enrollNumber is used only in this line.
             Shared.Log.Debug((this._logic.DbMethods.ClientId != "" ? this._logic.DbMethods.ClientId + " " : "") +
                 "New ProccessManualMovements end: idDevice: " + idDevice +
