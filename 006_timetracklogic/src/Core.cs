@@ -101,7 +101,7 @@ namespace time.track.logic
 
             var hoursPerWork = tsMinWorkHoursDay.TotalHours / 5;
 
-            if (startDate.Month < date.Month)
+            if (startDate.Month != date.Month)
             {
                 DataTable dtSchedules;
                 var hasPresence = false;
