@@ -610,10 +610,10 @@ namespace time.track.logic
                                     }
 
                                     //Check if max of minutes of month was defined
-                                    if (valueToUpdate + monthValue < employeeParameters.HourPackageMaxMonthMinutesNegative && employeeParameters.HourPackageMaxMonthMinutesNegative < 0)
+                                    if (valueToUpdate + monthValue < packageHourMaxMonthMinutesNegative && packageHourMaxMonthMinutesNegative < 0)
                                     {
                                         Log.Debug((this._logic.DbMethods.UseCloud ? _logic.DbMethods.ClientId + " " : "") + "Minutes to discount greater than the defined to the max of the month, valueToUpdate: " + valueToUpdate + " + monthValue: " + monthValue + "  >  " + employeeParameters.HourPackageMaxMonthMinutesNegative);
-                                        valueToUpdate = employeeParameters.HourPackageMaxMonthMinutesNegative - monthValue;
+                                        valueToUpdate = packageHourMaxMonthMinutesNegative - monthValue;
                                     }
                                 }
                                 else if (valueToUpdate >= employeeParameters.HourPackageMinDayMinutes)
@@ -629,7 +629,7 @@ namespace time.track.logic
                                         }
                                         else if (_logic.Parameters.ParametersDto.HourPackageRoundHigher)
                                         {
-                                            valueToUpdate += (roundValue - remainingFromBlock);
+                                            valueToUpdate += (roundValue - remainingFromBlock) % roundValue;
                                         }
                                         else if (_logic.Parameters.ParametersDto.HourPackageRoundUp)
                                         {
