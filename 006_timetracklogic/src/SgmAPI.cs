@@ -170,7 +170,7 @@ namespace time.track.logic
                     {
                         items += ",";
                     }
-                    items += $"{{ \"workOrderId\": {dr["taskCode"]},\"date\": \"{dr["date"]}\",\"duration\": \"{dr["duration"]}\",\"employeeCode\": \"{dr["number"]}\"}}";
+                    items += $"{{ \"workOrderId\": {dr["taskCode"]},\"date\": {JsonConvert.ToString(dr["date"].ToString())},\"duration\": {JsonConvert.ToString(dr["duration"].ToString())},\"employeeCode\": {JsonConvert.ToString(dr["number"].ToString())}}}";
                 }
                 items += "]";
                 Log.Debug($"json: {items}");
@@ -178,6 +178,10 @@ namespace time.track.logic
                 var content = new StringContent(items, Encoding.UTF8, "application/json");
                 var response = await client.PostAsync("api/WorkOrderEmployeeTimes/Multiple", content).ConfigureAwait(continueOnCapturedContext: false);
                 var contentResult = await response.Content.ReadAsStringAsync().ConfigureAwait(continueOnCapturedContext: false);
+                if (!response.IsSuccessStatusCode)
+                {
+                    throw new HttpRequestException($"{(int)response.StatusCode} {response.ReasonPhrase}: {contentResult}");
+                }
                 List<SgmTask> sgmTasks = JsonConvert.DeserializeObject<List<SgmTask>>(contentResult);
                 foreach (SgmTask sgmTask in sgmTasks)
                 {
