@@ -571,7 +571,7 @@ namespace time.track.logic
                                     date2 = date2.AddHours(-date2tmp.Hour);
                                     date2 = date2.AddMinutes(-date2tmp.Minute);
                                     date2 = date2.AddSeconds(-date2tmp.Second);
-                                    CoreOperations op2 = new CoreOperations(date2, 0, idCoreSchedulesCount);
+                                    CoreOperations op2 = new CoreOperations(date2, 3, idCoreSchedulesCount);
                                     operations.Add(op2);
 
                                     DateTime date3tmp = Convert.ToDateTime(sc.Rows[0]["stopEntryHour"]);
