@@ -55,12 +55,12 @@ namespace time.track
             else
                 listServices.Add(new timetrackService(""));
 
-            foreach (var service in listServices)
+            foreach (var service in listServices.ToArray())
             {
                 if (string.IsNullOrEmpty(service.SqlConnectionString))
                 {
                     Log.Info($"Client {service.ClientId} does not have a database or it is invalid!");
-                    return;
+                    listServices.Remove(service);
                 }
             }
 
