@@ -598,7 +598,7 @@ namespace time.track
                                             };
                                             for (int i = 0; i < requiredFields.GetLength(0); i++)
                                             {
-                                                if (properties.Contains(requiredFields[i, 0]) && dtEmp.Rows[0][requiredFields[i, 1]].ToString() == "")
+                                                if (System.Text.RegularExpressions.Regex.Split(properties, @"\D+").Contains(requiredFields[i, 0]) && dtEmp.Rows[0][requiredFields[i, 1]].ToString() == "")
                                                 {
                                                     NeedToSendEmails(r, dtNow, "", "", "", "", "", false, false, requiredFields[i, 2], true);
                                                 }
@@ -684,6 +684,7 @@ namespace time.track
                                                     NeedToSendEmails(r, dtNow, "");
 
                                                 }
+                                                break;
                                             }
                                         }
                                     }
