@@ -71,6 +71,8 @@ namespace time.track
 
                 for (int i = 0; i < dtEmployees.Rows.Count; i++)
                 {
+                    try
+                    {
                     #region Employee numeric variables
 
                     string employeeId = dtEmployees.Rows[i]["idEmployees"].ToString();
@@ -233,6 +235,11 @@ namespace time.track
                     }
 
                     #endregion
+                    }
+                    catch (Exception exEmployee)
+                    {
+                        Shared.Log.Error((UseCloud ? ClientId : "") + " Error processing alerts for employee " + dtEmployees.Rows[i]["idEmployees"].ToString() + ": ", exEmployee);
+                    }
                 }
             }
             catch (Exception ex)
