@@ -74,7 +74,7 @@ namespace time.track
                             break;
                             case "nib":
                             iban = value;
-                            if (iban.Length > 21)
+                            if (iban.Length >= 21)
                             {
                                 string ibanDigits = iban;
                                 while (ibanDigits.Length > 21)
