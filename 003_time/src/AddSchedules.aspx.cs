@@ -95,7 +95,7 @@ public partial class Schedules_AddSchedules : BasePageExtended
             aux += string.Format(Shared.Rm_GetString("ChangedField", langPT), Shared.Rm_GetString("Duration", langPT),  sessionDataTableBreaks.Rows[i][4].ToString(),
             durationMin);
           }
-          string pauseChangedPT = string.Format(Shared.Rm_GetString("PauseChanged", langPT) + " " + aux);
+          string pauseChangedPT = Shared.Rm_GetString("PauseChanged", langPT) + " " + aux;
 
           aux = "";
           string langEN = "EN";
@@ -120,7 +120,7 @@ public partial class Schedules_AddSchedules : BasePageExtended
             aux += string.Format(Shared.Rm_GetString("ChangedField", langEN), Shared.Rm_GetString("Duration", langEN), sessionDataTableBreaks.Rows[i][4].ToString(),
              durationMin);
           }
-          string pauseChangedEN = string.Format(Shared.Rm_GetString("PauseChanged", langEN) + " " + aux);
+          string pauseChangedEN = Shared.Rm_GetString("PauseChanged", langEN) + " " + aux;
 
           aux = "";
           string langFR = "FR";
@@ -145,7 +145,7 @@ public partial class Schedules_AddSchedules : BasePageExtended
             aux += string.Format(Shared.Rm_GetString("ChangedField", langFR), Shared.Rm_GetString("Duration", langFR), sessionDataTableBreaks.Rows[i][4].ToString(),
              durationMin);
           }
-          string pauseChangedFR = string.Format(Shared.Rm_GetString("PauseChanged", langFR) + " " + aux);
+          string pauseChangedFR = Shared.Rm_GetString("PauseChanged", langFR) + " " + aux;
 
 
           aux = "";
@@ -170,7 +170,7 @@ public partial class Schedules_AddSchedules : BasePageExtended
             aux += string.Format(Shared.Rm_GetString("ChangedField", langES),Shared.Rm_GetString("Duration", langES), sessionDataTableBreaks.Rows[i][4].ToString(),
             durationMin);
           }
-          string pauseChangedES = string.Format(Shared.Rm_GetString("PauseChanged", langES) + " " + aux);
+          string pauseChangedES = Shared.Rm_GetString("PauseChanged", langES) + " " + aux;
 
           // Change the changed attributes
           sessionDataTableBreaks.Rows[i][("breakType")] = breakTypeId;
