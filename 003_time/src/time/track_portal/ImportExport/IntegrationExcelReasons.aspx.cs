@@ -115,7 +115,7 @@ namespace time.track_portal.ImportExport
 
                 Log.Debug("Process file: " + file);
 
-                if (file.Contains(".xls"))
+                if (file.IndexOf(".xls", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     using (FileStream stream = File.Open(path, FileMode.Open, FileAccess.ReadWrite))
                     {
@@ -147,6 +147,10 @@ namespace time.track_portal.ImportExport
             catch (Exception ex)
             {
                 Log.Error("Error open: " + ex.Message, ex);
+
+                dtExcel = null;
+                ButtonImport.Enabled = false;
+                ShowAlertBox(time.track.logic.Resources.Localization.Resx.AnErrorOccurredImportProcessMakeSure, "Error", "");
             }
 
         }
