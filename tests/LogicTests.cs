@@ -83,7 +83,8 @@ namespace tests
         {
             Logic logic = NewLogic();
             EmployeeDto employee = Employee(logic, 7);
-            DateTime tuesday = Monday.AddDays(1), wednesday = Monday.AddDays(2);
+            DateTime tuesday = Monday.AddDays(1), wednesday = Monday.AddDays(2), thursday = Monday.AddDays(3);
+            Assert.True(logic.DbMethods.AddVacationDto(new VacationDto { IdEmployees = employee.IdEmployees, StartDate = thursday.AddHours(9), EndDate = thursday.AddHours(14), NumberDays = 0.5, Approved = true, ApprovedBySuperior = true }));
             foreach (DateTime entry in new[] { Monday.AddHours(9), tuesday.AddHours(9).AddMinutes(20) })
             {
                 Punch(logic, employee, entry, Entry);
@@ -92,7 +93,7 @@ namespace tests
                 Punch(logic, employee, entry.Date.AddHours(18), Exit);
             }
 
-            logic.Core.RecalcData(null, employee.IdEmployees.ToString(), Monday, wednesday, false, false);
+            logic.Core.RecalcData(null, employee.IdEmployees.ToString(), Monday, thursday, false, false);
 
             DataRow onTime = Resume(logic, employee, Monday), late = Resume(logic, employee, tuesday), none = Resume(logic, employee, wednesday);
             Assert.Equal(new object[] { Time(8), Time(1), Time(0), false, false, 480, 480 }, Values(onTime));
@@ -104,6 +105,8 @@ namespace tests
             Assert.True((bool)none["HasAbsencesToApprove"]);
             DataRow fault = logic.DbMethods.GetEmployeeDatePeriodAbsencesToApprove(employee.IdEmployees.ToString(), wednesday, wednesday.GetEndDay()).Rows.Cast<DataRow>().Single();
             Assert.True(fault["reason"].ToString().IsSystemFault());
+            // a morning off, 09:00-14:00 over the 13:00-14:00 break, leaves 4 of the 8 hours expected
+            Assert.Equal(240, Resume(logic, employee, thursday)["HoursExpectedWork"]);
         }
 
         static object[] Values(DataRow resume) => new[] { "EfectiveWorkHours", "BreakHours", "LateTime", "Late", "Fault", "HoursEfectiveWork", "HoursExpectedWork" }.Select(c => resume[c]).ToArray();
@@ -254,7 +257,8 @@ namespace tests
             Assert.True(logic.Core.CheckApprovedOrNot(false, "absences", request, second, id, false, false, true));
             Assert.Equal(1, logic.Core.AddOrUpdateApprovals("absences", request, second, id, true, true));
             Assert.Equal(-2, logic.Core.AddOrUpdateApprovals("absences", request, second, id, true, true));
-            Assert.Equal(2, Convert.ToInt32(logic.DbMethods.GetApprovalsById(request).Rows.Cast<DataRow>().Single()["numberOfApprovals"]));
+            DataRow approvals = logic.DbMethods.GetApprovalsById(request).Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { 2, first + ";" + second }, new object[] { Convert.ToInt32(approvals["numberOfApprovals"]), approvals["idEmployeesWhoApproved"] });
         }
 
         [Fact]

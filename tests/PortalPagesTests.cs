@@ -262,7 +262,7 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
         /// <summary>Refuses an empty name, adds a unit under the root, a second under the first picked in the tree, then renames the second.</summary>
         void AddAndChangeUnderAParent(string page, string query, string table, string parent, string changed)
         {
-            string a = "A" + Guid.NewGuid().ToString("N").Substring(0, 8), b = a + "b";
+            string a = "A" + Guid.NewGuid().ToString("N").Substring(0, 8), b = a + "{b}";
             browser.Get(page);
             browser.Post(("ASPxTextBox1", ""), ("ASPxTextBoxCode", "X"), ("ButtonSave", "Save"));
             Assert.Contains("Please fill in the name.", browser.Alerts);
@@ -295,7 +295,7 @@ http {{ include /etc/nginx/mime.types; access_log off; client_body_temp_path {we
         [Fact]
         public void AMonthlyScaleIsAddedAndChangedWithItsDepartments()
         {
-            string name = "S" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string name = "S{" + Guid.NewGuid().ToString("N").Substring(0, 8) + "}";
             browser.Get("Schedules/AddMonthScale.aspx");
             browser.Post(("ASPxTextBox1", name), ("ASPxCheckBoxAtive", "on"), browser.Node("All"), ("ButtonSave", "Save"));
             Assert.Contains("Monthly plan successfully added.", browser.Alerts);

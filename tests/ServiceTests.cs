@@ -200,7 +200,8 @@ namespace tests
         public void TheServiceStartedInCloudModeRunsTheDueTasksOfEachAccount()
         {
             string path = AppDomain.CurrentDomain.BaseDirectory, dir = WorkerSapSgmTests.CopyBinaries();
-            string accounts = server.Accounts(("A1", 1, server.ConnectionString("cloud" + Guid.NewGuid().ToString("N")), 50, DateTime.Today.AddYears(1)),
+            // A0 has no site database: the other accounts run all the same
+            string accounts = server.Accounts(("A0", 1, "", 50, DateTime.Today.AddYears(1)), ("A1", 1, server.ConnectionString("cloud" + Guid.NewGuid().ToString("N")), 50, DateTime.Today.AddYears(1)),
                 ("A2", 1, server.ConnectionString("cloud" + Guid.NewGuid().ToString("N")), 50, DateTime.Today.AddYears(1)));
             // each account's site database, made as the program makes it, with a task due now
             var tasks = new[] { "A1", "A2" }.Select(account => new Logic(account, path, accounts, true, path, "EN", "1.0.0").DbMethods)
