@@ -757,11 +757,6 @@ namespace time.track.logic
             {
                 return absenceStopAux.Subtract(absenceStartAux);
             }
-            else if (absenceStopAux > endScheduleAux && absenceStartAux > startScheduleAux)
-            {
-                return durationSchedule;
-            }
-
             return durationSchedule;
         }
 

@@ -596,9 +596,10 @@ namespace time.track
                                                 { "12", "nib", "NIB" },
                                                 { "13", "socialSecurity", "Segurança Social" }
                                             };
+                                            string[] options = System.Text.RegularExpressions.Regex.Split(properties, @"\D+");
                                             for (int i = 0; i < requiredFields.GetLength(0); i++)
                                             {
-                                                if (System.Text.RegularExpressions.Regex.Split(properties, @"\D+").Contains(requiredFields[i, 0]) && dtEmp.Rows[0][requiredFields[i, 1]].ToString() == "")
+                                                if (options.Contains(requiredFields[i, 0]) && dtEmp.Rows[0][requiredFields[i, 1]].ToString() == "")
                                                 {
                                                     NeedToSendEmails(r, dtNow, "", "", "", "", "", false, false, requiredFields[i, 2], true);
                                                 }
