@@ -497,6 +497,7 @@ namespace time.track
                             newDeviceLastExportedMovDate = newDeviceLastExportedMovDate.AddDays(-Logic.Parameters.ParametersDto.TimeToCheckOnStart);
 
                             int moviments = 0;
+                            bool batchesStored = true;
 
                             DataRow[] rows2 = deviceMovs.Select(string.Format("dwDate > '{0}'", Utils.DateTimeToString(newDeviceLastExportedMovDate)));
                             string queryLog = "SET DATEFORMAT ymd ";
@@ -527,14 +528,14 @@ namespace time.track
                                     moviments = moviments + 1;
                                     if (moviments >= 100)
                                     {
-                                        Logic.DbMethods.ExecuteQueries(queryLog, true);
+                                        batchesStored &= Logic.DbMethods.ExecuteQueries(queryLog, true) >= 0;
                                         moviments = 0;
                                         queryLog = "SET DATEFORMAT ymd ";
                                     }
                                 }
                             }
 
-                            if (this.Logic.DbMethods.ExecuteQueries(queryLog, true) >= 0)
+                            if (this.Logic.DbMethods.ExecuteQueries(queryLog, true) >= 0 && batchesStored)
                             {
                                 if (device.DeleteMovimentsAfterImport)
                                 {
