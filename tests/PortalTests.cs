@@ -99,10 +99,18 @@ namespace tests
         string LastAudit() => logic.DbMethods.GetSystemAuditByDate(DateTime.Now.AddMinutes(-5), DateTime.Now.AddMinutes(5), "", 100).Rows.Cast<DataRow>().OrderBy(r => r["date"]).Last()["descriptionEN"].ToString();
 
         [Fact]
-        public void ApprovingAPendingAbsenceRecalculatesTheDay()
+        public void ApprovingAPendingAbsenceRecalculatesTheDayAndMailsTheSuperiorOfAbsences()
         {
             var absence = new AbsenceDto { IdEmployees = employee.IdEmployees, StartDate = Monday.AddHours(9), EndDate = Monday.AddHours(18), Comments = "doctor", Approved = false, SetBySoftware = false };
             Assert.True(logic.DbMethods.AddAbsenceDto(absence));
+            foreach (var (number, typeOfLevel) in new[] { (20, "0"), (21, "1") })
+            {
+                var superior = new EmployeeDto { IdEmployees = Guid.NewGuid(), Number = number, Name = "Superior " + number, Enable = true, CompanyEmail = $"superior{number}@example.com" };
+                Assert.True(logic.DbMethods.AddEmployeeDto(superior) && logic.DbMethods.AddEmployeeSuperiorDto(new EmployeeSuperiorDto { IdEmployee = employee.IdEmployees, IdEmployeesSuperior = superior.IdEmployees, Level = 1, TypeOfLevel = typeOfLevel }));
+            }
+            string alert = Guid.NewGuid().ToString();
+            logic.DbMethods.ExecuteQueries($@"INSERT INTO [EmployeesAlerts] (idEmployeesAlerts, idEmployees, idAlertType, sendToEmployees, sendToEmployeesSMS, superiorSubjectTemplate, superiorBodyTemplate,
+                sendToSuperior, sendToSuperiorSMS, sendToSpecificEmail, sendToSpecificSMS, mergeEmailsIntoOne) VALUES ('{alert}', '{Id}', 'b73c72d0-0f94-44cd-8a1c-74c43cf1f3fc', 0, 0, 'Absence', 'Decided', 1, 0, '', '', 0)", false);
             logic.Parameters.ParametersDto.AutomaticRecalcData = true;
             var page = Panel();
             Assert.True((bool)Resume()["hasAbsencesToApprove"]);
@@ -114,6 +122,22 @@ namespace tests
             Assert.Equal(true, logic.DbMethods.GetAbsence(absence.IdAbsences.ToString()).Rows[0]["approved"]);
             Assert.False((bool)Resume()["hasAbsencesToApprove"]);
             Assert.Empty(((DataTable)Get(page, "sessionDataTableAbsences")).Rows);
+            Assert.Equal("superior20@example.com;", logic.DbMethods.GetAlertsEmailByAlert(alert).Rows.Cast<DataRow>().Single()["email"]);
+        }
+
+        [Fact]
+        public void RejectingAVacationOnAValidatedDayKeepsIt()
+        {
+            var vacation = new VacationDto { IdEmployees = employee.IdEmployees, StartDate = Monday, EndDate = Monday.AddDays(1).AddSeconds(-1), NumberDays = 1, Approved = false };
+            Assert.True(logic.DbMethods.AddVacationDto(vacation));
+            var page = Panel();
+            Assert.Equal(1, logic.DbMethods.changeWorkResumeClosedState(Resume()["idWorkResume"].ToString(), true));
+            Set(page, "sessionDataTableVacations", logic.DbMethods.GetVacationsToApproveAdminByDate(Id, Monday));
+            Select(page, "ASPxGridViewVacations", (DataTable)Get(page, "sessionDataTableVacations"), "idVacations", vacation.IdVacations.ToString());
+
+            Call(page, "ASPxButtonDeleteSelectedVacations_Click");
+
+            Assert.Single(logic.DbMethods.GetVacationsToApproveAdminByDate(Id, Monday).Rows);
         }
 
         [Fact]
@@ -157,7 +181,7 @@ namespace tests
         }
 
         [Fact]
-        public void ChangingABreakShowsItAndAuditsTheOldAndNewTimes()
+        public void ChangingABreakShowsItAndAuditsTheOldAndNewTimesThenDeleteEmptiesTheList()
         {
             DateTime Time(int h, int m = 0) => SharedUtils.GetMinimunDate().AddHours(h).AddMinutes(m);
             var schedule = new ScheduleDto { Name = "Day", MinWorkHours = Time(8), EntryHour = Time(9), ExitHour = Time(18), StartEntryHour = Time(0), StopEntryHour = Time(0), StartExitHour = Time(0), StopExitHour = Time(0) };
@@ -175,6 +199,11 @@ namespace tests
             DataRow row = ((DataTable)Get(page, "sessionDataTableBreaks")).Rows[0];
             Assert.Equal(new object[] { "Coffee", "16:30", "16:45", "00:15" }, new[] { "breakTypeString", "exitHour", "entryHour", "duration" }.Select(c => row[c]));
             Assert.Equal("Changed: Break changed: Start time: 16:00 -> 16:30; End time: 16:15 -> 16:45; ", LastAudit());
+
+            Call(page, "ButtonDelete_Click");
+            Call(page, "ButtonDelete_Click");
+
+            Assert.Empty(((DataTable)Get(page, "sessionDataTableBreaks")).Rows);
         }
 
         /// <summary>An .xlsx written with ClosedXML.</summary>

@@ -198,7 +198,7 @@ public partial class Schedules_AddSchedules : BasePageExtended
   protected void ButtonDelete_Click(object sender, EventArgs e)
   {
     // Get the selected break
-    string breakId = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "id" }).ToString();
+    string breakId = ASPxGridView1.GetRowValues(ASPxGridView1.FocusedRowIndex, new string[] { "id" })?.ToString();
 
     // Get the list off all breaks in the session table
     DataTable lstAllBreaks = sessionDataTableBreaks;

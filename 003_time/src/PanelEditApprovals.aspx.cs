@@ -883,8 +883,16 @@ public partial class PanelEditApprovals : BasePageExtended
                 {
                     string idVacation = keyValue.ToString();
                     string idEmployees = dr[0]["idEmployees"].ToString();
-                    string startDate = dr[0]["startDate"].ToString();
+                    DateTime startDate = Convert.ToDateTime(dr[0]["startDate"]);
                     string endDate = dr[0]["endDate"].ToString();
+
+                    #region validação
+                    if (TimeTrackLogic.Logic.DbMethods.CheckIfDayIsLocked(idEmployees, startDate) || (idEmployees == TimeTrackLogic.Logic.EmployeeDetails.Employee.IdEmployees.ToString() && TimeTrackLogic.Logic.DbMethods.CheckIfDayIsLockedToEmployees(idEmployees, startDate)))
+                    {
+                        ShowAlertBox(Localization.Resx.ValidatedDayItIsNotPossibleToMakeChanges, "Warning", "");
+                        continue;
+                    }
+                    #endregion
 
                     DataTable employee = TimeTrackLogic.Logic.DbMethods.getEmployee(idEmployees, false);
                     String recordMenuPT = string.Format(time.track.logic.Shared.Rm_GetString("VacationsToEmployee", "PT"), startDate, endDate, employee.Rows[0]["name"]);

@@ -150,7 +150,7 @@ namespace time.track.logic
                                                     {
                                                         if (typeOfLevel.Contains(level))
                                                         {
-                                                            send = false;
+                                                            send = true;
                                                         }
                                                         else
                                                         {
