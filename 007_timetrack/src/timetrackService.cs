@@ -482,11 +482,11 @@ namespace time.track
                 if (threadStarted.Year > 2010 && TimeToKillThread > 0 && threadStarted.AddMinutes(TimeToKillThread) < DateTime.Now)
                 {
                     Shared.Log.Debug((UseCloud ? ClientId : "") + " the thread has been running for a long time, forcing thread to terminate");
-                    m_shutdownEvent.Set();
                     workerThread.Join(1000);
                     if (ForceAbort)
                     {
                         workerThread.Abort();
+                        m_shutdownEvent.Set();
                     }
                 }
                 else
