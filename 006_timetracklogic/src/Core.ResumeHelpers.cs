@@ -317,7 +317,8 @@ namespace time.track.logic
                         startHour.Minute, startHour.Second);
                     endHour = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, endHour.Hour,
                         endHour.Minute, endHour.Second);
-                    if (endHour < startHour) endHour = endHour.AddDays(1);
+                    if (endHour < startHour && DateTime.Now <= endHour) startHour = startHour.AddDays(-1);
+                    else if (endHour < startHour) endHour = endHour.AddDays(1);
                     if (DateTime.Now >= startHour && DateTime.Now <= endHour)
                         return idZones;
                     return "-1";
