@@ -30,7 +30,7 @@ namespace time.track
         private readonly bool CloseDays, NeedToProcessPlayAlarm, NeedNetworkCredentials, OnlyTimeDevices, CheckPing, NeedToProcessSAPWS, ForceAbort;
         private readonly int TimeToKillThread;
         private readonly string FolderSAPIn, NetworkCredentialsLogin, NetworkCredentialsDomain, NetworkCredentialsPassword, ExcelLocation, URLSgmApi,
-            HydraSgmServer, HydraSgmDatabase, HydraSgmLogin, HydraSgmPassword;
+            HydraSgmServer, HydraSgmDatabase, HydraSgmLogin, HydraSgmPassword, SapWsLogin, SapWsPassword;
 
         public timetrackService(string clientId)
         {
@@ -56,6 +56,8 @@ namespace time.track
             HydraSgmDatabase = settings["HydraSgmDatabase"] ?? "";
             HydraSgmLogin = settings["HydraSgmLogin"] ?? "";
             HydraSgmPassword = settings["HydraSgmPassword"] ?? "";
+            SapWsLogin = settings["SapWsLogin"] ?? "";
+            SapWsPassword = settings["SapWsPassword"] ?? "";
 
             // AppSettings.txt (as CheckCloud reads it): [0] the site's database, [2] the accounts database.
             string path = Path.GetDirectoryName(typeof(timetrackService).Assembly.Location);

@@ -17,7 +17,7 @@ namespace time.track
                 if (dtEmployeesDataChanged != null && dtEmployeesDataChanged.Rows.Count > 0)
                 {
                     TalrirelSAP.ZWS_HR_EMPLOYEE lv_ws_employee = new TalrirelSAP.ZWS_HR_EMPLOYEE();
-                    lv_ws_employee.Credentials = new System.Net.NetworkCredential("RFC_EMPLOYEE", "<password>");
+                    lv_ws_employee.Credentials = new System.Net.NetworkCredential(SapWsLogin, SapWsPassword);
                     lv_ws_employee.Timeout = 3600000;
 
                     //Variables for insert/replace
@@ -487,7 +487,7 @@ namespace time.track
             try
             {
                 TalrirelSAP.ZWS_HR_EMPLOYEE lv_ws_employee = new TalrirelSAP.ZWS_HR_EMPLOYEE();
-                lv_ws_employee.Credentials = new System.Net.NetworkCredential("RFC_EMPLOYEE", "<password>");
+                lv_ws_employee.Credentials = new System.Net.NetworkCredential(SapWsLogin, SapWsPassword);
                 lv_ws_employee.Timeout = 3600000;
 
                 //update address data
